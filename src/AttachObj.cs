@@ -97,7 +97,7 @@ public class AttachObj : MonoBehaviour
             {
                 GetComponent<GameObj>().member.CalculateAll();
             }
-            if (MainUI.Instance.state == MainUI.State.Editor)
+            if (MainUI.Instance.state == MainUI.State.Structure)
             {
                 mesh = AddMeshCollider();
             }
@@ -141,7 +141,7 @@ public class AttachObj : MonoBehaviour
             return;
         }
 
-        if (MainUI.Instance.state != MainUI.State.Editor && MainUI.Instance.state != MainUI.State.Anim)
+        if (MainUI.Instance.state != MainUI.State.Structure && MainUI.Instance.state != MainUI.State.Anim)
         {
             return;
         }
@@ -153,7 +153,7 @@ public class AttachObj : MonoBehaviour
 
         pressTime = Time.time;
 		boolDrag = false;
-        if (mainUI.state == MainUI.State.Editor)
+        if (mainUI.state == MainUI.State.Structure)
         {
             boolDragMove = false;
         }
@@ -173,7 +173,7 @@ public class AttachObj : MonoBehaviour
             boolDrag = true;
         }
 
-        if (boolDragPosOrScreen && mainUI.state == MainUI.State.Editor)
+        if (boolDragPosOrScreen && mainUI.state == MainUI.State.Structure)
         {
             DragPos(index, deltaPosition);
         }
@@ -191,7 +191,7 @@ public class AttachObj : MonoBehaviour
 	private void DragPos(int index, Vector2 deltaPosition)
     {
 
-        if (mainUI.state != MainUI.State.Editor)
+        if (mainUI.state != MainUI.State.Structure)
         {
             return;
         }
@@ -337,7 +337,7 @@ public class AttachObj : MonoBehaviour
         {
             return;
         }
-        if (mainUI.state == MainUI.State.Editor)
+        if (mainUI.state == MainUI.State.Structure)
         {
             fingerPoint.gameObject.SetActiveRecursively(false);
             AttachPoint[] aps = GameObject.Find("/Body").GetComponentsInChildren<AttachPoint>();
@@ -484,7 +484,7 @@ public class AttachObj : MonoBehaviour
                 m_FocusObj.ShowUI(true);
             }
             //show or hide belt
-            if (MainUI.Instance.state == MainUI.State.Editor)
+            if (MainUI.Instance.state == MainUI.State.Structure)
             {
                 Belt.Instance.Show(!m_FocusObj);
             }
@@ -552,7 +552,7 @@ public class AttachObj : MonoBehaviour
                 RotateBall.Instance.jointBtn.onClick = OnClickJointBtn;
                 RotateBall.Instance.removeJointBtn.onClick = OnClickRemoveJointBtn;
             }
-            else if (MainUI.Instance.state == MainUI.State.Editor)
+            else if (MainUI.Instance.state == MainUI.State.Structure)
             {
                 if (!boolShoulder)
                 {
@@ -984,7 +984,7 @@ public class AttachObj : MonoBehaviour
     /// Reads the node written by Save. It attaches the part to uplevel, or treats the part as the
     /// root when uplevel is null, rebuilds any joint, then creates and loads each son recursively.
     /// </summary>
-    public void Load(BECodeLib.BECode be, Transform uplevel)
+    public void Load(BECodeLib.BECode be, Transform uplevel = null)
     {
         enabled = true;
         be.ReadSon<Vector3>("pos", ref bindPosInParent);

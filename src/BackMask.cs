@@ -9,7 +9,7 @@ public class BackMask : MonoBehaviour {
 
   public void Show (bool b) {
     renderer.enabled = b;
-    InputManager.SetFilterLevel(b ? InputManager.FilterLevel.TouchButAllowFocus : InputManager.FilterLevel.None, false);
+    InputManager.SetFilterLevel(b ? InputManager.FilterLevel.Popup : InputManager.FilterLevel.None, false);
     // Read back after setting, so the focus camera follows the resulting filter level.
     bool focus = !(InputManager.filterLevel == InputManager.FilterLevel.None);
     if (CommonPrefabs.Instance.cameraMain) {

@@ -182,7 +182,7 @@ public class EditorCamera : MonoBehaviour {
 
         // While generating, a pinch resizes the focused part if it allows scaling; otherwise the
         // pinch zooms the camera.
-        if (AttachObj.focusObj && mainUI.state == MainUI.State.Generate && AttachObj.focusObj.boolCanScale)
+        if (AttachObj.focusObj && mainUI.state == MainUI.State.Structure && AttachObj.focusObj.boolCanScale)
         {
             // Each unit of rate changes scale by 1%, and the scale is kept within 1 to 2.
             AttachObj.focusObj.scale = Mathf.Min(2, Mathf.Max(1, AttachObj.focusObj.scale * (1 + rate * 0.01f)));

@@ -59,7 +59,7 @@ public class MeleeObj : GameObj
 			h = Instantiate(CommonPrefabs.Instance.hitEffect) as HitParticle;
 		}		
 		h.transform.position = pos;
-		if (member.team!= RobotTeam.Player)
+		if (member.team!= Team.Blue)
         {
             h.GetComponent<ParticleSystem>().startColor = Color.red;
 		}

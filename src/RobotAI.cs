@@ -78,8 +78,8 @@ public class RobotAI : MonoBehaviour
     void ChangeMind()
     {
         if (!enabled) return;
-        var teamEnemy = member.team == Team.Red ? RobotList.Instance.GetMembers(Team.Red)
-            : RobotList.Instance.GetMembers(Team.Blue);
+        var teamEnemy = member.team == Team.Red ? RobotList.Instance.GetMembers(Team.Blue)
+            : RobotList.Instance.GetMembers(Team.Red);
         float minDistance = float.MaxValue;
 
         foreach (var member in teamEnemy)

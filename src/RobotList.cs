@@ -5,7 +5,7 @@ using System.Collections.Generic;
 //队伍  记录所有的机器人队伍
 public class RobotList : MonoBehaviour{
 	/// <summary>
-	/// Indexed by (int)Team, so Team.blue and Team.red must both be below 2.
+	/// Indexed by (int)Team, so Team.Blue and Team.Red must both be below 2.
 	/// </summary>
 	private List<RobotMember>[] teams = new List<RobotMember>[2];
 	private Queue<GameObject> deadQueue = new Queue<GameObject>();
@@ -19,8 +19,8 @@ public class RobotList : MonoBehaviour{
 			teams[i] = new List<RobotMember>();
 		}
 		// Aliases of the same lists held in teams, so Add and Kill show up here too.
-		blueTeam = teams[(int)Team.blue];
-		redTeam = teams[(int)Team.red];
+		blueTeam = teams[(int)Team.Blue];
+		redTeam = teams[(int)Team.Red];
 	}
 	
 	
@@ -49,10 +49,10 @@ public class RobotList : MonoBehaviour{
 	/// </summary>
 	public uint GetRealPlayeNum(){
 		uint num = 0;
-		foreach(RobotMember member in teams[(int)Team.blue]){
+		foreach(RobotMember member in teams[(int)Team.Blue]){
 			if(!member.boolAI){ num++; }
 		}
-		foreach(RobotMember member in teams[(int)Team.red]){
+		foreach(RobotMember member in teams[(int)Team.Red]){
 			if(!member.boolAI){ num++; }
 		}
 		return num;
@@ -63,12 +63,12 @@ public class RobotList : MonoBehaviour{
 	/// match.
 	/// </summary>
 	public RobotMember FindMemberByRandomIndex(int randomIndex){
-		foreach(RobotMember member in teams[(int)Team.blue]){
+		foreach(RobotMember member in teams[(int)Team.Blue]){
 			if(member.randomIndex == randomIndex){
 				return member;
 			}
 		}
-		foreach(RobotMember member in teams[(int)Team.red]){
+		foreach(RobotMember member in teams[(int)Team.Red]){
 			if(member.randomIndex == randomIndex){
 				return member;
 			}

@@ -93,7 +93,7 @@ public class RotateBall : MonoBehaviour
 					frame.RecordCurrentState();
 			}
 		}
-		else if(MainUI.Instance.state == MainUI.State.Default)
+		else if(MainUI.Instance.state == MainUI.State.Structure)
 		{
 			Transform trans = obj.transform;
 			Quaternion oriLocalRot = trans.localRotation;

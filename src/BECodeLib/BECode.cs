@@ -218,7 +218,7 @@ namespace BECodeLib
         /// Layout per node, depth-first: name length in chars (1 byte), name as UTF-16, type code
         /// (1 byte), payload length (uint32), payload, child count (uint16), then each child.
         /// </summary>
-        public void Save(string filename, bool tobase64)
+        public void Save(string filename, bool tobase64 = false)
         {
             FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
 

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+static partial class Scenes
+{
+	public static void Arena()
+	{
+	}
+}

@@ -1,0 +1,131 @@
+// The host: does the engine's part for the game's scripts. It registers the layers and the scenes
+// (built in code), loads preScene, runs frames and turns input lines into pointer and key input.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class Host
+{
+	public static readonly string[] layers = { "3DUI", "UI", "Popup", "FocusUI", "Focus3D", "BodyObj", "MeleeObj", "Shoulder", "Bullet", "FlyArea" };
+	static readonly string[] uiLayers = { "3DUI", "UI", "Popup", "FocusUI" };
+
+	// A fresh start: the engine, the game's static state and the save folder given, then preScene.
+	public static void Start(string saveDir, string firstLevel = "preScene")
+	{
+		EngineHost.Reset();
+		ResetGameStatics();
+		Application.persistentDataPath = Path.GetFullPath(saveDir);
+		Directory.CreateDirectory(Application.persistentDataPath);
+		for (int i = 0; i < layers.Length; i++) EngineHost.RegisterLayer(8 + i, layers[i]);
+		EngineHost.RegisterScene("preScene", Scenes.PreScene);
+		EngineHost.RegisterScene("Game 1", Scenes.Arena);
+		EngineHost.RegisterScene("ManEditor", Scenes.Lab);
+		EngineHost.LoadLevel(firstLevel);
+	}
+
+	// The engine starts every run with the scripts' static fields fresh; so does each Start here.
+	static void ResetGameStatics()
+	{
+		foreach (Type t in typeof(CrossScene).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+		}
+	}
+
+	// An object by path, inactive ones too ("/A/B" from a root).
+	public static GameObject Find(string path)
+	{
+		GameObject go = GameObject.Find(path);
+		if (go) return go;
+		string[] parts = path.Trim('/').Split('/');
+		foreach (GameObject root in EngineHost.Objects())
+		{
+			if (root.transform.parent != null || root.name != parts[0]) continue;
+			Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+			if (t != null) return t.gameObject;
+		}
+		return null;
+	}
+
+	// Where an object shows on the screen: UI layers through the UI camera, the rest through the main one.
+	public static Vector3 ScreenPoint(GameObject go)
+	{
+		GUITexture gui = go.GetComponent<GUITexture>();
+		if (gui) return new Vector3(go.transform.position.x * Screen.width + gui.pixelInset.center.x, go.transform.position.y * Screen.height + gui.pixelInset.center.y, 0);
+		Vector3 p = go.collider ? go.collider.bounds.center : go.transform.position;
+		bool ui = uiLayers.Any(l => LayerMask.NameToLayer(l) == go.layer);
+		Camera cam = ui ? UnityEngine.Object.FindObjectOfType<InputManager>().ui3DCamera : CommonPrefabs.Instance.cameraMain;
+		return cam.WorldToScreenPoint(p);
+	}
+
+	public static void Frames(int n) { EngineHost.Step(n); }
+	public static void Move(float x, float y) { EngineHost.MoveMouse(x, y); }
+	public static void Press() { EngineHost.Press(KeyCode.Mouse0); Frames(1); }
+	public static void Release() { EngineHost.Release(KeyCode.Mouse0); Frames(1); }
+
+	public static void Tap(string path)
+	{
+		Vector3 p = ScreenPoint(Require(path));
+		Move(p.x, p.y); Frames(1); Press(); Release();
+	}
+
+	// Presses on the object, moves the pointer by (dx, dy) over the given frames and lets go.
+	public static void Drag(string path, float dx, float dy, int steps = 5, bool release = true)
+	{
+		Vector3 p = ScreenPoint(Require(path));
+		Move(p.x, p.y); Frames(1); Press();
+		for (int i = 1; i <= steps; i++) { Move(p.x + dx * i / steps, p.y + dy * i / steps); Frames(1); }
+		if (release) Release();
+	}
+
+	public static void Key(KeyCode key, bool down) { if (down) EngineHost.Press(key); else EngineHost.Release(key); }
+
+	public static string Show(string path)
+	{
+		GameObject go = Find(path);
+		if (!go) return path + ": not found";
+		string text = go.GetComponent<TextMesh>()?.text ?? go.GetComponent<GUIText>()?.text;
+		return path + ": active=" + go.activeInHierarchy + (text != null ? " text=\"" + text + "\"" : "") + " position=" + go.transform.position;
+	}
+
+	static GameObject Require(string path)
+	{
+		GameObject go = Find(path);
+		if (!go) throw new ArgumentException("no object at " + path);
+		return go;
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+	static KeyCode K(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
+
+	// One input line: frames N | move X Y | press | release | tap PATH | drag PATH DX DY [STEPS]
+	// | hold PATH | keydown K | keyup K | key K | show PATH | level NAME. Returns what it prints.
+	public static string Exec(string line)
+	{
+		string[] w = line.Trim().Split(' ');
+		string path = w.Length > 1 ? line.Trim().Substring(w[0].Length + 1) : null;
+		switch (w[0])
+		{
+			case "frames": Frames(int.Parse(w[1])); break;
+			case "move": Move(F(w[1]), F(w[2])); Frames(1); break;
+			case "press": Press(); break;
+			case "release": Release(); break;
+			case "tap": Tap(path); break;
+			case "drag": Drag(w[1], F(w[2]), F(w[3]), w.Length > 4 ? int.Parse(w[4]) : 5); break;
+			case "hold": Drag(path, 0, 0, 1, false); break;
+			case "keydown": Key(K(w[1]), true); Frames(1); break;
+			case "keyup": Key(K(w[1]), false); Frames(1); break;
+			case "key": Key(K(w[1]), true); Frames(1); Key(K(w[1]), false); Frames(1); break;
+			case "show": return Show(path);
+			case "level": Application.LoadLevel(path); Frames(1); break;
+			case "": break;
+			default: return "unknown command: " + w[0];
+		}
+		return null;
+	}
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// The arena's manager. It stays disabled while the main panel shows; once enabled it brings in the
+/// player's selected robot at birthPoint and runs the arena tutorial while "/Game_needHelp" holds.
+/// </summary>
+public class LevelManager : MonoBehaviour
+{
+	public static LevelManager Instance { get; private set; }
+
+	public NetBirthPoint birthPoint;
+
+	void Awake()
+	{
+		Instance = this;
+		CrossScene.Instance.state = CrossScene.State.Game;
+		// The last arena's pooled pieces went with its scene.
+		PiecePool.Clear();
+	}
+
+	void Start()
+	{
+		RobotObjSelectUI select = RobotObjSelectUI.Instance;
+		birthPoint.team = Team.Blue;
+		birthPoint.boolAI = false;
+		birthPoint.NetInitial(GameSave.robotsDir + "/" + select.GetSelectRobot(select.GetRobotFiles()));
+
+		bool needHelp = true;
+		GameSave.Instance.ReadFile("/Game_needHelp", ref needHelp);
+		if (needHelp)
+		{
+			HelpManager.State state = HelpManager.Instance.GetState("Game");
+			HelpManager.Instance.Show("Game", false);
+			state.onFinishAllPage = delegate(){
+				GameSave.Instance.WriteFile("/Game_needHelp", false);
+			};
+		}
+	}
+
+	// Pauses the fight to show how to swap to the hammer robot; its end sends the player to the
+	// lab, where LabHelper runs the change-robot help.
+	public void ChangHammerTutorial()
+	{
+		HelpManager.State state = HelpManager.Instance.GetState("ChangHammer");
+		HelpManager.Instance.Show("ChangHammer", true);
+		state.onFinishAllPage = delegate(){
+			GameSave.Instance.WriteFile("/ChangeRobot_needHelp", true);
+			CrossScene.Instance.LoadLevelAdditive("ManEditor");
+		};
+	}
+
+	// Waits until the arena is playing with no other tutorial showing, then points the player to
+	// the lab, which offers its tutorial while "/needEditorHelp" holds.
+	public IEnumerator ToEditTutorial()
+	{
+		while (!enabled || HelpManager.Instance.enabled)
+			yield return null;
+		HelpManager.State state = HelpManager.Instance.GetState("ToEdit");
+		HelpManager.Instance.Show("ToEdit", true);
+		state.onFinishAllPage = delegate(){
+			CrossScene.Instance.LoadLevelAdditive("ManEditor");
+		};
+	}
+}
