@@ -2,7 +2,7 @@
 using System;
 using UnityEngine;
 
-static class Build
+public static class Build
 {
 	static Mesh box;
 
@@ -11,7 +11,7 @@ static class Build
 	{
 		if (box != null) return box;
 		box = new Mesh { name = "box" };
-		var v = new Vector3[24]; var n = new Vector3[24]; var uv = new Vector2[24]; var tri = new int[36];
+		var v = new Vector3[24]; var n = new Vector3[24]; var uv = new Vector2[24]; var tan = new Vector4[24]; var tri = new int[36];
 		Vector3[] axes = { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back };
 		for (int f = 0; f < 6; f++)
 		{
@@ -21,12 +21,13 @@ static class Build
 				float s = i == 0 || i == 3 ? -0.5f : 0.5f, t = i < 2 ? -0.5f : 0.5f;
 				v[f * 4 + i] = normal * 0.5f + a * s + b * t;
 				n[f * 4 + i] = normal;
+				tan[f * 4 + i] = new Vector4(a.x, a.y, a.z, 1);
 				uv[f * 4 + i] = new Vector2(s + 0.5f, t + 0.5f);
 			}
 			int[] order = { 0, 2, 1, 0, 3, 2 };
 			for (int i = 0; i < 6; i++) tri[f * 6 + i] = f * 4 + order[i];
 		}
-		box.vertices = v; box.normals = n; box.uv = uv; box.triangles = tri;
+		box.vertices = v; box.normals = n; box.uv = uv; box.tangents = tan; box.triangles = tri;
 		box.RecalculateBounds();
 		return box;
 	}

@@ -1,10 +1,12 @@
 // The host: does the engine's part for the game's scripts. It registers the layers and the scenes
 // (built in code), loads preScene, runs frames and turns input lines into pointer and key input.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 public static class Host
@@ -26,15 +28,23 @@ public static class Host
 		EngineHost.LoadLevel(firstLevel);
 	}
 
-	// The engine starts every run with the scripts' static fields fresh; so does each Start here.
+	// The engine starts every run with the scripts' static fields fresh; so does each Start here: they get
+	// back the values their initializers gave on the first Start (arrays as fresh copies; .NET runs a type
+	// initializer only once).
+	static Dictionary<FieldInfo, object> initialStatics;
 	static void ResetGameStatics()
 	{
-		foreach (Type t in typeof(CrossScene).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+		if (initialStatics == null)
 		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			if (t.TypeInitializer != null) t.TypeInitializer.Invoke(null, null);
+			initialStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type t in typeof(CrossScene).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
+			{
+				RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (!f.IsLiteral && !f.IsInitOnly) initialStatics[f] = f.GetValue(null) is Array a ? a.Clone() : f.GetValue(null);
+			}
 		}
+		foreach (var pair in initialStatics) pair.Key.SetValue(null, pair.Value is Array a ? a.Clone() : pair.Value);
 	}
 
 	// An object by path, inactive ones too ("/A/B" from a root).
@@ -116,7 +126,11 @@ public static class Host
 			case "press": Press(); break;
 			case "release": Release(); break;
 			case "tap": Tap(path); break;
-			case "drag": Drag(w[1], F(w[2]), F(w[3]), w.Length > 4 ? int.Parse(w[4]) : 5); break;
+			case "drag":
+				// The numbers come last, so a path may hold spaces ("/Camera Container/Belt/Dai").
+				int n = w.Length > 4 && float.TryParse(w[w.Length - 3], NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? 3 : 2;
+				Drag(string.Join(" ", w, 1, w.Length - 1 - n), F(w[w.Length - n]), F(w[w.Length - n + 1]), n == 3 ? int.Parse(w[w.Length - 1]) : 5);
+				break;
 			case "hold": Drag(path, 0, 0, 1, false); break;
 			case "keydown": Key(K(w[1]), true); Frames(1); break;
 			case "keyup": Key(K(w[1]), false); Frames(1); break;

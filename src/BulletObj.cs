@@ -78,6 +78,13 @@ public class BulletObj : MeleeObj
 	{		
 		if(explosion)
 			Instantiate(explosion,transform.position,transform.rotation);
+		// The blast reaches every robot part within damageRange.
+		foreach(Collider hit in Physics.OverlapSphere(transform.position,damageRange))
+		{
+			BodyObj bodyObj=hit.GetComponent<BodyObj>();
+			if(bodyObj)
+				Damage(Vector3.Distance(transform.position,hit.transform.position),hit,bodyObj);
+		}
 		GetComponent<MeshRenderer>().enabled=false;
 		enabled=false;
 			Destroy(gameObject,2);

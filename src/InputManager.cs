@@ -104,6 +104,8 @@ public class InputManager : MonoBehaviour {
     //tap
     public static Vector2 GetPos(int index)
     {
+        // The mouse has no touches: its position stands for touch 0.
+        if (Input.touchCount <= index) return absPosition;
         return Input.touches[index].position;
     }
 

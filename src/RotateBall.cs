@@ -5,6 +5,7 @@ public class RotateBall : MonoBehaviour
 {	
 	public Button3D jointBtn,removeJointBtn;
 	public TouchObj xAxis,yAxis,zAxis; 
+	public ScaleBox scaleBox;
 	
 	float speed = 300;
 	float outerRange = 0.8f; 
@@ -204,6 +205,7 @@ public class RotateBall : MonoBehaviour
 			if(focusObj.Find("Joint Ball"))
 				focusObj.Find("Joint Ball").GetComponent<JointBall>().enabled = true;
 		} 	 
+		scaleBox.Show(canscale ? obj : null);
 	}
 	
 	void Update()

@@ -92,18 +92,19 @@ namespace UnityEngine
 		{
 			Time.BeginFrame(frameTime);
 			Input.BeginFrame();
-			foreach (MonoBehaviour mb in Live())
-				if (mb.live && !mb.started) { mb.started = true; Dispatch(mb, "Start", null); }
 			float frameEnd = Time.time, dt = Time.deltaTime;
+			StartNew(frameEnd);
 			while (fixedTime + Time.fixedDeltaTime <= frameEnd + 1e-5f)
 			{
 				fixedTime += Time.fixedDeltaTime;
 				Time.time = fixedTime; Time.deltaTime = Time.fixedDeltaTime;
+				StartNew(frameEnd);
 				foreach (MonoBehaviour mb in Live()) if (mb.live) CallIf(mb, "FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime);
 				foreach (MonoBehaviour mb in Live()) foreach (Coroutine c in mb.coroutines.ToList()) c.Step(Phase.Fixed);
 			}
 			Time.time = frameEnd; Time.deltaTime = dt;
+			StartNew(frameEnd);
 			foreach (MonoBehaviour mb in Live()) if (mb.live) CallIf(mb, "Update");
 			foreach (MonoBehaviour mb in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
 				foreach (var inv in mb.invokes.ToList())
@@ -124,6 +125,15 @@ namespace UnityEngine
 				if (d.Key) d.Key.DestroyNow();
 			}
 			if (levelToLoad != null) { string name = levelToLoad; levelToLoad = null; LoadLevel(name); }
+		}
+
+		// Start comes before a script's first FixedUpdate or Update, also for scripts made during the frame;
+		// an object destroyed at the end of this frame never starts.
+		static void StartNew(float frameEnd)
+		{
+			foreach (MonoBehaviour mb in Live())
+				if (mb.live && !mb.started && !destroyQueue.Any(d => d.Value <= frameEnd && (ReferenceEquals(d.Key, mb) || ReferenceEquals(d.Key, mb.gameObject))))
+				{ mb.started = true; Dispatch(mb, "Start", null); }
 		}
 
 		// The render step: OnRenderObject on scripts, OnRenderImage on scripts of enabled cameras.

@@ -36,6 +36,13 @@ namespace UnityEngine
 			return Raycast(new Ray(origin, direction), out hit, distance, layerMask);
 		}
 
+		// Colliders whose world bounds come within radius of position.
+		public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0)
+		{
+			return Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0)
+				.Where(c => { Bounds b = c.bounds; return (Vector3.Max(b.min, Vector3.Min(position, b.max)) - position).sqrMagnitude <= radius * radius; }).ToArray();
+		}
+
 		// Boxes that contain the ray's origin are not hit, as in the engine.
 		public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
