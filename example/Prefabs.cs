@@ -9,7 +9,6 @@ static partial class Scenes
 {
 	// The UI camera is orthographic, 100 px to a unit, far behind the world so the main camera's rays miss its objects.
 	public static Camera mainCamera, uiCamera, focusCamera;
-	public static CommonPrefabs commonPrefabs;
 	public static RobotObjSelectUI robotObjSelect;
 	public static HelpManager help;
 	// The lab's /UICamera/Coins (a button; its child "text" shows the coins).
@@ -90,7 +89,7 @@ static partial class Scenes
 	{
 		Transform ui = uiCamera.transform;
 		GameObject go = Build.Obj("CommonPrefabs");
-		commonPrefabs = Build.Add<CommonPrefabs>(go, c =>
+		Build.Add<CommonPrefabs>(go, c =>
 		{
 			c.stoneBreakSound = EngineHost.MakePrefab(Build.Add<AudioSource>(Build.Obj("StoneBreakSound"), a => a.clip = new AudioClip { name = "stoneBreak" }).gameObject);
 			GameObject ball = Build.Obj("JointBall");

@@ -21,6 +21,8 @@ public class LevelManager : MonoBehaviour
 
 	void Start()
 	{
+		// The title panel left touches on its Popup layer; the fight's pads need them all.
+		InputManager.SetFilterLevel(InputManager.FilterLevel.None);
 		RobotObjSelectUI select = RobotObjSelectUI.Instance;
 		birthPoint.team = Team.Blue;
 		birthPoint.boolAI = false;
