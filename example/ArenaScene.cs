@@ -236,8 +236,9 @@ static partial class Scenes
 		gen.objPrefab = EngineHost.MakePrefab(Items(pieces));
 		Items(pieces).transform.parent = gen.transform;
 
+		// RandomBirth counts each death twice: three lives bring its robot back once.
 		GameObject random = Build.Obj("RandomBirth", null, new Vector3(-8, 0, 8));
-		Build.Add<RandomBirth>(random, b => { b.robotFile = ""; b.team = Team.Red; b.boolAI = true; b.lifeNum = 2; });
+		Build.Add<RandomBirth>(random, b => { b.robotFile = ""; b.team = Team.Red; b.boolAI = true; b.lifeNum = 3; });
 
 		GameObject dead = Build.Box("DeadZone", null, new Vector3(0, 0, 0), new Vector3(60, 30, 60), "Ignore Raycast");
 		dead.collider.isTrigger = true;

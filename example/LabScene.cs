@@ -8,6 +8,7 @@ static partial class Scenes
 	public static void Lab()
 	{
 		Common(lab: true);
+		uiCamera.GetComponentInChildren<CoinDlg>().account = coinsButton.GetComponentInChildren<TextMesh>();
 		LabWorld();
 		Transform ui = LabUI();
 		TitlePanel();
@@ -77,7 +78,7 @@ static partial class Scenes
 		time.transform.localRotation = Quaternion.Euler(0, 180, 0);
 		labTimeBar = time.transform;
 		Build.Anim(time, Build.Clip("AnimPanelUp", 0.3f, 0.3f, "OnFinishAnim"), Build.Clip("AnimPanelDown", 0.3f));
-		Build.Add<TouchObj>(SizedBox("Bar", time.transform, Vector3.zero, new Vector3(3, 0.12f, 0.02f)));
+		Build.Add<TouchObj>(SizedBox("Bar", time.transform, Vector3.zero, new Vector3(3, 0.12f, 0.02f))).transform.localRotation = Quaternion.identity;
 		Build.Obj("LeftAnchor", time.transform, new Vector3(1.5f, 0, 0.05f));
 		Build.Obj("RightAnchor", time.transform, new Vector3(-1.5f, 0, 0.05f));
 		labPlayBtn = TouchBox("Play", time.transform, new Vector3(1.8f, 0, 0), new Vector3(0.2f, 0.2f, 0.05f));
@@ -93,17 +94,18 @@ static partial class Scenes
 			t.delTex = new Texture2D(1, 1);
 		});
 
-		// The joint ball around the focused part: a knob for each axis on the ball's side, parked out of sight.
+		// The joint ball around the focused part: a knob for each axis, out past the part's far end and its sides
+		// (a part's forward leads away from its parent), parked out of sight.
 		GameObject ball = Build.Obj("RotateBall", null, new Vector3(0, -100, 0));
-		GameObject scale = Shape("ScaleBox", ball.transform, new Vector3(0, -0.5f, 0.5f), Vector3.one * 0.15f);
+		GameObject scale = Shape("ScaleBox", ball.transform, new Vector3(0, -0.9f, 0.9f), Vector3.one * 0.15f);
 		scale.collider.enabled = true;
 		Build.Add<ScaleBox>(scale);
 		scale.SetActive(false);
 		rotateBall = Build.Add<RotateBall>(ball, r =>
 		{
-			r.xAxis = TouchBox("xAxis", ball.transform, new Vector3(0, 0, -0.6f), Vector3.one * 0.15f);
-			r.yAxis = TouchBox("yAxis", ball.transform, new Vector3(0.4f, 0.5f, 0), Vector3.one * 0.15f);
-			r.zAxis = TouchBox("zAxis", ball.transform, new Vector3(0.4f, -0.5f, 0), Vector3.one * 0.15f);
+			r.xAxis = TouchBox("xAxis", ball.transform, new Vector3(0, 0, 0.9f), Vector3.one * 0.2f);
+			r.yAxis = TouchBox("yAxis", ball.transform, new Vector3(0, 0.9f, 0), Vector3.one * 0.2f);
+			r.zAxis = TouchBox("zAxis", ball.transform, new Vector3(0, -0.9f, 0), Vector3.one * 0.2f);
 			r.scaleBox = scale.GetComponent<ScaleBox>();
 		});
 	}
@@ -134,6 +136,7 @@ static partial class Scenes
 			e.rightButton = TouchBox("Right", ui, UIPos(920, 320), new Vector3(0.4f, 0.6f, 0.1f));
 			e.upButton = TouchBox("Up", ui, UIPos(480, 490), new Vector3(0.6f, 0.4f, 0.1f));
 			e.downButton = TouchBox("Down", ui, UIPos(480, 40), new Vector3(0.6f, 0.4f, 0.1f));
+			Hidden(e.leftButton); Hidden(e.rightButton); Hidden(e.upButton); Hidden(e.downButton);
 		});
 
 		rotateBall.jointBtn = Button("Joint", ui, UIPos(880, 400), "UI");
@@ -197,8 +200,8 @@ static partial class Scenes
 		});
 		HideDialog(dlg);
 
-		GameObject anims = Build.Obj("AnimSet", ui, UIPos(480, 560));
-		Build.Add<AnimSetUI>(Shape("Rect", anims.transform, new Vector3(-2.25f, 0, 0.1f), new Vector3(0.8f, 0.5f, 0.01f)), a =>
+		GameObject anims = Build.Obj("AnimSet", ui, UIPos(480, 615));
+		Build.Add<AnimSetUI>(Shape("Rect", anims.transform, new Vector3(-0.45f, 0, 0.1f), new Vector3(0.8f, 0.5f, 0.01f)), a =>
 		{
 			a.moveAnimBtn = Button("Move", anims.transform, new Vector3(-2.25f, 0, 0), "UI");
 			a.superAnimBtn = Button("Super", anims.transform, new Vector3(-1.35f, 0, 0), "UI");

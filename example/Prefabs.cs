@@ -92,8 +92,8 @@ static partial class Scenes
 		Build.Add<CommonPrefabs>(go, c =>
 		{
 			c.stoneBreakSound = EngineHost.MakePrefab(Build.Add<AudioSource>(Build.Obj("StoneBreakSound"), a => a.clip = new AudioClip { name = "stoneBreak" }).gameObject);
-			GameObject ball = Build.Obj("JointBall");
-			Build.Add<ParticleSystem>(ball); Build.Add<MeshRenderer>(ball); Build.Add<JointBall>(ball);
+			GameObject ball = Build.Obj("Joint Ball");
+			Build.Add<ParticleSystem>(ball); Build.Add<MeshRenderer>(ball); Build.Add<JointBall>(ball).enabled = false;
 			c.jointBall = EngineHost.MakePrefab(ball);
 			c.FingerPoint = Build.Obj("FingerPoint", ui, UIPos(480, 320));
 			c.FingerPoint.SetActiveRecursively(false);
@@ -208,9 +208,10 @@ static partial class Scenes
 		Build.Add<AttachPoint>(point);
 	}
 
+	// Kept far below the arena: each weapon's warm-up copy (Weapon.Start) appears where the prefab is.
 	static T Bullet<T>(string name, float size, float range) where T : BulletObj
 	{
-		GameObject go = Build.Box(name, null, default(Vector3), Vector3.one * size, "Bullet");
+		GameObject go = Build.Box(name, null, new Vector3(0, -100, 0), Vector3.one * size, "Bullet");
 		Build.Add<Rigidbody>(go);
 		if (typeof(T) == typeof(Rocket)) Build.Add<ConstantForce>(go, f => { f.relativeForce = Vector3.forward * 5; f.enabled = false; });
 		return Build.Add<T>(EngineHost.MakePrefab(go), b => { Sounds(b); b.soundPrefab = Sound(name + "Sound"); b.explosion = Effect(name + "Explosion"); b.damageRange = range; b.baseDamage = 5; });
@@ -277,6 +278,7 @@ static partial class Scenes
 		Build.Add<MeshRenderer>(Build.Obj("spot", sight.transform));
 		core.Add(sight.gameObject);
 		weapon.Add(whip.gameObject);
+		Build.Add<RobotParts>(Build.Obj("RobotParts"), p => { p.prefabs = common.Concat(weapon).Concat(core).ToList(); p.bodyPrefab = robotObjSelect.bodyPrefab; });
 	}
 
 	// The robot files of src/Resources (written to dir): each built in the lab on a new body from the parts

@@ -556,11 +556,11 @@ public class AttachObj : MonoBehaviour
             {
                 if (!boolShoulder)
                 {
-                    RotateBall.Instance.Show(gameObject, true, true);
+                    RotateBall.Instance.Show(gameObject, true, boolCanScale);
                 }
                 else
                 {
-                    RotateBall.Instance.Show(gameObject, false, true);
+                    RotateBall.Instance.Show(gameObject, false, boolCanScale);
                 }
                 if (!boolShoulder)
                 {

@@ -52,11 +52,12 @@ public class LevelManager : MonoBehaviour
 		};
 	}
 
-	// Waits until the arena is playing with no other tutorial showing, then points the player to
-	// the lab, which offers its tutorial while "/needEditorHelp" holds.
+	// Waits until the player's robot is in (after Start has shown any fight help) with no other
+	// tutorial showing, then points the player to the lab, which offers its tutorial while
+	// "/needEditorHelp" holds.
 	public IEnumerator ToEditTutorial()
 	{
-		while (!enabled || HelpManager.Instance.enabled)
+		while (!RobotUI.Instance.member || HelpManager.Instance.enabled)
 			yield return null;
 		HelpManager.State state = HelpManager.Instance.GetState("ToEdit");
 		HelpManager.Instance.Show("ToEdit", true);

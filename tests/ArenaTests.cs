@@ -1,12 +1,23 @@
+using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class ArenaTests
 {
-	// The arena after the title panel and the fight tutorial's three pages: the player's robot.
-	static RobotMember Fight()
+	// The arena after the title panel and the fight tutorial's three pages: the player's robot, the
+	// selected one or the given robot file of Resources put in the robots folder and selected.
+	static RobotMember Fight(string robot = null, int waveLevel = 0)
 	{
 		Game.Start();
+		if (robot != null)
+		{
+			string file = Path.GetFileName(robot) + ".bytes";
+			File.WriteAllBytes(GameSave.robotsDir + "/" + file, ((TextAsset)Resources.Load(robot)).bytes);
+			GameSave.Instance.WriteFile("/robot select", file);
+		}
+		GameSave.Instance.WriteFile("/waveLevel", waveLevel);
 		Host.Frames(5);
 		Host.Exec("tap /UICamera/MainPanel/backBoard");
 		Host.Frames(5);
@@ -103,6 +114,386 @@ public class ArenaTests
 		Host.Exec("tap /UICamera/RobotUI/SupplyPanel/Health");
 		Assert.Equal(player.maxHealth / 2, player.health);
 		Assert.True(Host.Find("/UICamera/CoinDlg").activeInHierarchy);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// The wave's first enemy; still, every enemy stays where it is and leaves the player alone.
+	static RobotMember Enemy(bool still = true)
+	{
+		foreach (RobotMember m in RobotList.Instance.redTeam) m.GetComponent<RobotAI>().enabled = !still;
+		return RobotList.Instance.redTeam.First(m => m.creator == WaveManager.Instance.birthPoints[0]);
+	}
+
+	// Steps frames until the condition holds, at most the given number.
+	static bool Until(Func<bool> done, int frames)
+	{
+		for (int i = 0; i < frames && !done(); i++) Host.Frames(1);
+		return done();
+	}
+
+	static float Distance(RobotMember a, RobotMember b) { return Vector3.Distance(a.bodyMove.leg.position, b.bodyMove.leg.position); }
+	static T Find<T>(Func<T, bool> which) where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which); }
+	static string Text(string path) { return Host.Find(path).GetComponent<TextMesh>().text; }
+
+	// The stand-in moves no arm by its joints: a swing is the arm's body given a velocity for one frame, with
+	// the target where the arm gets to in the first step; the arm then goes back.
+	static void Swing(Collider part, Transform target, Vector3 v)
+	{
+		Rigidbody arm = part.attachedRigidbody;
+		Vector3 rest = arm.transform.position;
+		target.position = part.transform.position + v * Time.fixedDeltaTime;
+		arm.velocity = v;
+		Host.Frames(1);
+		arm.velocity = Vector3.zero;
+		arm.transform.position = rest;
+		Host.Frames(1);
+	}
+
+	class Impact : MonoBehaviour { public Collider with; public Vector3 force; void OnCollisionEnter(Collision c) { if (c.collider == with) force = c.impactForceSum; } }
+
+	// Job 3: a swipe plays the attack of its direction and none while one plays; a short one a random
+	// attack; the super pad the super attack for fuel, refused when short; E a random attack.
+	[Fact]
+	public void SwipesPlayTheAttackOfTheirDirection()
+	{
+		RobotMember player = Fight();
+		Enemy();
+		AnimSet anims = player.animSet;
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 200 0 3");
+		Assert.Same(anims.attackAnims[3], anims.playingAnim);
+		Assert.Equal(RobotMove.State.Attack, player.bodyMove.state);
+		Host.Exec("drag /UICamera/RobotUI/AttackPad -200 0 3");
+		Assert.Same(anims.attackAnims[3], anims.playingAnim);
+		Host.Frames(30);
+		Assert.Null(anims.playingAnim);
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 0 200 3");
+		Assert.Same(anims.attackAnims[0], anims.playingAnim);
+		Host.Frames(30);
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 2 1 2");
+		Assert.Contains(anims.playingAnim, anims.attackAnims);
+		Host.Frames(30);
+
+		float fuel = player.fuel;
+		Host.Exec("tap /UICamera/RobotUI/SuperPad");
+		Assert.Same(anims.superAttack, anims.playingAnim);
+		Assert.True(player.boolSuper);
+		Assert.True(player.fuel < fuel);
+		Host.Frames(60);
+		player.fuel = 1;
+		Host.Exec("tap /UICamera/RobotUI/SuperPad");
+		Assert.Null(anims.playingAnim);
+		Assert.Equal("Not Enough Fuel", Text("/UICamera/WarrningUI"));
+
+		Host.Exec("key E");
+		Assert.Contains(anims.playingAnim, anims.attackAnims);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 4: the blade touching an enemy part outside an attack does nothing; during one it damages by
+	// impact x difficulty x anim rate, stuns, pushes, shows the hit text, and cuts the part it broke.
+	[Fact]
+	public void MeleeHitDamagesStunsPushesAndCuts()
+	{
+		RobotMember player = Fight();
+		RobotMember enemy = Enemy();
+		MeleeObj blade = player.melees[0];
+		GameObj box = enemy.transform.Find("Shoulder/box").GetComponent<GameObj>();
+		Impact impact = blade.gameObject.AddComponent<Impact>();
+		impact.with = box.collider;
+		float health = enemy.health;
+		Vector3 swing = Vector3.forward * 1700;
+		Swing(blade.collider, box.transform, swing);
+		Assert.Equal(health, enemy.health);
+
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 200 0 3");
+		float rate = player.animSet.playingAnim.GetDamageRate();
+		Swing(blade.collider, box.transform, swing);
+		float damage = 0.04f * impact.force.magnitude * blade.Difficult * rate * blade.baseDamage * 3;
+		Assert.True(damage > 1);
+		Assert.Equal(health - damage, enemy.health, 3);
+		Assert.False(enemy.bodyMove.CanMove());
+		Assert.True(box.collider.attachedRigidbody.velocity.z > 0);
+		Assert.NotNull(Find<HitText>(h => h.gameObject.activeInHierarchy && h.GetComponent<TextMesh>().text == damage.ToString("F1")));
+		BodyObj piece = Find<BodyObj>(b => b.preCutObj == box);
+		Assert.NotNull(piece);
+		Assert.NotEmpty(piece.GetComponent<MeshFilter>().mesh.vertices);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 4: Q fires the cannon for fuel (its ball flies) and runs the thrust; C held opens the shield
+	// solid, drains power and closes it when power runs out; a shot without fuel is refused.
+	[Fact]
+	public void WeaponsFireAndShieldDrainsPower()
+	{
+		RobotMember player = Fight("enemy/boss/boss");
+		Enemy();
+		Host.Frames(60);
+		float fuel = player.fuel;
+		Host.Exec("key Q");
+		CannonBall ball = Find<CannonBall>(b => b.teamMember == player);
+		Assert.True(player.fuel <= fuel - 20);
+		Vector3 from = ball.transform.position;
+		Host.Frames(2);
+		Assert.True(Vector3.Distance(from, ball.transform.position) > 0.5f);
+
+		EnergyShield shield = player.shields[0].energy;
+		player.power = 10;
+		Host.Exec("keydown C");
+		Assert.True(shield.enabled);
+		Assert.False(shield.collider.isTrigger);
+		float power = player.power;
+		Host.Frames(3);
+		Assert.True(player.power < power);
+		Assert.True(Until(() => !shield.enabled, 30));
+		Assert.Equal(0, player.power);
+		Assert.True(shield.collider.isTrigger);
+		Host.Exec("keyup C");
+
+		Host.Frames(60);
+		player.fuel = 1;
+		Func<int> balls = () => UnityEngine.Object.FindObjectsOfType(typeof(CannonBall)).Cast<CannonBall>().Count(b => b.teamMember == player);
+		int shot = balls();
+		Host.Exec("key Q");
+		Assert.Equal("Not Enough Fuel", Text("/UICamera/WarrningUI"));
+		Assert.Equal(shot, balls());
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 4: Q fires three rockets that fly and a machine gun that keeps firing while held; a rocket
+	// explodes on the enemy it meets.
+	[Fact]
+	public void RocketsAndMachineGunFly()
+	{
+		RobotMember player = Fight("enemy/gun/rocket");
+		RobotMember enemy = Enemy();
+		Host.Frames(90);
+		Host.Exec("keydown Q");
+		Host.Frames(5);
+		Host.Exec("keyup Q");
+		Rocket[] rockets = UnityEngine.Object.FindObjectsOfType(typeof(Rocket)).Cast<Rocket>().Where(r => r.teamMember == player).ToArray();
+		Assert.Equal(3, rockets.Length);
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(Bullet)).Cast<Bullet>().Count(b => b.teamMember == player) > 1);
+		Rocket rocket = rockets[0];
+		Vector3 from = rocket.transform.position;
+		Host.Frames(2);
+		Assert.True(Vector3.Distance(from, rocket.transform.position) > 0.3f);
+
+		rocket.rigidbody.velocity = Vector3.zero;
+		enemy.bodyMove.leg.position = rocket.transform.position;
+		Host.Frames(2);
+		Assert.False(rocket);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Issue 9: a cannon ball bursting on a stone beside an enemy takes baseDamage*Difficult/(0.1+distance)
+	// for the leg within its range; one bursting out of range takes nothing.
+	[Fact]
+	public void CannonBlastFallsOffWithDistance()
+	{
+		RobotMember player = Fight("enemy/boss/boss");
+		RobotMember enemy = Enemy();
+		Transform leg = enemy.bodyMove.leg;
+		float health = enemy.health;
+		foreach (float distance in new[] { 3f, 1.8f })
+		{
+			Host.Frames(60);
+			Host.Exec("key Q");
+			CannonBall ball = Find<CannonBall>(b => b.teamMember == player && b.enabled);
+			ball.rigidbody.velocity = Vector3.zero;
+			ball.transform.position = leg.position + Vector3.down * distance;
+			Find<BreakableItem>(b => true).transform.position = ball.transform.position + Vector3.down * 0.6f;
+			// The leg's bounds reach 0.3 below its centre: 3 below is out of the range of 2, 1.8 in it.
+			float expected = distance == 3 ? 0 : ball.baseDamage * ball.Difficult / (0.1f + distance);
+			Host.Frames(2);
+			Assert.False(ball);
+			Assert.Equal(health - expected, enemy.health, 4);
+			health = enemy.health;
+		}
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 5: a melee enemy picks the player, the nearest robot of the other team, walks up to it,
+	// attacks in melee range and shoves itself off when too close.
+	[Fact]
+	public void MeleeEnemyApproachesAttacksAndBacksOff()
+	{
+		RobotMember player = Fight();
+		RobotMember enemy = Enemy(still: false);
+		// Its first look, at its birth, found no robot of the other team; it looks again each second.
+		Assert.True(Until(() => enemy.GetComponent<RobotAI>().focusEnemy == player.bodyMove.leg, 40));
+		float start = Distance(player, enemy);
+		Assert.True(Until(() => Distance(player, enemy) < start - 1, 120));
+
+		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(3, 0, 0);
+		Assert.True(Until(() => enemy.animSet.playingAnim != null && enemy.animSet.playingAnim.boolAttack, 150));
+
+		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(0.5f, 0, 0);
+		enemy.bodyMove.legRigid.velocity = Vector3.zero;
+		Assert.True(Until(() => Distance(player, enemy) > 1, 10));
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 5: at level 2 a gun enemy's volley (a 4% chance a second for each weapon) sends its bullets
+	// from its weapons.
+	[Fact]
+	public void GunEnemyFiresVolleys()
+	{
+		RobotMember player = Fight(waveLevel: 1);
+		RobotMember enemy = Enemy(still: false);
+		Assert.NotEmpty(enemy.weapons);
+		Host.Frames(40);
+		for (int i = 0; i < 300; i++) enemy.SendMessage("ChangeMind");
+		Assert.True(Until(() => Find<BulletObj>(b => b.teamMember == enemy) != null, 30));
+		Assert.Same(player.bodyMove.leg, enemy.GetComponent<RobotAI>().focusEnemy);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 6: an enemy whose shoulder leaves the arena dies in the dead zone; the kill counts, Combo
+	// shows it, and its drop flies to the player and heals or refuels it on contact.
+	[Fact]
+	public void KillCountsAndItsDropFliesToThePlayer()
+	{
+		RobotMember player = Fight();
+		RobotMember enemy = Enemy();
+		enemy.transform.Find("Shoulder").position = new Vector3(100, 0, 0);
+		Host.Frames(2);
+		Assert.True(enemy.boolDie);
+		Assert.Equal(1, Account.Instance.enemyKilled);
+		Assert.Equal("Kill 1", Text("/UICamera/Combo"));
+
+		Collection drop = Find<Collection>(c => true);
+		player.health = player.maxHealth / 2;
+		player.fuel = 1;
+		float away = Vector3.Distance(drop.transform.position, player.bodyMove.leg.position);
+		Host.Frames(30);
+		Assert.True(Vector3.Distance(drop.transform.position, player.bodyMove.leg.position) < away);
+		Assert.True(Until(() => !drop, 150));
+		Assert.True(drop is Collection_HP ? player.health > player.maxHealth / 2 : player.fuel > 1);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 6: RandomBirth brings in a robot of the robots folder and, with a life left, another one
+	// 2 s after it dies; the pickups refill while the shoulder, not the leg, stays inside.
+	[Fact]
+	public void RandomBirthComesBackAndPickupsRefill()
+	{
+		RobotMember player = Fight();
+		Enemy();
+		RobotMember random = RobotList.Instance.redTeam.First(m => m.creator is RandomBirth);
+		Assert.StartsWith(GameSave.robotsDir, random.GetComponent<BodyState>().filename);
+		random.OnDie(true);
+		Assert.True(Until(() => RobotList.Instance.redTeam.Any(m => m.creator is RandomBirth), 150));
+
+		Transform shoulder = player.transform.Find("Shoulder");
+		Vector3 health = Host.Find("/Dynamic/Items/Items/HealthPickup").transform.position;
+		player.health = 10;
+		player.bodyMove.leg.position = health;
+		Host.Frames(3);
+		Assert.Equal(10, player.health);
+		shoulder.position = health;
+		Host.Frames(5);
+		Assert.Equal(player.maxHealth, player.health);
+
+		player.fuel = player.power = 1;
+		shoulder.position = Host.Find("/Dynamic/Items/Items/EnergyPickup").transform.position;
+		Host.Frames(5);
+		Assert.Equal(player.maxFuel, player.fuel);
+		Assert.True(player.power > player.maxPower / 2);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 8 and the help of job 9: the pause dialog's cancel resumes, retry reloads the level, and
+	// help reloads it with the fight tutorial again.
+	[Fact]
+	public void PauseDialogCancelRetryAndHelp()
+	{
+		Fight();
+		Host.Exec("tap /UICamera/RobotUI/ESC");
+		Assert.Equal(0, Time.timeScale);
+		Host.Exec("tap /UICamera/PauseDlg/Cancel");
+		Assert.False(PauseDlg.Instance.enabled);
+		Assert.False(Host.Find("/UICamera/PauseDlg/Cancel").activeInHierarchy);
+		Assert.Equal(1, Time.timeScale);
+
+		Host.Exec("tap /UICamera/RobotUI/ESC");
+		Host.Exec("tap /UICamera/PauseDlg/Retry");
+		Host.Frames(5);
+		Assert.Equal("Game 1", Application.loadedLevelName);
+		Assert.True(Host.Find("/UICamera/MainPanel/backBoard").activeInHierarchy);
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Frames(5);
+		Assert.False(HelpManager.Instance.enabled);
+
+		Host.Exec("tap /UICamera/RobotUI/ESC");
+		Host.Exec("tap /UICamera/PauseDlg/Help");
+		Host.Frames(5);
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Frames(5);
+		Assert.True(HelpManager.Instance.enabled);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 8: the player's death shows the retry dialog; double coins come back unpaid, retry reloads
+	// the level, and after a second loss the lab button goes to the lab.
+	[Fact]
+	public void LosingShowsRetryDialog()
+	{
+		RobotMember player = Fight();
+		Enemy();
+		for (int round = 0; round < 2; round++)
+		{
+			player.transform.Find("Shoulder").position = new Vector3(100, 0, 0);
+			Assert.True(Until(() => ScoreDlg.Instance.enabled, 200));
+			Assert.Equal("Retry Level 1", ScoreDlg.Instance.title.text);
+			Assert.True(Host.Find("/UICamera/ScoreDlg/Retry").activeInHierarchy);
+			if (round == 1) break;
+			Host.Exec("tap /UICamera/ScoreDlg/Double");
+			Assert.False(CrossScene.Instance.DoubleCoins);
+			Assert.True(Host.Find("/UICamera/ScoreDlg/Double").activeInHierarchy);
+			Host.Exec("tap /UICamera/ScoreDlg/Retry");
+			Host.Frames(5);
+			Assert.Equal("Game 1", Application.loadedLevelName);
+			Host.Exec("tap /UICamera/MainPanel/backBoard");
+			Host.Frames(5);
+			player = RobotUI.Instance.member;
+		}
+		Host.Exec("tap /UICamera/ScoreDlg/Lab");
+		Host.Frames(5);
+		Assert.Equal("ManEditor", Application.loadedLevelName);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Job 9: level 3 points to the lab unless the lab's help is done; level 2 shows the change-hammer
+	// help after 10 s, whose end asks the lab for its change-robot help.
+	[Fact]
+	public void TutorialsLeadToTheLab()
+	{
+		Fight(waveLevel: 2);
+		Assert.True(HelpManager.Instance.enabled);
+		Host.Exec("tap /UICamera/Next");
+		Host.Frames(5);
+		Assert.Equal("ManEditor", Application.loadedLevelName);
+
+		Game.Start();
+		GameSave.Instance.WriteFile("/needEditorHelp", false);
+		GameSave.Instance.WriteFile("/waveLevel", 2);
+		Host.Frames(5);
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Frames(5);
+		for (int i = 0; i < 3; i++) Host.Exec("tap /UICamera/Next");
+		Host.Frames(10);
+		Assert.False(HelpManager.Instance.enabled);
+
+		Fight(waveLevel: 1);
+		Enemy();
+		Assert.False(HelpManager.Instance.enabled);
+		Assert.True(Until(() => HelpManager.Instance.enabled, 400));
+		Host.Exec("tap /UICamera/Next");
+		Host.Frames(5);
+		Assert.Equal("ManEditor", Application.loadedLevelName);
+		bool changeRobot = false;
+		GameSave.Instance.ReadFile("/ChangeRobot_needHelp", ref changeRobot);
+		Assert.True(changeRobot);
 		Assert.Empty(EngineHost.exceptions);
 	}
 }

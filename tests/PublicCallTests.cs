@@ -130,4 +130,49 @@ public class PublicCallTests
 		Assert.Equal(new Vector3(1, 5, 0), handed[5].transform.GetChild(1).position);
 		Assert.Equal(Vector3.zero, handed[5].transform.GetChild(0).rigidbody.velocity);
 	}
+
+	[Fact]
+	public void LangReadsTheEnglishTableAndLogsAMissingKey()
+	{
+		Game.Start();
+		List<string> log = CaptureLog();
+		Assert.Equal("Drag the belt sideways to look through the parts.", Lang.W("Structure.Belt"));
+		Assert.Null(Lang.W("help.belt"));
+		Assert.Contains("Error: key=help.belt not exists!!!", log);
+	}
+
+	[Fact]
+	public void PromptDlgShowsPausesAndOKRunsTheCallback()
+	{
+		Game.Start("ManEditor");
+		Host.Frames(5);
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Exec("tap /UICamera/QuestionDlg/Cancel");
+		bool ok = false;
+		PromptDlg.Instance.Show("Saved", "Your robot is saved.").cbOnOK = () => ok = true;
+		Assert.Equal("Your robot is saved.", Host.Find("/UICamera/PromptDlg/content").GetComponent<TextMesh>().text);
+		Assert.Equal(0, Time.timeScale);
+		Assert.True(BackMask.Instance.renderer.enabled);
+		Host.Exec("tap /UICamera/PromptDlg/OK");
+		Assert.True(ok);
+		Assert.False(Host.Find("/UICamera/PromptDlg/OK").activeInHierarchy);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(BackMask.Instance.renderer.enabled);
+		Assert.Empty(EngineHost.exceptions);
+	}
+
+	[Fact]
+	public void RobotPartsCopiesAKnownPartAndLogsAnUnknownOne()
+	{
+		Game.Start("Game 1");
+		List<string> log = CaptureLog();
+		RobotParts parts = UnityEngine.Object.FindObjectOfType<RobotParts>();
+		GameObject hammer = parts.CreatePrefab("hammer");
+		Assert.Equal("hammer(Clone)", hammer.name);
+		Assert.True(hammer.activeInHierarchy);
+		Assert.Equal(Vector3.zero, hammer.transform.position);
+		Assert.NotNull(hammer.GetComponent<MeleeObj>());
+		Assert.Null(parts.CreatePrefab("laser"));
+		Assert.Contains("没有这种类型的物体，无法创建：laser", log);
+	}
 }

@@ -144,11 +144,9 @@ namespace UnityEngine
 				if (!mb.live) continue;
 				CallIf(mb, "OnRenderObject");
 				Camera cam = mb.GetComponent<Camera>();
-				if (cam && cam.enabled && Find(mb.GetType(), "OnRenderImage") != null)
-				{
-					var source = new RenderTexture(Screen.width, Screen.height, 24);
-					Invoke(mb, Find(mb.GetType(), "OnRenderImage"), new object[] { source, null });
-				}
+				// OnRenderImage takes two arguments, so Find (messages, 0 or 1 argument) does not see it.
+				MethodInfo image = cam && cam.enabled ? mb.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) : null;
+				if (image != null) Invoke(mb, image, new object[] { new RenderTexture(Screen.width, Screen.height, 24), null });
 			}
 		}
 
