@@ -34,7 +34,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return States.Find(s => s.name == name); } }
 		public bool isPlaying { get { return States.Exists(s => s.enabled); } }
-		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{

@@ -16,12 +16,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get { return (Keyframe[])k.Clone(); } set { k = (value ?? new Keyframe[0]).OrderBy(x => x.time).ToArray(); } }
 		public int length { get { return k.Length; } }
 
-		public int AddKey(Keyframe key)
-		{
-			keys = k.Append(key).ToArray();
-			return Array.IndexOf(k, key);
-		}
-
 		public float Evaluate(float time)
 		{
 			if (k.Length == 0) return 0f;

@@ -14,7 +14,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; private set; }
 		public float length { get { return clip.length; } }
-		public float normalizedTime { get { return length > 0 ? time / length : 0; } set { time = value * length; } }
 
 		internal void Stop() { enabled = false; time = 0; dir = 1; }
 

@@ -79,7 +79,6 @@ namespace UnityEngine
 		public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
 		public static void Press(KeyCode key) { Input.SetKey(key, true); }
 		public static void Release(KeyCode key) { Input.SetKey(key, false); }
-		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 
 		public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
 		internal bool activeSelfValue = true, keep, isPrefab;
 		public int layer;
 		public string tag = "Untagged";
-		public bool isStatic;
 
 		public GameObject() : this("New Game Object") { }
 		public GameObject(string name, params Type[] types)
@@ -112,7 +111,6 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			return EngineHost.Objects().Where(g => g.tag == tag && g.activeInHierarchy && !g.isPrefab).ToArray();

@@ -1,4 +1,4 @@
-// Stand-in for the engine's Input, fed by the host or a test through EngineHost (mouse, keys, axes).
+// Stand-in for the engine's Input, fed by the host or a test through EngineHost (mouse and keys).
 // "Mouse X"/"Mouse Y" are the pointer's movement over the last frame times the engine's default 0.1.
 using System.Collections.Generic;
 
@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Vector3 lastMouse, mouseDelta;
 
 		public static Vector3 mousePosition { get; internal set; }
@@ -21,7 +20,6 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return upFrame.TryGetValue(key, out int f) && f == Time.frameCount; }
 		public static float GetAxis(string axisName)
 		{
-			if (axes.TryGetValue(axisName, out float v)) return v;
 			if (axisName == "Mouse X") return mouseDelta.x * 0.1f;
 			if (axisName == "Mouse Y") return mouseDelta.y * 0.1f;
 			return 0;
@@ -35,12 +33,11 @@ namespace UnityEngine
 			else { held.Remove(key); upFrame[key] = Time.frameCount + 1; }
 		}
 		internal static void BeginFrame() { mouseDelta = mousePosition - lastMouse; lastMouse = mousePosition; }
-		internal static void Reset() { held.Clear(); downFrame.Clear(); upFrame.Clear(); axes.Clear(); mousePosition = lastMouse = mouseDelta = Vector3.zero; }
+		internal static void Reset() { held.Clear(); downFrame.Clear(); upFrame.Clear(); mousePosition = lastMouse = mouseDelta = Vector3.zero; }
 	}
 
 	public struct Touch
 	{
-		public int fingerId;
 		public Vector2 position, deltaPosition;
 		public TouchPhase phase;
 	}

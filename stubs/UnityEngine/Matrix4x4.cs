@@ -31,19 +31,7 @@ namespace UnityEngine
                 m33 = 1f
             };
         }
-        // OpenGL clip space: camera looks down -z, depth maps to [-1, 1].
-        public static Matrix4x4 Perspective(float fov, float aspect, float near, float far)
-        {
-            float c = 1f / MathF.Tan(fov * Mathf.Deg2Rad * 0.5f);
-            return new Matrix4x4 { m00 = c / aspect, m11 = c, m22 = -(far + near) / (far - near), m23 = -2f * far * near / (far - near), m32 = -1f };
-        }
-        public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float near, float far) => new Matrix4x4
-        {
-            m00 = 2f / (right - left), m03 = -(right + left) / (right - left), m11 = 2f / (top - bottom), m13 = -(top + bottom) / (top - bottom),
-            m22 = -2f / (far - near), m23 = -(far + near) / (far - near), m33 = 1f
-        };
 
-        public Matrix4x4 transpose { get { var t = new Matrix4x4(); for (int r = 0; r < 4; r++) for (int c = 0; c < 4; c++) t[r, c] = this[c, r]; return t; } }
         // Gauss-Jordan elimination with partial pivoting; a singular matrix gives zero.
         public Matrix4x4 inverse
         {

@@ -38,18 +38,5 @@ namespace UnityEngine
 			bounds = b;
 		}
 
-		// Each vertex gets the normalized sum of its triangles' area-weighted face normals (clockwise front faces).
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[verts.Length];
-			for (int i = 0; i + 2 < tris.Length; i += 3)
-			{
-				int a = tris[i], b = tris[i + 1], c = tris[i + 2];
-				Vector3 f = Vector3.Cross(verts[b] - verts[a], verts[c] - verts[a]);
-				n[a] += f; n[b] += f; n[c] += f;
-			}
-			for (int i = 0; i < n.Length; i++) n[i] = n[i].normalized;
-			norms = n;
-		}
 	}
 }
