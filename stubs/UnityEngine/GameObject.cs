@@ -110,11 +110,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return EngineHost.Objects().Where(g => g.tag == tag && g.activeInHierarchy && !g.isPrefab).ToArray();
-		}
 
 		internal override void DestroyNow()
 		{
