@@ -150,7 +150,7 @@ public class TimeAnimUI : MonoBehaviour
         b.transform.localRotation = Quaternion.Euler(-90, 0, 0);
         b.transform.localPosition = Vector3.Lerp(leftAnchor.localPosition, rightAnchor.localPosition, frame.time / TimeAnim.maxTimeLen);
 		b.transform.localScale = Vector3.one;
-		frameUIs.Add (b);
+		frameUIs.Insert (focusAnim.frames.IndexOf (frame), b);
 		
 		b.onReleaseButton = OnReleaseFrame;
         b.onClickButton += OnClickFrame;
@@ -247,8 +247,8 @@ public class TimeAnimUI : MonoBehaviour
 		if (focusAnim != null) {
             if (focusAnim.boolPlaying)
             {
-                // Button indices match frame indices because ShowAnim builds a button for each
-                // frame in order.
+                // Button indices match frame indices because AddFrame inserts each button at its
+                // frame's index.
                 if (focusAnim.currentIndex - 1 >= 0)
                     frameUIs[focusAnim.currentIndex - 1].renderer.material = normalFrameMat;
                 if (focusAnim.currentIndex < focusAnim.frames.Count)

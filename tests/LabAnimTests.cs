@@ -138,7 +138,14 @@ public class LabAnimTests
 		AnimSet set = OpenAnim();
 		Host.Exec("tap /UI/AnimSet/Attack1");
 		Host.Exec("tap " + bar);
-		Assert.Equal(new[] { 0, 0.3f, 0.6f, 1 }, set.timeAnims[3].frames.Select(f => f.time), new FloatEq());
+		Click((FramePoint(Shown().frames[2]) + FramePoint(Shown().frames[3])) / 2);
+		Assert.Equal(new[] { 0, 0.3f, 0.6f, 0.8f, 1 }, set.timeAnims[3].frames.Select(f => f.time), new FloatEq());
+		// Played, each frame's button lights in turn, the one added behind another too.
+		Host.Exec("tap /Camera Container/TimeAnimUI/Play");
+		var lit = new System.Collections.Generic.List<float>();
+		for (int i = 0; i < 100 && Shown().boolPlaying; i++, Host.Frames(1))
+			lit.AddRange(Object.FindObjectsOfType(typeof(DragButton)).Cast<DragButton>().Where(b => b.renderer.sharedMaterial == TimeAnimUI.Instance.highLightFrameMat).Select(b => ((AnimFrame)b.obj).time));
+		Assert.Equal(new[] { 0, 0.3f, 0.6f, 0.8f, 1 }, lit.Distinct(), new FloatEq());
 		Host.Exec("tap /UI/AnimSet/Move");
 		Assert.Same(set.walkAnim, Shown());
 		Assert.Equal(Host.Find("/UI/AnimSet/Move").transform.position.x, Host.Find("/UI/AnimSet/Rect").transform.position.x, 3);
@@ -171,7 +178,7 @@ public class LabAnimTests
 		Host.Frames(30);
 		set = GameObject.Find("/Body").GetComponent<AnimSet>();
 		Assert.Equal(new[] { "walk", "super", "0", "1", "2", "3" }, set.timeAnims.Select(a => a.name));
-		Assert.Equal(new[] { 0, 0.3f, 0.6f, 1 }, set.timeAnims[3].frames.Select(f => f.time), new FloatEq());
+		Assert.Equal(new[] { 0, 0.3f, 0.6f, 0.8f, 1 }, set.timeAnims[3].frames.Select(f => f.time), new FloatEq());
 		Assert.Equal(4, set.superAttack.allJoints.Count);
 		int box = set.superAttack.allJoints.IndexOf(GameObject.Find("/Body/box").GetComponent<Rotator>());
 		Assert.Equal(turned.eulerAngles, set.superAttack.frames[2].allJoints[box].angle);
