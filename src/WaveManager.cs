@@ -67,12 +67,13 @@ public class WaveManager : MonoBehaviour {
 		// The dialog shows the won level's number because waveLevel is incremented only
 		// afterwards. StartLevel runs on OK with the new level.
 		ScoreDlg.Instance.Show ("Win Level "+(waveLevel+1), true).cbOnOK = StartLevel;
+		// Paid before the increment, so the bonus is the won level's, as the dialog shows.
+		CrossScene.Instance.coins += Account.Instance.TotalWinBonus;
 		waveLevel ++;
 		GameSave.Instance.WriteFile ("/waveLevel", waveLevel);
 		foreach (var dynamic in GameObject.Find ("/Dynamic").GetComponentsInChildren<DynamicGenerator>()) {
 			dynamic.Generate ();
 		}
-		CrossScene.Instance.coins += Account.Instance.TotalWinBonus;
 	}
 	public void Loose()
 	{

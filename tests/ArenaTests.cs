@@ -57,7 +57,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 1: the last death of the wave shows the score dialog, pays the win bonus and saves the next
+	// Job 1: the last death of the wave shows the score dialog, pays the win bonus it shows and saves the next
 	// level; its next button starts level 2.
 	[Fact]
 	public void ClearingTheWaveWinsTheLevel()
@@ -71,6 +71,7 @@ public class ArenaTests
 		Assert.True(ScoreDlg.Instance.enabled);
 		Assert.Equal("Win Level 1", ScoreDlg.Instance.title.text);
 		Assert.True(CrossScene.Instance.coins > 0);
+		Assert.Equal(ScoreDlg.Instance.totalBonus.number, CrossScene.Instance.coins);
 		int saved = 0;
 		GameSave.Instance.ReadFile("/waveLevel", ref saved);
 		Assert.Equal(1, saved);
