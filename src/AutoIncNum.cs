@@ -31,9 +31,9 @@ public class AutoIncNum : MonoBehaviour {
   }
 
   void FixedUpdate () {
-    if (incTime != 0.0f && Time.time - startTime <= incTime) {
-      // Rounds up, so 100 over 0.5 s shows 50 after 0.25 s.
-      int i = Mathf.CeilToInt (number * (Time.time - startTime) / incTime);
+    if (incTime != 0.0f && Time.time - startTime <= incTime + Time.fixedDeltaTime) {
+      // Rounds up, so 100 over 0.5 s shows 50 after 0.25 s; the step past incTime shows number.
+      int i = Mathf.CeilToInt (number * Mathf.Min (1, (Time.time - startTime) / incTime));
       text.text = preText + i.ToString ();
     }
   }

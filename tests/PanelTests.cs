@@ -122,7 +122,7 @@ public class PanelTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// The score dialog's numbers stay hidden for 0.2 s, then count up to their value over 0.5 s.
+	// The score dialog's numbers stay hidden for 0.2 s, then count up to their value over 0.5 s and end on it.
 	[Fact]
 	public void ScoreNumbersCountUp()
 	{
@@ -136,6 +136,7 @@ public class PanelTests
 		for (int i = 0; i < 20; i++) { Host.Frames(1); shown.Add(kills.GetComponent<TextMesh>().text); }
 		Assert.True(kills.renderer.enabled);
 		Assert.Equal(new[] { "1", "2", "3" }, shown.Where(t => t != "").Distinct());
+		Assert.All(ScoreDlg.Instance.GetComponentsInChildren<AutoIncNum>(), n => Assert.Equal(n.number.ToString(), n.GetComponent<TextMesh>().text));
 		Assert.Empty(EngineHost.exceptions);
 	}
 
