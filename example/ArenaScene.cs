@@ -55,6 +55,7 @@ static partial class Scenes
 			p.tapText = Label("tapText", t, UIPos(480, 200, 0), "Tap to start").gameObject;
 			p.title = Label("title", t, UIPos(480, 420, 0), "Robot Lab").gameObject;
 			p.bar = Shape("bar", t, UIPos(480, 360, 0.1f), new Vector3(6, 0.1f, 0.1f));
+			Build.Add<AutoRot>(p.bar).speed = 0.05f;
 			p.copyRight = Label("copyRight", t, UIPos(480, 20, 0), "(c) Robot Lab").gameObject;
 		});
 
@@ -238,7 +239,7 @@ static partial class Scenes
 
 		// RandomBirth counts each death twice: three lives bring its robot back once.
 		GameObject random = Build.Obj("RandomBirth", null, new Vector3(-8, 0, 8));
-		Build.Add<RandomBirth>(random, b => { b.robotFile = ""; b.team = Team.Red; b.boolAI = true; b.lifeNum = 3; });
+		Build.Add<RandomBirth>(random, b => { b.robotFile = ""; b.team = Team.Red; b.lifeNum = 3; });
 
 		GameObject dead = Build.Box("DeadZone", null, new Vector3(0, 0, 0), new Vector3(60, 30, 60), "Ignore Raycast");
 		dead.collider.isTrigger = true;

@@ -8,7 +8,6 @@ static partial class Scenes
 	public static void Lab()
 	{
 		Common(lab: true);
-		uiCamera.GetComponentInChildren<CoinDlg>().account = coinsButton.GetComponentInChildren<TextMesh>();
 		LabWorld();
 		Transform ui = LabUI();
 		TitlePanel();
@@ -18,14 +17,14 @@ static partial class Scenes
 	static Transform labBelt, labTimeBar;
 	static TouchObj labPlayBtn;
 
-	// A unit-scaled object whose box mesh has the given size, for the pieces the scripts reset to scale one.
+	// A unit-scaled object whose box mesh has the given size, for the robot's parts and the pieces the scripts reset to scale one.
 	static GameObject SizedBox(string name, Transform parent, Vector3 pos, Vector3 size, string layer = null)
 	{
 		GameObject go = Build.Obj(name, parent, pos, layer);
 		Mesh box = Build.BoxMesh(), m = new Mesh { name = name };
 		Vector3[] v = box.vertices;
 		for (int i = 0; i < v.Length; i++) v[i] = Vector3.Scale(v[i], size);
-		m.vertices = v; m.normals = box.normals; m.uv = box.uv; m.triangles = box.triangles;
+		m.vertices = v; m.normals = box.normals; m.tangents = box.tangents; m.uv = box.uv; m.triangles = box.triangles;
 		m.RecalculateBounds();
 		Build.Add<MeshFilter>(go).sharedMesh = m;
 		Build.Add<MeshRenderer>(go).sharedMaterial = new Material(Shader.Find("Diffuse"));
@@ -134,8 +133,9 @@ static partial class Scenes
 			e.rotation = new Vector2(90, -10);
 			e.leftButton = TouchBox("Left", ui, UIPos(40, 320), new Vector3(0.4f, 0.6f, 0.1f));
 			e.rightButton = TouchBox("Right", ui, UIPos(920, 320), new Vector3(0.4f, 0.6f, 0.1f));
-			e.upButton = TouchBox("Up", ui, UIPos(480, 490), new Vector3(0.6f, 0.4f, 0.1f));
-			e.downButton = TouchBox("Down", ui, UIPos(480, 40), new Vector3(0.6f, 0.4f, 0.1f));
+			// Up and Down stand beside Left, off the centre lines where the rotate ball's knobs fall.
+			e.upButton = TouchBox("Up", ui, UIPos(40, 460), new Vector3(0.6f, 0.4f, 0.1f));
+			e.downButton = TouchBox("Down", ui, UIPos(40, 180), new Vector3(0.6f, 0.4f, 0.1f));
 			Hidden(e.leftButton); Hidden(e.rightButton); Hidden(e.upButton); Hidden(e.downButton);
 		});
 

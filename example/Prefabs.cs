@@ -53,7 +53,7 @@ static partial class Scenes
 	{
 		Cameras(lab);
 		CommonObjects();
-		Dialogs();
+		Dialogs(lab);
 		RobotPrefabs();
 	}
 
@@ -65,6 +65,8 @@ static partial class Scenes
 		GameObject main = Build.Obj("Main Camera", container.transform);
 		main.tag = "MainCamera";
 		mainCamera = Build.Add<Camera>(main);
+		// Its bloom hands the frame to the glass materials (the energy shield's, added with the parts) as their back surface.
+		Build.Add<BloomEffect>(main, b => { b.transparentCamera = mainCamera; b.glassMats = new List<Material>(); });
 
 		GameObject ui = Build.Obj("UICamera", null, new Vector3(0, 0, -1000), "UI");
 		uiCamera = Build.Add<Camera>(ui, c => { c.orthographic = true; c.orthographicSize = 3.2f; c.depth = 1; c.cullingMask = UIMask("3DUI", "UI"); });
@@ -121,7 +123,8 @@ static partial class Scenes
 		Build.Add<TestCase>(Label("TestCase", ui, UIPos(100, 500)).gameObject);
 
 		GameObject helpGo = Build.Obj("HelpManager", ui, UIPos(480, 320, 2), "FocusUI");
-		GameObject infor = Build.Obj("Infor", null, default(Vector3), "FocusUI");
+		// Where the focus camera shows it: a page text with no object to follow stays there.
+		GameObject infor = Build.Obj("Infor", null, helpGo.transform.position, "FocusUI");
 		Build.Add<TextMesh>(infor); Build.Add<MeshRenderer>(infor);
 		help = Build.Add<HelpManager>(helpGo, h =>
 		{
@@ -131,8 +134,9 @@ static partial class Scenes
 		});
 	}
 
-	// Dialogs on the Popup layer, in front of the UI camera; their buttons sit before their backs.
-	static void Dialogs()
+	// Dialogs on the Popup layer, in front of the UI camera and the title panel; their buttons sit before their backs.
+	// The lab's coin dialog writes the coins on the Coins button; the arena's on its own label.
+	static void Dialogs(bool lab)
 	{
 		Transform ui = uiCamera.transform;
 		GameObject mask = Build.Box("BackMask", ui, UIPos(480, 320, 8), new Vector3(9.6f, 6.4f, 0.01f), "Popup");
@@ -164,11 +168,11 @@ static partial class Scenes
 		{
 			d.doubleCoinBtn = Button("DoubleCoin", coin.transform, new Vector3(-0.25f, -0.3f, -1), "Popup", new Vector3(0.3f, 0.2f, 0.5f));
 			d.cancelBtn = Button("Cancel", coin.transform, new Vector3(0.25f, -0.3f, -1), "Popup", new Vector3(0.3f, 0.2f, 0.5f));
-			d.account = Label("account", coin.transform, new Vector3(0, 0.1f, -1));
+			d.account = lab ? coinsButton.GetComponentInChildren<TextMesh>() : Label("account", coin.transform, new Vector3(0, 0.1f, -1));
 		});
 	}
 
-	static GameObject Dialog(string name) { return Build.Box(name, uiCamera.transform, UIPos(480, 320, 6), new Vector3(4, 3, 0.1f), "Popup"); }
+	static GameObject Dialog(string name) { return Build.Box(name, uiCamera.transform, UIPos(480, 320, 2), new Vector3(4, 3, 0.1f), "Popup"); }
 
 	// Awake runs on the active dialog; Show turns its back and children on.
 	static void HideDialog(GameObject dlg)
@@ -189,13 +193,14 @@ static partial class Scenes
 		m.objtype = m is BulletObj ? GameObjType.Bullet : GameObjType.Melee;
 	}
 
-	// A part: a box with its GameObj and AttachObj; points are local attach slots on its faces.
+	// A part: a box of its size at scale 1 with its GameObj and AttachObj; points are attach slots on
+	// the faces of the unit box, which the size scales.
 	static T Part<T>(string name, Vector3 size, string title, int stock, int coins, float weight, System.Action<T> set = null, params Vector3[] points) where T : GameObj
 	{
-		GameObject go = Build.Box(name, null, default(Vector3), size);
+		GameObject go = SizedBox(name, null, default(Vector3), size);
 		T part = Build.Add(go, set);
 		Build.Add<AttachObj>(go, a => { a.title = title; a.defaultNum = stock; a.coinCost = coins; a.weight = weight; });
-		foreach (Vector3 p in points) Point(go.transform, p);
+		foreach (Vector3 p in points) Point(go.transform, Vector3.Scale(p, size));
 		EngineHost.MakePrefab(go);
 		return part;
 	}
@@ -209,12 +214,12 @@ static partial class Scenes
 	}
 
 	// Kept far below the arena: each weapon's warm-up copy (Weapon.Start) appears where the prefab is.
-	static T Bullet<T>(string name, float size, float range) where T : BulletObj
+	static T Bullet<T>(string name, float size, float range, GameObject explosion = null) where T : BulletObj
 	{
 		GameObject go = Build.Box(name, null, new Vector3(0, -100, 0), Vector3.one * size, "Bullet");
 		Build.Add<Rigidbody>(go);
 		if (typeof(T) == typeof(Rocket)) Build.Add<ConstantForce>(go, f => { f.relativeForce = Vector3.forward * 5; f.enabled = false; });
-		return Build.Add<T>(EngineHost.MakePrefab(go), b => { Sounds(b); b.soundPrefab = Sound(name + "Sound"); b.explosion = Effect(name + "Explosion"); b.damageRange = range; b.baseDamage = 5; });
+		return Build.Add<T>(EngineHost.MakePrefab(go), b => { Sounds(b); b.soundPrefab = Sound(name + "Sound"); b.explosion = explosion ?? Effect(name + "Explosion"); b.damageRange = range; b.baseDamage = 5; });
 	}
 
 	static Vector3[] Faces(float x, float y, float z) { return new[] { new Vector3(x, 0, 0), new Vector3(-x, 0, 0), new Vector3(0, y, 0), new Vector3(0, 0, z), new Vector3(0, 0, -z) }; }
@@ -222,15 +227,22 @@ static partial class Scenes
 	// The body (Leg carrying Shoulder) and the parts, named as the robot files name them.
 	static void RobotPrefabs()
 	{
+		// The blast that a dying robot and a bursting cannon ball leave, kept far below like the bullets: a
+		// trigger sphere whose ForceWave pushes the bodies in it.
+		GameObject blast = Effect("explosion");
+		blast.transform.position = new Vector3(0, -100, 0);
+		blast.layer = LayerMask.NameToLayer("Ignore Raycast");
+		Build.Add<SphereCollider>(blast, c => { c.isTrigger = true; c.radius = 2; });
+		Build.Add<ForceWave>(blast);
 		GameObject body = Build.Obj("Body");
 		body.tag = "Body";
-		GameObject leg = Build.Box("Leg", body.transform, new Vector3(0, 0.3f, 0), new Vector3(1, 0.6f, 1));
+		GameObject leg = SizedBox("Leg", body.transform, new Vector3(0, 0.3f, 0), new Vector3(1, 0.6f, 1));
 		Build.Add<Rigidbody>(leg);
 		Build.Add<ConfigurableJoint>(leg, j => { j.slerpDrive = new JointDrive { mode = JointDriveMode.Position, positionSpring = 6000, maximumForce = float.PositiveInfinity }; });
 		Build.Add<LegRotator>(leg);
 		ConnectParts legPart = Build.Add<ConnectParts>(leg, c => { c.baseHpAdd = 50; c.basePowerAdd = 100; c.baseFuelAdd = 100; });
 		AttachObj legObj = Build.Add<AttachObj>(leg, a => { a.title = "Leg"; a.weight = 0; a.boolCanScale = false; });
-		GameObject shoulder = Build.Box("Shoulder", body.transform, new Vector3(0, 0.8f, 0), new Vector3(1.2f, 0.4f, 0.6f));
+		GameObject shoulder = SizedBox("Shoulder", body.transform, new Vector3(0, 0.8f, 0), new Vector3(1.2f, 0.4f, 0.6f));
 		Build.Add<Rigidbody>(shoulder);
 		Build.Add<ConfigurableJoint>(shoulder, j => { j.connectedBody = leg.rigidbody; j.axis = Vector3.forward; j.slerpDrive = new JointDrive { mode = JointDriveMode.Position, positionSpring = 6000, maximumForce = float.PositiveInfinity }; });
 		Build.Add<Rotator>(shoulder).boolRecord = false;
@@ -239,11 +251,11 @@ static partial class Scenes
 		legObj.ChangeBindPos(shoulderObj, shoulder.transform.position);
 		shoulderObj.attachRotInParent = shoulderObj.bindRotInParent;
 		legObj.sons.Add(shoulderObj);
-		foreach (Vector3 p in Faces(0.5f, 0.5f, 0.5f)) Point(shoulder.transform, p);
+		foreach (Vector3 p in Faces(0.6f, 0.2f, 0.3f)) Point(shoulder.transform, p);
 		GameObject super = Build.Obj("SuperParticle", body.transform);
 		Build.Add<ParticleSystem>(super); Build.Add<MeshRenderer>(super);
 		Build.Add<BodyState>(body, b => b.filename = b.robotType = b.creatorName = "");
-		Build.Add<RobotMember>(body, m => { m.superParticle = super.transform; m.explosion = Effect("explosion"); });
+		Build.Add<RobotMember>(body, m => { m.superParticle = super.transform; m.explosion = blast; });
 		Build.Add<AnimSet>(body, a => { a.animLerpCurve = Build.Linear(); a.damageCurve = Build.Linear(); });
 		Build.Add<RobotMove>(body).enabled = false;
 		robotObjSelect.bodyPrefab = EngineHost.MakePrefab(body);
@@ -255,10 +267,10 @@ static partial class Scenes
 		common.Add(Part<MeleeObj>("hammer", new Vector3(0.5f, 0.5f, 0.8f), "Hammer", 0, 30, 10, m => { Sounds(m); m.baseDamage = 15; m.baseBreakRate = 5; m.shieldBreakRate = 10; }).gameObject);
 
 		weapon.Add(Part<Weapon>("gun", new Vector3(0.2f, 0.2f, 0.8f), "Gun", 1, 30, 8, w => { w.bulletType = Bullet<Bullet>("bullet", 0.1f, 0.5f).gameObject; w.strength = 5; w.baseBreakRate = 2; }).gameObject);
-		weapon.Add(Part<Cannon>("cannon", new Vector3(0.4f, 0.4f, 1), "Cannon", 0, 60, 15, w => { w.bulletType = Bullet<CannonBall>("cannonball", 0.3f, 2).gameObject; w.strength = 20; w.bulletSpeed = 20; w.shootElapse = 2; w.energyCost = 20; }).gameObject);
+		weapon.Add(Part<Cannon>("cannon", new Vector3(0.4f, 0.4f, 1), "Cannon", 0, 60, 15, w => { w.bulletType = Bullet<CannonBall>("cannonball", 0.3f, 2, blast).gameObject; w.strength = 20; w.bulletSpeed = 20; w.shootElapse = 2; w.energyCost = 20; }).gameObject);
 		weapon.Add(Part<MachineGun>("machinegun", new Vector3(0.25f, 0.25f, 0.9f), "Machine gun", 0, 50, 10, w => { w.bulletType = Bullet<Bullet>("mgbullet", 0.08f, 0.3f).gameObject; w.strength = 2; w.shootElapse = 0.1f; w.energyCost = 1; w.keyCode = KeyCode.Q; }).gameObject);
 		weapon.Add(Part<RocketLauncher>("rocketlauncher", new Vector3(0.4f, 0.3f, 0.7f), "Rocket launcher", 0, 80, 15, w => { w.bulletType = Bullet<Rocket>("rocket", 0.15f, 1.5f).gameObject; w.strength = 10; w.shootElapse = 3; w.energyCost = 30; }).gameObject);
-		GameObject piece = Build.Box("whippiece", null, default(Vector3), new Vector3(0.15f, 0.15f, 0.4f));
+		GameObject piece = SizedBox("whippiece", null, default(Vector3), new Vector3(0.15f, 0.15f, 0.4f));
 		Build.Add<Rigidbody>(piece);
 		Build.Add<MeleeObj>(piece, m => { Sounds(m); m.baseDamage = 3; m.baseBreakRate = 3; });
 		Build.Add<AttachObj>(piece, a => { a.title = "Whip"; a.weight = 0; a.boolCanScale = false; });
@@ -267,10 +279,11 @@ static partial class Scenes
 		core.Add(Part<ConnectParts>("battery", new Vector3(0.4f, 0.6f, 0.4f), "Battery", 1, 20, 6, c => { c.baseHpAdd = 5; c.basePowerAdd = 50; }, Faces(0.5f, 0.5f, 0.5f)).gameObject);
 		core.Add(Part<ConnectParts>("fueltank", new Vector3(0.5f, 0.5f, 0.5f), "Fuel tank", 1, 20, 6, c => { c.baseHpAdd = 5; c.baseFuelAdd = 50; }, Faces(0.5f, 0.5f, 0.5f)).gameObject);
 		Thrust thrust = Part<Thrust>("thrust", new Vector3(0.3f, 0.3f, 0.6f), "Thrust", 0, 40, 5, t => { t.bulletType = Bullet<Bullet>("flame", 0.2f, 0.5f).gameObject; t.strength = 50; t.energyCost = 0.2f; t.keyCode = KeyCode.Space; });
-		Build.Add<ParticleSystem>(Build.Obj("particle", thrust.transform, new Vector3(0, 0, -0.5f)));
+		Build.Add<ParticleSystem>(Build.Obj("particle", thrust.transform, new Vector3(0, 0, -0.3f)));
 		core.Add(thrust.gameObject);
 		ShieldLauncher shield = Part<ShieldLauncher>("shield", new Vector3(0.3f, 0.3f, 0.3f), "Shield", 0, 50, 8, l => l.breakSound = Sound("shieldBreak"));
-		GameObject energy = Build.Box("EnergyShield", shield.transform, new Vector3(0, 0, 2), new Vector3(8, 8, 0.3f));
+		GameObject energy = Build.Box("EnergyShield", shield.transform, new Vector3(0, 0, 0.6f), new Vector3(2.4f, 2.4f, 0.09f));
+		mainCamera.GetComponent<BloomEffect>().glassMats.Add(energy.renderer.sharedMaterial = new Material(Shader.Find("Glass")));
 		shield.energy = Build.Add<EnergyShield>(energy, e => e.objtype = GameObjType.Shield);
 		core.Add(shield.gameObject);
 		Sight sight = Part<Sight>("sight", new Vector3(0.2f, 0.2f, 0.3f), "Sight", 0, 30, 2);
@@ -320,8 +333,10 @@ static partial class Scenes
 			Vector3 side = parent.transform.TransformDirection(faces[w[2]]);
 			GameObject go = RobotObjSelectUI.Instance.CreatePrefab(w[0]);
 			go.name = w[0];
-			go.transform.rotation = Quaternion.LookRotation(side, Mathf.Abs(side.y) > 0.9f ? Vector3.forward : Vector3.up);
-			go.transform.position = parent.transform.TransformPoint(faces[w[2]] * 0.5f) + side * go.transform.lossyScale.z * 0.5f;
+			// A sight's up, along which the weapons aim, is the robot's ahead (+x).
+			go.transform.rotation = Quaternion.LookRotation(side, w[0] == "sight" ? Vector3.right : Mathf.Abs(side.y) > 0.9f ? Vector3.forward : Vector3.up);
+			Vector3 half = parent.GetComponent<MeshFilter>().sharedMesh.bounds.extents;
+			go.transform.position = parent.transform.TransformPoint(Vector3.Scale(faces[w[2]], half)) + side * go.GetComponent<MeshFilter>().sharedMesh.bounds.extents.z;
 			// As SelectItem.CreateParts puts a part from the belt on the robot.
 			AttachObj ao = go.GetComponent<AttachObj>();
 			parent.ChangeBindPos(ao, go.transform.position);

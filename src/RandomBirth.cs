@@ -57,6 +57,7 @@ public class RandomBirth : NetBirthPoint
         RobotMember robotMember = body.GetComponent<RobotMember>();
         if (boolCameraFollow) RobotUI.Instance.member = robotMember;
         robotMember.boolAI = true;
+        robotMember.bodyMove.boolControl = false;
     }
 
     public override void OnBirthRobotDie(RobotMember member)

@@ -286,7 +286,8 @@ public class ArenaTests
 	}
 
 	// Issue 9: a cannon ball bursting on a stone beside an enemy takes baseDamage*Difficult/(0.1+distance)
-	// for the leg within its range; one bursting out of range takes nothing.
+	// for the leg within its range, and its blast (ForceWave) pushes the leg away; one bursting out of range
+	// does nothing.
 	[Fact]
 	public void CannonBlastFallsOffWithDistance()
 	{
@@ -307,6 +308,7 @@ public class ArenaTests
 			Host.Frames(2);
 			Assert.False(ball);
 			Assert.Equal(health - expected, enemy.health, 4);
+			Assert.Equal(expected > 0, leg.rigidbody.velocity.y > 0);
 			health = enemy.health;
 		}
 		Assert.Empty(EngineHost.exceptions);
@@ -372,8 +374,9 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 6: RandomBirth brings in a robot of the robots folder and, with a life left, another one
-	// 2 s after it dies; the pickups refill while the shoulder, not the leg, stays inside.
+	// Job 6: RandomBirth brings in a robot of the robots folder, driven by one RobotAI and, with a life
+	// left, another one 2 s after it dies, which the player's controls leave alone; the pickups refill
+	// while the shoulder, not the leg, stays inside.
 	[Fact]
 	public void RandomBirthComesBackAndPickupsRefill()
 	{
@@ -381,8 +384,11 @@ public class ArenaTests
 		Enemy();
 		RobotMember random = RobotList.Instance.redTeam.First(m => m.creator is RandomBirth);
 		Assert.StartsWith(GameSave.robotsDir, random.GetComponent<BodyState>().filename);
+		Assert.Single(random.GetComponents<RobotAI>());
 		random.OnDie(true);
 		Assert.True(Until(() => RobotList.Instance.redTeam.Any(m => m.creator is RandomBirth), 150));
+		Host.Frames(1);
+		Assert.Same(player, RobotUI.Instance.member);
 
 		Transform shoulder = player.transform.Find("Shoulder");
 		Vector3 health = Host.Find("/Dynamic/Items/Items/HealthPickup").transform.position;

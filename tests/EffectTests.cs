@@ -1,31 +1,22 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class EffectTests
 {
-	// The host's render step: a camera's bloom hands the frame to the glass materials as their back
-	// surface and stays on (the frame is ARGB32); AutoRot turns its object by speed radians per draw.
+	// The host's render step: the main camera's bloom hands the frame to the glass materials (the energy
+	// shield's) as their back surface and stays on (the frame is ARGB32); the title bar's AutoRot turns it
+	// by speed radians per draw.
 	[Fact]
 	public void RenderStepRunsBloomAndAutoRot()
 	{
 		Game.Start("Game 1");
-		var glass = new Material(Shader.Find("Glass"));
-		GameObject cam = Build.Obj("BloomCamera");
-		Build.Add<Camera>(cam);
-		BloomEffect bloom = Build.Add<BloomEffect>(cam, b =>
-		{
-			b.transparentCamera = CommonPrefabs.Instance.cameraMain;
-			b.glassMats = new List<Material> { glass };
-			b.boolColorCorrection = true;
-			b.redChannel = b.greenChannel = b.blueChannel = Build.Linear();
-		});
-		AutoRot rot = Build.Add<AutoRot>(Build.Box("Spinner"), r => r.speed = 0.1f);
+		BloomEffect bloom = CommonPrefabs.Instance.cameraMain.GetComponent<BloomEffect>();
+		AutoRot rot = Host.Find("/UICamera/MainPanel/bar").GetComponent<AutoRot>();
 		Host.Frames(3);
-		var back = (RenderTexture)glass.GetTexture("_BackSurface");
+		var back = (RenderTexture)bloom.glassMats[0].GetTexture("_BackSurface");
 		Assert.Equal((960, 640, RenderTextureFormat.ARGB32), (back.width, back.height, back.format));
 		Assert.True(bloom.enabled);
-		Assert.Equal(0.3f * Mathf.Rad2Deg, rot.transform.eulerAngles.y, 3);
+		Assert.Equal(3 * rot.speed * Mathf.Rad2Deg, rot.transform.eulerAngles.y, 3);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

@@ -207,7 +207,7 @@ public class LabTests
 		Assert.True(Belt.Instance.enabled);
 
 		Transform top = Body.transform.Find("Shoulder/box");
-		DropItem("box", Host.ScreenPoint(top.GetComponentsInChildren<AttachPoint>().First(a => a.transform.localPosition.z > 0.4f).gameObject));
+		DropItem("box", Host.ScreenPoint(top.GetComponentsInChildren<AttachPoint>().First(a => a.transform.localPosition.z > 0.2f).gameObject));
 		Assert.Equal(parts + 1, Parts().Length);
 		Assert.NotNull(top.Find("box"));
 		Assert.Equal(3, PartsSelect.Instance.partsNumDict["box"]);
@@ -280,18 +280,21 @@ public class LabTests
 		Tap("/Body/Shoulder/box/meshcollider", 20);
 		GameObject box = Host.Find("/RotateBall/ScaleBox");
 		Assert.True(box.activeInHierarchy);
-		// Grabbed off its centre and pulled outward, the box grows the part; far out it stops at 2.
+		// Grabbed off its centre and pulled outward, the box grows the part; pushed in it stops at 1.
 		Vector3 p = Host.ScreenPoint(box);
 		DragAt(p.x - 8, p.y + 8, -200, 200);
 		Assert.InRange(top.scale, 1.1f, 1.99f);
-		DragAt(p.x - 8, p.y + 8, -600, 600);
-		Assert.Equal(2, top.scale);
 		DragAt(p.x - 8, p.y + 8, 600, -600);
 		Assert.Equal(1, top.scale);
 
 		Tap("/Body/Shoulder/meshcollider");
 		Assert.Equal("Shoulder", AttachObj.focusObj.name);
 		Assert.False(box.activeInHierarchy);
+
+		// Far out it stops at 2 (the grown part then hides the box and the shoulder).
+		Tap("/Body/Shoulder/box/meshcollider", 20);
+		DragAt(p.x - 8, p.y + 8, -1000, 1000);
+		Assert.Equal(2, top.scale);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

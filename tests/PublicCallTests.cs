@@ -144,10 +144,9 @@ public class PublicCallTests
 	[Fact]
 	public void PromptDlgShowsPausesAndOKRunsTheCallback()
 	{
+		// Shown over the title panel, in front of it.
 		Game.Start("ManEditor");
 		Host.Frames(5);
-		Host.Exec("tap /UICamera/MainPanel/backBoard");
-		Host.Exec("tap /UICamera/QuestionDlg/Cancel");
 		bool ok = false;
 		PromptDlg.Instance.Show("Saved", "Your robot is saved.").cbOnOK = () => ok = true;
 		Assert.Equal("Your robot is saved.", Host.Find("/UICamera/PromptDlg/content").GetComponent<TextMesh>().text);
