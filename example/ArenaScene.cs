@@ -259,7 +259,8 @@ static partial class Scenes
 
 	static GameObject Trigger(string name, Transform parent, Vector3 pos)
 	{
-		GameObject go = Build.Box(name, parent, pos, null, "Ignore Raycast");
+		// Tall enough to take in the shoulder of a robot that walks onto it.
+		GameObject go = Build.Box(name, parent, pos, new Vector3(1, 2, 1), "Ignore Raycast");
 		go.collider.isTrigger = true;
 		return go;
 	}

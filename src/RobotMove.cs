@@ -84,7 +84,8 @@ public class RobotMove : BodyMove
 
 	/// <summary>
 	/// x slides to the robot's right, y walks ahead, both in -1..1 at moveSpeed. Walking plays the
-	/// walk animation; with the move force on, the leg is also driven to the walking velocity.
+	/// walk animation; with the move force on, the leg is also driven to the walking velocity, level
+	/// with the ground.
 	/// </summary>
 	public void Walk(float x, float y)
 	{
@@ -98,8 +99,7 @@ public class RobotMove : BodyMove
 			return;
 		Vector3 dir = Quaternion.AngleAxis(rotY, Vector3.up) * (Vector3.right * y - Vector3.forward * x);
 		float speed = moveSpeed * (Time.time < slowTime ? 1 - slowRate : 1);
-		Vector3 v = legRigid.velocity;
-		legRigid.AddForce(dir * speed - new Vector3(v.x, 0, v.z), ForceMode.VelocityChange);
+		legRigid.AddForce(dir * speed - legRigid.velocity, ForceMode.VelocityChange);
 	}
 
 	// The leg of the nearest robot in the other team, or null.

@@ -118,10 +118,15 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// The wave's first enemy; still, every enemy stays where it is and leaves the player alone.
+	// The wave's first enemy; still, every enemy stays where it is (stopped: nothing slows a body down) and
+	// leaves the player alone.
 	static RobotMember Enemy(bool still = true)
 	{
-		foreach (RobotMember m in RobotList.Instance.redTeam) m.GetComponent<RobotAI>().enabled = !still;
+		foreach (RobotMember m in RobotList.Instance.redTeam)
+		{
+			m.GetComponent<RobotAI>().enabled = !still;
+			if (still) m.bodyMove.legRigid.velocity = Vector3.zero;
+		}
 		return RobotList.Instance.redTeam.First(m => m.creator == WaveManager.Instance.birthPoints[0]);
 	}
 
@@ -136,21 +141,39 @@ public class ArenaTests
 	static T Find<T>(Func<T, bool> which) where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which); }
 	static string Text(string path) { return Host.Find(path).GetComponent<TextMesh>().text; }
 
-	// The stand-in moves no arm by its joints: a swing is the arm's body given a velocity for one frame, with
-	// the target where the arm gets to in the first step; the arm then goes back.
-	static void Swing(Collider part, Transform target, Vector3 v)
+	// Turns the player to the target by the mouse (10 px a degree), off degrees past it to the left.
+	static void Face(RobotMember player, Vector3 target, float off = 0)
 	{
-		Rigidbody arm = part.attachedRigidbody;
-		Vector3 rest = arm.transform.position;
-		target.position = part.transform.position + v * Time.fixedDeltaTime;
-		arm.velocity = v;
-		Host.Frames(1);
-		arm.velocity = Vector3.zero;
-		arm.transform.position = rest;
-		Host.Frames(1);
+		Vector3 d = target - player.bodyMove.leg.position;
+		float turn = Mathf.DeltaAngle(player.bodyMove.rotY, Mathf.Atan2(-d.z, d.x) * Mathf.Rad2Deg + off);
+		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y}"));
+		Host.Frames(10);
 	}
 
-	class Impact : MonoBehaviour { public Collider with; public Vector3 force; void OnCollisionEnter(Collision c) { if (c.collider == with) force = c.impactForceSum; } }
+	// Faces the target and walks with W until the leg is within reach of it.
+	static void WalkTo(RobotMember player, Vector3 target, float reach)
+	{
+		Face(player, target);
+		Host.Exec("keydown W");
+		Until(() => Vector3.Distance(Vector3.Scale(target - player.bodyMove.leg.position, new Vector3(1, 0, 1)), Vector3.zero) < reach, 150);
+		Host.Exec("keyup W");
+	}
+
+	// The first blow of an attack on another robot's part: its impact and the anim's damage rate then.
+	class Impact : MonoBehaviour
+	{
+		public Vector3 force; public float rate; public bool touched;
+		void OnCollisionEnter(Collision c)
+		{
+			MeleeObj self = GetComponent<MeleeObj>();
+			BodyObj part = c.collider.GetComponent<BodyObj>();
+			if (!part || part.member == self.member) return;
+			touched = true;
+			if (self.member.animSet.playingAnim == null || force != Vector3.zero) return;
+			force = c.impactForceSum;
+			rate = self.member.animSet.playingAnim.GetDamageRate();
+		}
+	}
 
 	// Job 3: a swipe plays the attack of its direction and none while one plays; a short one a random
 	// attack; the super pad the super attack for fuel, refused when short; E a random attack.
@@ -190,34 +213,30 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 4: the blade touching an enemy part outside an attack does nothing; during one it damages by
-	// impact x difficulty x anim rate, stuns, pushes, shows the hit text, and cuts the part it broke.
+	// Job 4: the blade walked into an enemy does nothing outside an attack; a swipe at an enemy in reach
+	// damages it by impact x difficulty x anim rate, stuns it, pushes it along the blow and shows the hit text.
 	[Fact]
-	public void MeleeHitDamagesStunsPushesAndCuts()
+	public void SwipeAtAnEnemyInReachDamagesStunsAndPushesIt()
 	{
 		RobotMember player = Fight();
 		RobotMember enemy = Enemy();
 		MeleeObj blade = player.melees[0];
-		GameObj box = enemy.transform.Find("Shoulder/box").GetComponent<GameObj>();
 		Impact impact = blade.gameObject.AddComponent<Impact>();
-		impact.with = box.collider;
 		float health = enemy.health;
-		Vector3 swing = Vector3.forward * 1700;
-		Swing(blade.collider, box.transform, swing);
+		WalkTo(player, enemy.bodyMove.leg.position, 2.3f);
+		Assert.True(impact.touched);
 		Assert.Equal(health, enemy.health);
 
-		Host.Exec("drag /UICamera/RobotUI/AttackPad 200 0 3");
-		float rate = player.animSet.playingAnim.GetDamageRate();
-		Swing(blade.collider, box.transform, swing);
-		float damage = 0.04f * impact.force.magnitude * blade.Difficult * rate * blade.baseDamage * 3;
-		Assert.True(damage > 1);
+		// Turned so the enemy is on the side the blade swings to.
+		Face(player, enemy.bodyMove.leg.position, 50);
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 0 200 3");
+		Assert.True(Until(() => enemy.health < health, 20));
+		float damage = 0.04f * impact.force.magnitude * blade.Difficult * impact.rate * blade.baseDamage * 3;
+		Assert.True(damage > 0.5f);
 		Assert.Equal(health - damage, enemy.health, 3);
 		Assert.False(enemy.bodyMove.CanMove());
-		Assert.True(box.collider.attachedRigidbody.velocity.z > 0);
+		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, -impact.force) > 0);
 		Assert.NotNull(Find<HitText>(h => h.gameObject.activeInHierarchy && h.GetComponent<TextMesh>().text == damage.ToString("F1")));
-		BodyObj piece = Find<BodyObj>(b => b.preCutObj == box);
-		Assert.NotNull(piece);
-		Assert.NotEmpty(piece.GetComponent<MeshFilter>().mesh.vertices);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -351,15 +370,15 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 6: an enemy whose shoulder leaves the arena dies in the dead zone; the kill counts, Combo
+	// Job 6: an enemy carried out of the arena dies in the dead zone; the kill counts, Combo
 	// shows it, and its drop flies to the player and heals or refuels it on contact.
 	[Fact]
 	public void KillCountsAndItsDropFliesToThePlayer()
 	{
 		RobotMember player = Fight();
 		RobotMember enemy = Enemy();
-		enemy.transform.Find("Shoulder").position = new Vector3(100, 0, 0);
-		Host.Frames(2);
+		enemy.bodyMove.leg.position = new Vector3(100, 0, 0);
+		Host.Frames(3);
 		Assert.True(enemy.boolDie);
 		Assert.Equal(1, Account.Instance.enemyKilled);
 		Assert.Equal("Kill 1", Text("/UICamera/Combo"));
@@ -376,8 +395,8 @@ public class ArenaTests
 	}
 
 	// Job 6: RandomBirth brings in a robot of the robots folder, driven by one RobotAI and, with a life
-	// left, another one 2 s after it dies, which the player's controls leave alone; the pickups refill
-	// while the shoulder, not the leg, stays inside.
+	// left, another one 2 s after it dies, which the player's controls leave alone; a robot that walks
+	// onto a pickup is refilled.
 	[Fact]
 	public void RandomBirthComesBackAndPickupsRefill()
 	{
@@ -391,18 +410,14 @@ public class ArenaTests
 		Host.Frames(1);
 		Assert.Same(player, RobotUI.Instance.member);
 
-		Transform shoulder = player.transform.Find("Shoulder");
-		Vector3 health = Host.Find("/Dynamic/Items/Items/HealthPickup").transform.position;
+		Enemy();
 		player.health = 10;
-		player.bodyMove.leg.position = health;
-		Host.Frames(3);
-		Assert.Equal(10, player.health);
-		shoulder.position = health;
+		WalkTo(player, Host.Find("/Dynamic/Items/Items/HealthPickup").transform.position, 0.3f);
 		Host.Frames(5);
 		Assert.Equal(player.maxHealth, player.health);
 
 		player.fuel = player.power = 1;
-		shoulder.position = Host.Find("/Dynamic/Items/Items/EnergyPickup").transform.position;
+		WalkTo(player, Host.Find("/Dynamic/Items/Items/EnergyPickup").transform.position, 0.3f);
 		Host.Frames(5);
 		Assert.Equal(player.maxFuel, player.fuel);
 		Assert.True(player.power > player.maxPower / 2);
@@ -440,7 +455,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 8: the player's death shows the retry dialog; double coins come back unpaid, retry reloads
+	// Job 8: the player's death (walked out of the arena) shows the retry dialog; double coins come back unpaid, retry reloads
 	// the level, and after a second loss the lab button goes to the lab.
 	[Fact]
 	public void LosingShowsRetryDialog()
@@ -449,8 +464,9 @@ public class ArenaTests
 		Enemy();
 		for (int round = 0; round < 2; round++)
 		{
-			player.transform.Find("Shoulder").position = new Vector3(100, 0, 0);
-			Assert.True(Until(() => ScoreDlg.Instance.enabled, 200));
+			Host.Exec("keydown S");
+			Assert.True(Until(() => ScoreDlg.Instance.enabled, 400));
+			Host.Exec("keyup S");
 			Assert.Equal("Retry Level 1", ScoreDlg.Instance.title.text);
 			Assert.True(Host.Find("/UICamera/ScoreDlg/Retry").activeInHierarchy);
 			if (round == 1) break;

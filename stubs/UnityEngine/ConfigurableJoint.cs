@@ -1,9 +1,11 @@
-// Stand-in for the engine's ConfigurableJoint and its drive and limit types: they keep their settings only.
+// Stand-in for the engine's ConfigurableJoint and its drive and limit types: the slerp drive turns the body
+// to targetRotation (see Joint); the other settings are kept only.
 namespace UnityEngine
 {
 	public class ConfigurableJoint : Joint
 	{
-		public Vector3 secondaryAxis = Vector3.up;
+		Vector3 secondaryAxisValue = Vector3.up;
+		public Vector3 secondaryAxis { get { return secondaryAxisValue; } set { secondaryAxisValue = value; Link(); } }
 		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularYMotion, angularZMotion;
 		public SoftJointLimit angularYLimit, angularZLimit;
 		public JointDrive xDrive, yDrive, zDrive, slerpDrive;
@@ -11,6 +13,16 @@ namespace UnityEngine
 		public JointProjectionMode projectionMode;
 		public Quaternion targetRotation = Quaternion.identity;
 		public bool configuredInWorldSpace;
+
+		// The engine's convention: targetRotation is the inverse of the turn from the rest pose, in the
+		// joint's frame (x along axis, y along secondaryAxis). A drive without spring leaves the body as it is.
+		internal override Quaternion Drive(Quaternion now)
+		{
+			if (slerpDrive.mode == JointDriveMode.None || slerpDrive.positionSpring <= 0) return now;
+			Vector3 z = Vector3.Cross(axis, secondaryAxis);
+			Quaternion frame = Quaternion.LookRotation(z, Vector3.Cross(z, axis));
+			return rest * frame * Quaternion.Inverse(targetRotation) * Quaternion.Inverse(frame);
+		}
 	}
 
 	public enum ConfigurableJointMotion { Locked, Limited, Free }

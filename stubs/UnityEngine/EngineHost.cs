@@ -86,6 +86,11 @@ namespace UnityEngine
 		{
 			return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).Where(m => m.live).ToList();
 		}
+		// Coroutines run on every script of an active object, disabled ones too, as in the engine.
+		static List<Coroutine> Routines()
+		{
+			return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).SelectMany(m => m.coroutines).ToList();
+		}
 
 		static void Frame()
 		{
@@ -100,7 +105,7 @@ namespace UnityEngine
 				StartNew(frameEnd);
 				foreach (MonoBehaviour mb in Live()) if (mb.live) CallIf(mb, "FixedUpdate");
 				Physics.Simulate(Time.fixedDeltaTime);
-				foreach (MonoBehaviour mb in Live()) foreach (Coroutine c in mb.coroutines.ToList()) c.Step(Phase.Fixed);
+				foreach (Coroutine c in Routines()) c.Step(Phase.Fixed);
 			}
 			Time.time = frameEnd; Time.deltaTime = dt;
 			StartNew(frameEnd);
@@ -112,7 +117,7 @@ namespace UnityEngine
 						if (inv.rate < 0) mb.invokes.Remove(inv); else inv.next += Mathf.Max(inv.rate, 0.0001f);
 						Dispatch(mb, inv.method, null);
 					}
-			foreach (MonoBehaviour mb in Live()) foreach (Coroutine c in mb.coroutines.ToList()) if (c.frame != Time.frameCount) c.Step(Phase.Update);
+			foreach (Coroutine c in Routines()) if (c.frame != Time.frameCount) c.Step(Phase.Update);
 			foreach (Component c in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).ToList())
 				if (!c.destroyed)
 					try { c.OnEngineUpdate(); } catch (Exception e) { Debug.LogException(e); }

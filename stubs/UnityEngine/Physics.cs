@@ -1,5 +1,5 @@
 // Stand-in for the engine's Physics: raycasts against the world bounds of enabled colliders, and the
-// fixed step (Simulate): moves rigidbodies, then sends trigger and collision messages for colliders
+// fixed step (Simulate): moves rigidbodies, puts the jointed ones on the bodies they follow, then sends trigger and collision messages for colliders
 // whose bounds overlap. No gravity, no solver, no push-out.
 using System.Collections.Generic;
 using System.Linq;
@@ -74,6 +74,9 @@ namespace UnityEngine
 				foreach (ConstantForce f in go.GetComponents<ConstantForce>()) f.Apply();
 				foreach (Rigidbody r in go.GetComponents<Rigidbody>()) r.Integrate(dt);
 			}
+			var followers = EngineHost.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Joint>()).Where(j => j.Leader).ToList();
+			var followed = new HashSet<Joint>();
+			foreach (Joint j in followers) Follow(j, followers, followed, dt);
 
 			Collider[] cs = Live().ToArray();
 			Bounds[] bs = cs.Select(c => c.bounds).ToArray();
@@ -113,6 +116,14 @@ namespace UnityEngine
 			foreach (var e in events) e();
 		}
 
+		// The joints of the body followed come first, so a chain moves as one.
+		static void Follow(Joint j, List<Joint> followers, HashSet<Joint> followed, float dt)
+		{
+			if (!followed.Add(j)) return;
+			foreach (Joint lead in j.Leader.GetComponents<Joint>()) if (followers.Contains(lead)) Follow(lead, followers, followed, dt);
+			j.Follow(dt);
+		}
+
 		// The collider's object, and its rigidbody's object if that is another one.
 		static void Send(Collider c, string message, object arg)
 		{
@@ -129,16 +140,31 @@ namespace UnityEngine
 			Send(b, message, a);
 		}
 
+		static Vector3 PointVelocity(Rigidbody r, Vector3 point)
+		{
+			return r ? r.velocity + Vector3.Cross(r.angularVelocity, point - r.position) : Vector3.zero;
+		}
+
+		// A body that follows its joint strikes with the mass of the chain that holds it.
+		static float Mass(Rigidbody r)
+		{
+			if (!r || r.isKinematic) return 0;
+			float m = r.mass;
+			Joint j = r.GetComponent<Joint>();
+			for (int i = 0; i < 16 && j && j.Leader; i++, j = j.Leader.GetComponent<Joint>()) m += j.Leader.mass;
+			return m;
+		}
+
 		static void SendCollision(Collider a, Collider b, Bounds ba, Bounds bb, string message)
 		{
 			if (!a || !b) return;
 			Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-			Vector3 va = ra ? ra.velocity : Vector3.zero, vb = rb ? rb.velocity : Vector3.zero;
-			float ma = ra && !ra.isKinematic ? ra.mass : 0, mb = rb && !rb.isKinematic ? rb.mass : 0;
-			float reduced = ma > 0 && mb > 0 ? ma * mb / (ma + mb) : ma + mb;
 			// The contact sits at the centre of the overlap; its normal is the axis of least overlap.
 			Bounds o = new Bounds();
 			o.SetMinMax(Vector3.Max(ba.min, bb.min), Vector3.Min(ba.max, bb.max));
+			Vector3 va = PointVelocity(ra, o.center), vb = PointVelocity(rb, o.center);
+			float ma = Mass(ra), mb = Mass(rb);
+			float reduced = ma > 0 && mb > 0 ? ma * mb / (ma + mb) : ma + mb;
 			Vector3 n = Vector3.zero, s = o.size, d = ba.center - bb.center;
 			int axis = s.x <= s.y && s.x <= s.z ? 0 : s.y <= s.z ? 1 : 2;
 			n[axis] = d[axis] < 0 ? -1 : 1;

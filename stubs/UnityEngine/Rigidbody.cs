@@ -1,5 +1,6 @@
 // Stand-in for the engine's Rigidbody: keeps its values and, at each fixed step, turns the forces
-// added since the last step into velocity and moves its transform (no gravity, no solver).
+// added since the last step into velocity and moves its transform (no gravity, no solver). A body that
+// follows its joint is moved by the joint instead, and a force on it acts on the body it follows.
 using System;
 
 namespace UnityEngine
@@ -8,7 +9,7 @@ namespace UnityEngine
 	{
 		public float mass = 1, drag, angularDrag = 0.05f;
 		public bool isKinematic;
-		public Vector3 velocity, centerOfMass, inertiaTensor = Vector3.one;
+		public Vector3 velocity, angularVelocity, centerOfMass, inertiaTensor = Vector3.one;
 		public Quaternion inertiaTensorRotation = Quaternion.identity;
 		[NonSerialized] Vector3 acceleration;
 
@@ -17,6 +18,8 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic) return;
+			Joint joint = GetComponent<Joint>();
+			if (joint && joint.Leader) { joint.Leader.AddForce(force, mode); return; }
 			switch (mode)
 			{
 				case ForceMode.Force: acceleration += force / mass; break;
@@ -59,7 +62,9 @@ namespace UnityEngine
 		{
 			Vector3 a = acceleration;
 			acceleration = Vector3.zero;
-			if (isKinematic) return;
+			Joint joint = GetComponent<Joint>();
+			if (isKinematic || joint && joint.Leader) return;
+			angularVelocity = Vector3.zero;
 			velocity = (velocity + a * dt) * Mathf.Max(0, 1 - drag * dt);
 			transform.position += velocity * dt;
 		}
