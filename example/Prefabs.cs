@@ -218,7 +218,8 @@ static partial class Scenes
 	{
 		GameObject go = Build.Box(name, null, new Vector3(0, -100, 0), Vector3.one * size, "Bullet");
 		Build.Add<Rigidbody>(go);
-		if (typeof(T) == typeof(Rocket)) Build.Add<ConstantForce>(go, f => { f.relativeForce = Vector3.forward * 5; f.enabled = false; });
+		// A rocket's drag lets its thrust steer it to the enemy it turns to.
+		if (typeof(T) == typeof(Rocket)) { go.rigidbody.drag = 2; Build.Add<ConstantForce>(go, f => { f.relativeForce = Vector3.forward * 20; f.enabled = false; }); }
 		return Build.Add<T>(EngineHost.MakePrefab(go), b => { Sounds(b); b.soundPrefab = Sound(name + "Sound"); b.explosion = explosion ?? Effect(name + "Explosion"); b.damageRange = range; b.baseDamage = 5; });
 	}
 
@@ -237,7 +238,8 @@ static partial class Scenes
 		GameObject body = Build.Obj("Body");
 		body.tag = "Body";
 		GameObject leg = SizedBox("Leg", body.transform, new Vector3(0, 0.3f, 0), new Vector3(1, 0.6f, 1));
-		Build.Add<Rigidbody>(leg);
+		// The drag stands for the ground's friction: a pushed robot that does not walk comes to rest.
+		Build.Add<Rigidbody>(leg).drag = 4;
 		Build.Add<ConfigurableJoint>(leg, j => { j.slerpDrive = new JointDrive { mode = JointDriveMode.Position, positionSpring = 6000, maximumForce = float.PositiveInfinity }; });
 		Build.Add<LegRotator>(leg);
 		ConnectParts legPart = Build.Add<ConnectParts>(leg, c => { c.baseHpAdd = 50; c.basePowerAdd = 100; c.baseFuelAdd = 100; });

@@ -141,12 +141,13 @@ public class ArenaTests
 	static T Find<T>(Func<T, bool> which) where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which); }
 	static string Text(string path) { return Host.Find(path).GetComponent<TextMesh>().text; }
 
-	// Turns the player to the target by the mouse (10 px a degree), off degrees past it to the left.
-	static void Face(RobotMember player, Vector3 target, float off = 0)
+	// Turns the player by the mouse (10 px a degree) to look level from its leg, or from the given part,
+	// at the target, off degrees past it to the left.
+	static void Face(RobotMember player, Vector3 target, float off = 0, Transform from = null)
 	{
-		Vector3 d = target - player.bodyMove.leg.position;
+		Vector3 d = target - (from ?? player.bodyMove.leg).position;
 		float turn = Mathf.DeltaAngle(player.bodyMove.rotY, Mathf.Atan2(-d.z, d.x) * Mathf.Rad2Deg + off);
-		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y}"));
+		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y - player.bodyMove.pitch * 10}"));
 		Host.Frames(10);
 	}
 
@@ -279,29 +280,33 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 4: Q fires three rockets that fly and a machine gun that keeps firing while held; a rocket
-	// explodes on the enemy it meets.
+	// Job 4: Q fires, once loaded (3 s), three rockets that turn to the nearest enemy and hurt it, and a
+	// machine gun that keeps firing while held, whose bullets hurt the enemy they meet.
 	[Fact]
-	public void RocketsAndMachineGunFly()
+	public void RocketsAndMachineGunHitTheEnemy()
 	{
 		RobotMember player = Fight("enemy/gun/rocket");
 		RobotMember enemy = Enemy();
-		Host.Frames(90);
-		Host.Exec("keydown Q");
-		Host.Frames(5);
-		Host.Exec("keyup Q");
+		// Turned away: the gun's bullets miss, the rockets find the enemy themselves.
+		Face(player, enemy.bodyMove.leg.position, 30);
+		Until(() => Time.time > 3.1f, 90);
+		float health = enemy.health;
+		Host.Exec("key Q");
 		Rocket[] rockets = UnityEngine.Object.FindObjectsOfType(typeof(Rocket)).Cast<Rocket>().Where(r => r.teamMember == player).ToArray();
 		Assert.Equal(3, rockets.Length);
-		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(Bullet)).Cast<Bullet>().Count(b => b.teamMember == player) > 1);
-		Rocket rocket = rockets[0];
-		Vector3 from = rocket.transform.position;
-		Host.Frames(2);
-		Assert.True(Vector3.Distance(from, rocket.transform.position) > 0.3f);
+		Assert.True(Until(() => enemy.health < health, 60));
+		Assert.Contains(rockets, r => !r);
 
-		rocket.rigidbody.velocity = Vector3.zero;
-		enemy.bodyMove.leg.position = rocket.transform.position;
-		Host.Frames(2);
-		Assert.False(rocket);
+		// The gun sits at the side: turned so that its line goes through the enemy.
+		Host.Frames(30);
+		Transform gun = player.GetComponentInChildren<MachineGun>().transform;
+		for (int i = 0; i < 3; i++) Face(player, enemy.bodyMove.leg.position, 0, gun);
+		health = enemy.health;
+		Host.Exec("keydown Q");
+		Host.Frames(15);
+		Host.Exec("keyup Q");
+		Assert.True(UnityEngine.Object.FindObjectsOfType(typeof(Bullet)).Cast<Bullet>().Count(b => b.teamMember == player) > 2);
+		Assert.True(Until(() => enemy.health < health, 30));
 		Assert.Empty(EngineHost.exceptions);
 	}
 
