@@ -311,7 +311,7 @@ static partial class Scenes
 		Robot(dir, "enemy/melee/hammer", "box 0 up", "stick 0 right j", "hammer 2 fwd", "whip 0 left");
 		Robot(dir, "enemy/gun/gun", "box 0 up", "gun 1 fwd", "gun 0 fwd", "sight 1 up");
 		Robot(dir, "enemy/gun/rocket", "box 0 up", "rocketlauncher 1 fwd", "machinegun 0 fwd", "fueltank 0 back");
-		Robot(dir, "enemy/boss/boss", "box 0 up", "cannon 1 fwd", "stick 0 right j", "hammer 3 fwd", "whip 0 left", "shield 0 fwd",
+		Robot(dir, "enemy/boss/boss", "box 0 up", "cannon 1 left", "stick 0 right j", "hammer 3 fwd", "whip 0 left", "shield 0 fwd",
 			"thrust 0 back", "battery 1 back", "sight 1 up");
 	}
 

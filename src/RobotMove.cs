@@ -125,9 +125,10 @@ public class RobotMove : BodyMove
 	{
 		if (state == State.Attack && Time.time > attackTime)
 			state = State.Idle;
-		// The shoulder joint eases toward the pitch at turnSpeed.
+		// The shoulder joint eases toward the pitch at turnSpeed. Its x is the joint's axis (Rotator.Reset:
+		// forward), the robot's side, and the joint turns by the inverse, so -pitch lifts the front.
 		if (shoulder)
-			shoulder.angle = new Vector3(0, 0, Mathf.LerpAngle(shoulder.angle.z, pitch, turnSpeed));
+			shoulder.angle = new Vector3(Mathf.LerpAngle(shoulder.angle.x, -pitch, turnSpeed), 0, 0);
 		aim.position = leg.position;
 		aim.rotation = Quaternion.AngleAxis(rotY, Vector3.up) * Quaternion.AngleAxis(pitch - 90, Vector3.forward);
 	}

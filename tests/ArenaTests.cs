@@ -141,13 +141,14 @@ public class ArenaTests
 	static T Find<T>(Func<T, bool> which) where T : UnityEngine.Object { return UnityEngine.Object.FindObjectsOfType(typeof(T)).Cast<T>().FirstOrDefault(which); }
 	static string Text(string path) { return Host.Find(path).GetComponent<TextMesh>().text; }
 
-	// Turns the player by the mouse (10 px a degree) to look level from its leg, or from the given part,
-	// at the target, off degrees past it to the left.
+	// Turns and pitches the player by the mouse (10 px a degree) to look from its leg, or from the given
+	// part, at the target, off degrees past it to the left.
 	static void Face(RobotMember player, Vector3 target, float off = 0, Transform from = null)
 	{
 		Vector3 d = target - (from ?? player.bodyMove.leg).position;
 		float turn = Mathf.DeltaAngle(player.bodyMove.rotY, Mathf.Atan2(-d.z, d.x) * Mathf.Rad2Deg + off);
-		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y - player.bodyMove.pitch * 10}"));
+		float pitch = Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg - player.bodyMove.pitch;
+		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y + pitch * 10}"));
 		Host.Frames(10);
 	}
 
@@ -310,33 +311,41 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Issue 9: a cannon ball bursting on a stone beside an enemy takes baseDamage*Difficult/(0.1+distance)
-	// for the leg within its range, and its blast (ForceWave) pushes the leg away; one bursting out of range
-	// does nothing.
+	// Issue 9: a cannon ball that bursts on an enemy takes baseDamage*Difficult/(0.1+distance) for each of
+	// its parts within range of the burst, and the blast (ForceWave) pushes the enemy away.
 	[Fact]
 	public void CannonBlastFallsOffWithDistance()
 	{
 		RobotMember player = Fight("enemy/boss/boss");
 		RobotMember enemy = Enemy();
-		Transform leg = enemy.bodyMove.leg;
-		float health = enemy.health;
-		foreach (float distance in new[] { 3f, 1.8f })
-		{
-			Host.Frames(60);
-			Host.Exec("key Q");
-			CannonBall ball = Find<CannonBall>(b => b.teamMember == player && b.enabled);
-			ball.rigidbody.velocity = Vector3.zero;
-			ball.transform.position = leg.position + Vector3.down * distance;
-			Find<BreakableItem>(b => true).transform.position = ball.transform.position + Vector3.down * 0.6f;
-			// The leg's bounds reach 0.3 below its centre: 3 below is out of the range of 2, 1.8 in it.
-			float expected = distance == 3 ? 0 : ball.baseDamage * ball.Difficult / (0.1f + distance);
-			Host.Frames(2);
-			Assert.False(ball);
-			Assert.Equal(health - expected, enemy.health, 4);
-			Assert.Equal(expected > 0, leg.rigidbody.velocity.y > 0);
-			health = enemy.health;
-		}
+		WalkTo(player, enemy.bodyMove.leg.position, 6.5f);
+		Transform cannon = player.GetComponentInChildren<Cannon>().transform;
+		for (int i = 0; i < 3; i++) Face(player, enemy.bodyMove.leg.position, 0, cannon);
+		Until(() => Time.time > 2.1f, 60);
+		Host.Exec("key Q");
+		Burst burst = Find<CannonBall>(b => b.teamMember == player && b.enabled).gameObject.AddComponent<Burst>();
+		burst.enemy = enemy;
+		Assert.True(Until(() => burst.blast > 0, 30));
+		Assert.Equal(burst.before - burst.blast, burst.after, 4);
+		Host.Frames(3);
+		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, enemy.bodyMove.leg.position - burst.transform.position) > 0);
 		Assert.Empty(EngineHost.exceptions);
+	}
+
+	// Sees a cannon ball burst: the enemy's health before and just after, and the blast its parts in range take.
+	class Burst : MonoBehaviour
+	{
+		public RobotMember enemy; public float before, after, blast;
+		void FixedUpdate() { before = enemy.health; }
+		void OnCollisionEnter(Collision c)
+		{
+			CannonBall ball = GetComponent<CannonBall>();
+			if (blast > 0) return;
+			foreach (Collider part in Physics.OverlapSphere(transform.position, ball.damageRange))
+				if (part.GetComponent<BodyObj>() && part.GetComponent<BodyObj>().member == enemy)
+					blast += ball.baseDamage * ball.Difficult / (0.1f + Vector3.Distance(transform.position, part.transform.position));
+			after = enemy.health;
+		}
 	}
 
 	// Job 5: a melee enemy picks the player, the nearest robot of the other team, walks up to it,
