@@ -30,6 +30,7 @@ public class RobotMove : BodyMove
 	float slowTime;
 	float slowRate;
 	float attackTime;
+	float legHeight;
 
 	protected override void Awake()
 	{
@@ -37,6 +38,7 @@ public class RobotMove : BodyMove
 		animSet = GetComponent<AnimSet>();
 		leg = transform.Find("Leg");
 		legRigid = leg.rigidbody;
+		legHeight = leg.localPosition.y;
 		// RobotAI sets its own value from CrossScene.boolAIEnableMoveForce.
 		boolEnableMoveForce = CrossScene.Instance.boolEnableMoveForce;
 		// Weapons aim along aimRaySet's up axis; until a Sight takes over, this follows heading and pitch.
@@ -84,8 +86,8 @@ public class RobotMove : BodyMove
 
 	/// <summary>
 	/// x slides to the robot's right, y walks ahead, both in -1..1 at moveSpeed. Walking plays the
-	/// walk animation; with the move force on, the leg is also driven to the walking velocity, level
-	/// with the ground.
+	/// walk animation; with the move force on, the leg is also driven to the walking velocity, and
+	/// back to its height over the ground it was born on.
 	/// </summary>
 	public void Walk(float x, float y)
 	{
@@ -99,7 +101,8 @@ public class RobotMove : BodyMove
 			return;
 		Vector3 dir = Quaternion.AngleAxis(rotY, Vector3.up) * (Vector3.right * y - Vector3.forward * x);
 		float speed = moveSpeed * (Time.time < slowTime ? 1 - slowRate : 1);
-		legRigid.AddForce(dir * speed - legRigid.velocity, ForceMode.VelocityChange);
+		Vector3 rise = Vector3.up * (leg.localPosition.y - legHeight) / Time.fixedDeltaTime;
+		legRigid.AddForce(dir * speed - rise - legRigid.velocity, ForceMode.VelocityChange);
 	}
 
 	// The leg of the nearest robot in the other team, or null.
