@@ -113,7 +113,7 @@ public static class Host
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	static KeyCode K(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
 
-	// One input line: frames N | move X Y | press | release | tap PATH | drag PATH DX DY [STEPS]
+	// One input line: frames N | move X Y | scroll D | press | release | tap PATH | drag PATH DX DY [STEPS]
 	// | hold PATH | keydown K | keyup K | key K | show PATH | level NAME. Returns what it prints.
 	public static string Exec(string line)
 	{
@@ -123,6 +123,7 @@ public static class Host
 		{
 			case "frames": Frames(int.Parse(w[1])); break;
 			case "move": Move(F(w[1]), F(w[2])); Frames(1); break;
+			case "scroll": EngineHost.Scroll(F(w[1])); Frames(1); break;
 			case "press": Press(); break;
 			case "release": Release(); break;
 			case "tap": Tap(path); break;

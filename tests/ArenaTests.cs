@@ -84,20 +84,25 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 2: W walks the robot along its heading; the mouse turns it.
+	// Job 2: W walks the whole robot along its heading; the mouse turns it and its wheel zooms the camera.
 	[Fact]
 	public void KeysWalkAndMouseTurns()
 	{
 		RobotMember player = Fight();
-		Vector3 start = player.bodyMove.leg.position;
+		Transform shoulder = player.transform.Find("Shoulder");
+		Vector3 start = player.bodyMove.leg.position, onLeg = shoulder.position - start;
 		Host.Exec("keydown W");
 		Host.Frames(20);
 		Host.Exec("keyup W");
 		Assert.True(Vector3.Distance(start, player.bodyMove.leg.position) > 1);
+		Assert.True(Vector3.Distance(onLeg, shoulder.position - player.bodyMove.leg.position) < 0.01f);
 
 		float rotY = player.bodyMove.rotY;
 		Host.Exec("move 300 300");
 		Assert.NotEqual(rotY, player.bodyMove.rotY);
+		float distance = RobotUI.Instance.cameraDis;
+		Host.Exec("scroll 1");
+		Assert.Equal(distance - 0.4f, RobotUI.Instance.cameraDis, 4);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

@@ -76,7 +76,11 @@ public class LabAnimTests
 		Assert.Equal("box", AttachObj.focusObj.name);
 		Host.Frames(10);
 		AnimFrame frame = (AnimFrame)TimeAnimUI.Instance.focusFrame.obj;
+		Transform shoulder = GameObject.Find("/Body/Shoulder").transform, box = GameObject.Find("/Body/Shoulder/box").transform;
+		Quaternion onShoulder = Quaternion.Inverse(shoulder.rotation) * box.rotation;
 		Host.Exec("drag /RotateBall/yAxis 0 300");
+		// The knob's drag turns the part itself, not only its joint's numbers.
+		Assert.True(Quaternion.Angle(onShoulder, Quaternion.Inverse(shoulder.rotation) * box.rotation) > 1);
 		Rotator joint = GameObject.Find("/Body/box").GetComponent<Rotator>();
 		Assert.NotNull(joint);
 		Assert.All(set.timeAnims, a => Assert.Equal(4, a.allJoints.Count));

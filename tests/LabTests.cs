@@ -32,6 +32,12 @@ public class LabTests
 		Assert.False(Host.Find("/UICamera/MainPanel").activeInHierarchy);
 		Assert.NotNull(GameObject.Find("/Body/Leg"));
 		Assert.Equal(MainUI.State.Test, MainUI.Instance.state);
+		// In Test the robot spins whole with the anchor its leg is jointed to.
+		Transform anchor = GameObject.Find("/Anchor").transform, shoulder = GameObject.Find("/Body/Shoulder").transform;
+		Quaternion anchorFrom = anchor.rotation, shoulderFrom = shoulder.rotation;
+		Host.Frames(10);
+		Assert.True(Quaternion.Angle(anchorFrom, anchor.rotation) > 5);
+		Assert.Equal(Quaternion.Angle(anchorFrom, anchor.rotation), Quaternion.Angle(shoulderFrom, shoulder.rotation), 1);
 
 		Host.Exec("tap /UI/RobotSelect/Edit");
 		Assert.Equal(MainUI.State.Structure, MainUI.Instance.state);

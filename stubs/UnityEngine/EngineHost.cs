@@ -77,6 +77,7 @@ namespace UnityEngine
 		}
 
 		public static void MoveMouse(float x, float y) { Input.mousePosition = new Vector3(x, y, 0); }
+		public static void Scroll(float turn) { Input.scrollFed += turn; }
 		public static void Press(KeyCode key) { Input.SetKey(key, true); }
 		public static void Release(KeyCode key) { Input.SetKey(key, false); }
 

@@ -1,5 +1,6 @@
 // Stand-in for the engine's Input, fed by the host or a test through EngineHost (mouse and keys).
-// "Mouse X"/"Mouse Y" are the pointer's movement over the last frame times the engine's default 0.1.
+// "Mouse X"/"Mouse Y" are the pointer's movement over the last frame times the engine's default 0.1;
+// "Mouse ScrollWheel" is the wheel's turn fed for the frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,8 @@ namespace UnityEngine
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
 		static readonly Dictionary<KeyCode, int> downFrame = new Dictionary<KeyCode, int>(), upFrame = new Dictionary<KeyCode, int>();
 		static Vector3 lastMouse, mouseDelta;
+		internal static float scrollFed;
+		static float scroll;
 
 		public static Vector3 mousePosition { get; internal set; }
 		public static Vector3 acceleration { get { return Vector3.zero; } }
@@ -22,6 +25,7 @@ namespace UnityEngine
 		{
 			if (axisName == "Mouse X") return mouseDelta.x * 0.1f;
 			if (axisName == "Mouse Y") return mouseDelta.y * 0.1f;
+			if (axisName == "Mouse ScrollWheel") return scroll;
 			return 0;
 		}
 
@@ -32,8 +36,8 @@ namespace UnityEngine
 			if (down) { held.Add(key); downFrame[key] = Time.frameCount + 1; }
 			else { held.Remove(key); upFrame[key] = Time.frameCount + 1; }
 		}
-		internal static void BeginFrame() { mouseDelta = mousePosition - lastMouse; lastMouse = mousePosition; }
-		internal static void Reset() { held.Clear(); downFrame.Clear(); upFrame.Clear(); mousePosition = lastMouse = mouseDelta = Vector3.zero; }
+		internal static void BeginFrame() { mouseDelta = mousePosition - lastMouse; lastMouse = mousePosition; scroll = scrollFed; scrollFed = 0; }
+		internal static void Reset() { held.Clear(); downFrame.Clear(); upFrame.Clear(); mousePosition = lastMouse = mouseDelta = Vector3.zero; scroll = scrollFed = 0; }
 	}
 
 	public struct Touch
