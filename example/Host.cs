@@ -100,7 +100,7 @@ public static class Host
 		GameObject go = Find(path);
 		if (!go) return path + ": not found";
 		string text = go.GetComponent<TextMesh>()?.text ?? go.GetComponent<GUIText>()?.text;
-		return path + ": active=" + go.activeInHierarchy + (text != null ? " text=\"" + text + "\"" : "") + " position=" + go.transform.position;
+		return path + ": active=" + go.activeInHierarchy + (text != null ? " text=\"" + text + "\"" : "") + " position=" + go.transform.position + " rotation=" + go.transform.eulerAngles;
 	}
 
 	static GameObject Require(string path)
