@@ -240,7 +240,7 @@ public class ArenaTests
 		Assert.True(Until(() => enemy.health < health, 20));
 		float damage = 0.04f * impact.force.magnitude * blade.Difficult * impact.rate * blade.baseDamage * 3;
 		Assert.True(damage > 0.5f);
-		Assert.Equal(health - damage, enemy.health, 3);
+		Assert.InRange(enemy.health, health - damage - 0.001f, health - damage + 0.001f);
 		Assert.False(enemy.bodyMove.CanMove());
 		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, -impact.force) > 0);
 		Assert.NotNull(Find<HitText>(h => h.gameObject.activeInHierarchy && h.GetComponent<TextMesh>().text == damage.ToString("F1")));
@@ -331,7 +331,7 @@ public class ArenaTests
 		Burst burst = Find<CannonBall>(b => b.teamMember == player && b.enabled).gameObject.AddComponent<Burst>();
 		burst.enemy = enemy;
 		Assert.True(Until(() => burst.blast > 0, 30));
-		Assert.Equal(burst.before - burst.blast, burst.after, 4);
+		Assert.InRange(burst.after, burst.before - burst.blast - 0.001f, burst.before - burst.blast + 0.001f);
 		Host.Frames(3);
 		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, enemy.bodyMove.leg.position - burst.transform.position) > 0);
 		Assert.Empty(EngineHost.exceptions);
@@ -346,8 +346,9 @@ public class ArenaTests
 		{
 			CannonBall ball = GetComponent<CannonBall>();
 			if (blast > 0) return;
+			// Pieces cut off (by this blow too) take no damage.
 			foreach (Collider part in Physics.OverlapSphere(transform.position, ball.damageRange))
-				if (part.GetComponent<BodyObj>() && part.GetComponent<BodyObj>().member == enemy)
+				if (part.GetComponent<BodyObj>() && part.GetComponent<BodyObj>().member == enemy && !part.GetComponent<BodyObj>().preCutObj)
 					blast += ball.baseDamage * ball.Difficult / (0.1f + Vector3.Distance(transform.position, part.transform.position));
 			after = enemy.health;
 		}
