@@ -367,7 +367,8 @@ public class ArenaTests
 		Assert.True(Until(() => Distance(player, enemy) < start - 1, 120));
 
 		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(3, 0, 0);
-		Assert.True(Until(() => enemy.animSet.playingAnim != null && enemy.animSet.playingAnim.boolAttack, 150));
+		// It waits 3 s after its last anim and winds up for 1 s.
+		Assert.True(Until(() => enemy.animSet.playingAnim != null && enemy.animSet.playingAnim.boolAttack, 250));
 
 		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(0.5f, 0, 0);
 		enemy.bodyMove.legRigid.velocity = Vector3.zero;
