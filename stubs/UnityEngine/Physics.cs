@@ -1,6 +1,7 @@
 // Stand-in for the engine's Physics: raycasts against the world bounds of enabled colliders, and the
-// fixed step (Simulate): moves rigidbodies, puts the jointed ones on the bodies they follow, then sends trigger and collision messages for colliders
-// whose bounds overlap. No gravity, no solver, no push-out.
+// fixed step (Simulate): moves rigidbodies, puts the jointed ones on the bodies they follow (see Joint),
+// then sends trigger and collision messages for colliders whose bounds overlap. No gravity, no solver,
+// no push-out.
 using System.Collections.Generic;
 using System.Linq;
 
