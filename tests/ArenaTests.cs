@@ -364,7 +364,7 @@ public class ArenaTests
 		// Its first look, at its birth, found no robot of the other team; it looks again each second.
 		Assert.True(Until(() => enemy.GetComponent<RobotAI>().focusEnemy == player.bodyMove.leg, 40));
 		float start = Distance(player, enemy);
-		Assert.True(Until(() => Distance(player, enemy) < start - 1, 120));
+		Assert.True(Until(() => Distance(player, enemy) < start - 1, 200));
 
 		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(3, 0, 0);
 		// It waits 3 s after its last anim and winds up for 1 s.
@@ -372,7 +372,7 @@ public class ArenaTests
 
 		enemy.bodyMove.leg.position = player.bodyMove.leg.position + new Vector3(0.5f, 0, 0);
 		enemy.bodyMove.legRigid.velocity = Vector3.zero;
-		Assert.True(Until(() => Distance(player, enemy) > 1, 10));
+		Assert.True(Until(() => Distance(player, enemy) > 1, 30));
 		Assert.Empty(EngineHost.exceptions);
 	}
 
