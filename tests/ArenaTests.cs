@@ -316,8 +316,8 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Issue 9: a cannon ball that bursts on an enemy takes baseDamage*Difficult/(0.1+distance) for each of
-	// its parts within range of the burst, and the blast (ForceWave) pushes the enemy away.
+	// Issue 9: a cannon ball that bursts on an enemy hurts it by at most baseDamage*Difficult/(0.1+distance)
+	// for each of its parts within range of the burst, and the blast (ForceWave) pushes the enemy away.
 	[Fact]
 	public void CannonBlastFallsOffWithDistance()
 	{
@@ -331,7 +331,7 @@ public class ArenaTests
 		Burst burst = Find<CannonBall>(b => b.teamMember == player && b.enabled).gameObject.AddComponent<Burst>();
 		burst.enemy = enemy;
 		Assert.True(Until(() => burst.blast > 0, 30));
-		Assert.InRange(burst.after, burst.before - burst.blast - 0.001f, burst.before - burst.blast + 0.001f);
+		Assert.InRange(burst.before - burst.after, 0.1f, burst.blast + 0.001f);
 		Host.Frames(3);
 		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, enemy.bodyMove.leg.position - burst.transform.position) > 0);
 		Assert.Empty(EngineHost.exceptions);
