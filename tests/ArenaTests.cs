@@ -147,14 +147,18 @@ public class ArenaTests
 	static string Text(string path) { return Host.Find(path).GetComponent<TextMesh>().text; }
 
 	// Turns and pitches the player by the mouse (10 px a degree) to look from its leg, or from the given
-	// part, at the target, off degrees past it to the left.
+	// part, at the target, off degrees past it to the left. A part off the leg moves as the robot turns, so
+	// it is aimed three times over.
 	static void Face(RobotMember player, Vector3 target, float off = 0, Transform from = null)
 	{
-		Vector3 d = target - (from ?? player.bodyMove.leg).position;
-		float turn = Mathf.DeltaAngle(player.bodyMove.rotY, Mathf.Atan2(-d.z, d.x) * Mathf.Rad2Deg + off);
-		float pitch = Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg - player.bodyMove.pitch;
-		Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y + pitch * 10}"));
-		Host.Frames(10);
+		for (int i = 0; i < (from ? 3 : 1); i++)
+		{
+			Vector3 d = target - (from ?? player.bodyMove.leg).position;
+			float turn = Mathf.DeltaAngle(player.bodyMove.rotY, Mathf.Atan2(-d.z, d.x) * Mathf.Rad2Deg + off);
+			float pitch = Mathf.Atan2(d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg - player.bodyMove.pitch;
+			Host.Exec(FormattableString.Invariant($"move {Input.mousePosition.x + turn * 10} {Input.mousePosition.y + pitch * 10}"));
+			Host.Frames(10);
+		}
 	}
 
 	// Faces the target and walks with W until the leg is within reach of it.
@@ -305,8 +309,7 @@ public class ArenaTests
 
 		// The gun sits at the side: turned so that its line goes through the enemy.
 		Host.Frames(30);
-		Transform gun = player.GetComponentInChildren<MachineGun>().transform;
-		for (int i = 0; i < 3; i++) Face(player, enemy.bodyMove.leg.position, 0, gun);
+		Face(player, enemy.bodyMove.leg.position, 0, player.GetComponentInChildren<MachineGun>().transform);
 		health = enemy.health;
 		Host.Exec("keydown Q");
 		Host.Frames(15);
@@ -324,8 +327,7 @@ public class ArenaTests
 		RobotMember player = Fight("enemy/boss/boss");
 		RobotMember enemy = Enemy();
 		WalkTo(player, enemy.bodyMove.leg.position, 6.5f);
-		Transform cannon = player.GetComponentInChildren<Cannon>().transform;
-		for (int i = 0; i < 3; i++) Face(player, enemy.bodyMove.leg.position, 0, cannon);
+		Face(player, enemy.bodyMove.leg.position, 0, player.GetComponentInChildren<Cannon>().transform);
 		Until(() => Time.time > 2.1f, 60);
 		Host.Exec("key Q");
 		Burst burst = Find<CannonBall>(b => b.teamMember == player && b.enabled).gameObject.AddComponent<Burst>();
