@@ -40,13 +40,19 @@ public class LevelManager : MonoBehaviour
 		}
 	}
 
-	// Pauses the fight to show how to swap to the hammer robot; its end sends the player to the
-	// lab, where LabHelper runs the change-robot help.
+	// Pauses the fight, once while "/ChangHammer_needHelp" holds and not after it has ended, to show
+	// how to swap to the hammer robot; its end sends the player to the lab, where LabHelper runs the
+	// change-robot help.
 	public void ChangHammerTutorial()
 	{
+		bool needHelp = true;
+		GameSave.Instance.ReadFile("/ChangHammer_needHelp", ref needHelp);
+		if (!needHelp || ScoreDlg.Instance.enabled)
+			return;
 		HelpManager.State state = HelpManager.Instance.GetState("ChangHammer");
 		HelpManager.Instance.Show("ChangHammer", true);
 		state.onFinishAllPage = delegate(){
+			GameSave.Instance.WriteFile("/ChangHammer_needHelp", false);
 			GameSave.Instance.WriteFile("/ChangeRobot_needHelp", true);
 			CrossScene.Instance.LoadLevelAdditive("ManEditor");
 		};

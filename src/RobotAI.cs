@@ -10,7 +10,7 @@ public class RobotAI : MonoBehaviour
     AnimSet animSet;
     Transform shoulder;
     BECodeLib.BECode be;
-    bool boolHasMelee = false;
+    bool boolHasMelee { get { return member.melees.Count > 0; } }
 
     float randomMove;
     float randomSlide;
@@ -64,8 +64,6 @@ public class RobotAI : MonoBehaviour
     {
         // Retargets and rerolls the random factors once per second.
         InvokeRepeating("ChangeMind", 0f, 1f);
-
-        boolHasMelee = member.melees.Count > 0;
 
         foreach (ShieldLauncher s in member.shields)
         {

@@ -87,7 +87,7 @@ public class RobotMove : BodyMove
 	/// <summary>
 	/// x slides to the robot's right, y walks ahead, both in -1..1 at moveSpeed. Walking plays the
 	/// walk animation; with the move force on, the leg is also driven to the walking velocity, and
-	/// back to its height over the ground it was born on.
+	/// back to its height over the ground it was born on, at moveSpeed at most.
 	/// </summary>
 	public void Walk(float x, float y)
 	{
@@ -101,8 +101,8 @@ public class RobotMove : BodyMove
 			return;
 		Vector3 dir = Quaternion.AngleAxis(rotY, Vector3.up) * (Vector3.right * y - Vector3.forward * x);
 		float speed = moveSpeed * (Time.time < slowTime ? 1 - slowRate : 1);
-		Vector3 rise = Vector3.up * (leg.localPosition.y - legHeight) / Time.fixedDeltaTime;
-		legRigid.AddForce(dir * speed - rise - legRigid.velocity, ForceMode.VelocityChange);
+		float rise = Mathf.Clamp((leg.localPosition.y - legHeight) / Time.fixedDeltaTime, -moveSpeed, moveSpeed);
+		legRigid.AddForce(dir * speed - Vector3.up * rise - legRigid.velocity, ForceMode.VelocityChange);
 	}
 
 	// The leg of the nearest robot in the other team, or null.

@@ -1,5 +1,5 @@
 // Stand-in for the engine's ConfigurableJoint and its drive and limit types: the slerp drive turns the body
-// to targetRotation (see Joint); the other settings are kept only.
+// toward targetRotation (see Joint); the other settings are kept only.
 namespace UnityEngine
 {
 	public class ConfigurableJoint : Joint
@@ -14,14 +14,20 @@ namespace UnityEngine
 		public Quaternion targetRotation = Quaternion.identity;
 		public bool configuredInWorldSpace;
 
+		// The engine's default maximum angular velocity, in radians a second; the code sets no other.
+		const float MaxTurn = 7;
+
 		// The engine's convention: targetRotation is the inverse of the turn from the rest pose, in the
-		// joint's frame (x along axis, y along secondaryAxis). A drive without spring leaves the body as it is.
-		internal override Quaternion Drive(Quaternion now)
+		// joint's frame (x along axis, y along secondaryAxis). The body turns toward it by at most MaxTurn
+		// a second. A drive without spring leaves the body as it is.
+		internal override Quaternion Drive(Quaternion now, float dt)
 		{
 			if (slerpDrive.mode == JointDriveMode.None || slerpDrive.positionSpring <= 0) return now;
 			Vector3 z = Vector3.Cross(axis, secondaryAxis);
 			Quaternion frame = Quaternion.LookRotation(z, Vector3.Cross(z, axis));
-			return rest * frame * Quaternion.Inverse(targetRotation) * Quaternion.Inverse(frame);
+			Quaternion target = rest * frame * Quaternion.Inverse(targetRotation) * Quaternion.Inverse(frame);
+			float angle = Quaternion.Angle(now, target), most = MaxTurn * Mathf.Rad2Deg * dt;
+			return angle <= most ? target : Quaternion.Slerp(now, target, most / angle);
 		}
 	}
 

@@ -36,7 +36,7 @@ namespace UnityEngine
 		internal void Follow(float dt)
 		{
 			Transform t = transform, c = connected.transform;
-			relative = Drive(relative);
+			relative = Drive(relative, dt);
 			Vector3 oldPosition = t.position;
 			Quaternion turn = Quaternion.Inverse(t.rotation);
 			t.rotation = c.rotation * relative;
@@ -51,6 +51,6 @@ namespace UnityEngine
 		}
 
 		// The rotation relative to the connected body after this step; a plain joint holds it.
-		internal virtual Quaternion Drive(Quaternion now) { return now; }
+		internal virtual Quaternion Drive(Quaternion now, float dt) { return now; }
 	}
 }
