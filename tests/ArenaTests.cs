@@ -6,9 +6,9 @@ using Xunit;
 
 public class ArenaTests
 {
-	// The arena after the title panel and the fight tutorial's three pages: the player's robot, the
-	// selected one or the given robot file of Resources put in the robots folder and selected.
-	static RobotMember Fight(string robot = null, int waveLevel = 0)
+	// The arena after the title panel and the fight tutorial's three pages (or the first ones): the player's
+	// robot, the selected one or the given robot file of Resources put in the robots folder and selected.
+	static RobotMember Fight(string robot = null, int waveLevel = 0, int pages = 3)
 	{
 		Game.Start();
 		if (robot != null)
@@ -21,7 +21,7 @@ public class ArenaTests
 		Host.Frames(5);
 		Host.Exec("tap /UICamera/MainPanel/backBoard");
 		Host.Frames(5);
-		for (int i = 0; i < 3; i++) Host.Exec("tap /UICamera/Next");
+		for (int i = 0; i < pages; i++) Host.Exec("tap /UICamera/Next");
 		return RobotUI.Instance.member;
 	}
 
@@ -106,12 +106,13 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 7: a tap on the health bar raises the supply panel; buying with no coins is refused and
-	// opens the coin dialog.
+	// Job 7: a tap on the health bar raises the supply panel, on the fight tutorial's supply page too;
+	// buying with no coins is refused and opens the coin dialog.
 	[Fact]
 	public void SupplyRefusesWithoutCoins()
 	{
-		RobotMember player = Fight();
+		RobotMember player = Fight(pages: 2);
+		Assert.True(HelpManager.Instance.enabled);
 		Host.Exec("tap /UICamera/RobotUI/StatePanel");
 		Host.Frames(15);
 		Assert.True(Host.Find("/UICamera/RobotUI/SupplyPanel/Health").activeInHierarchy);
@@ -329,6 +330,7 @@ public class ArenaTests
 		WalkTo(player, enemy.bodyMove.leg.position, 6.5f);
 		Face(player, enemy.bodyMove.leg.position, 0, player.GetComponentInChildren<Cannon>().transform);
 		Until(() => Time.time > 2.1f, 60);
+		float ground = enemy.bodyMove.leg.position.y;
 		Host.Exec("key Q");
 		Burst burst = Find<CannonBall>(b => b.teamMember == player && b.enabled).gameObject.AddComponent<Burst>();
 		burst.enemy = enemy;
@@ -336,6 +338,18 @@ public class ArenaTests
 		Assert.InRange(burst.before - burst.after, 0.1f, burst.blast + 0.001f);
 		Host.Frames(3);
 		Assert.True(Vector3.Dot(enemy.bodyMove.legRigid.velocity, enemy.bodyMove.leg.position - burst.transform.position) > 0);
+
+		// Once it may walk again, its AI walks it back to its ground at walking speed at most (a frame
+		// holds up to two fixed steps).
+		enemy.GetComponent<RobotAI>().enabled = true;
+		Assert.True(Until(() => enemy.bodyMove.CanMove(), 60));
+		for (int i = 0; i < 30; i++)
+		{
+			float y = enemy.bodyMove.leg.position.y;
+			Host.Frames(1);
+			Assert.True(Mathf.Abs(enemy.bodyMove.leg.position.y - y) <= 2 * Time.fixedDeltaTime * enemy.bodyMove.moveSpeed + 0.001f);
+		}
+		Assert.Equal(ground, enemy.bodyMove.leg.position.y, 2);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
@@ -417,15 +431,18 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 6: RandomBirth brings in a robot of the robots folder, driven by one RobotAI and, with a life
-	// left, another one 2 s after it dies, which the player's controls leave alone; a robot that walks
-	// onto a pickup is refilled.
+	// Job 6: RandomBirth brings in a robot of the robots folder, driven by one RobotAI that takes it to
+	// the player to attack, and, with a life left, another one 2 s after it dies, which the player's
+	// controls leave alone; a robot that walks onto a pickup is refilled.
 	[Fact]
 	public void RandomBirthComesBackAndPickupsRefill()
 	{
 		RobotMember player = Fight();
-		Enemy();
 		RobotMember random = RobotList.Instance.redTeam.First(m => m.creator is RandomBirth);
+		// Its melee robot, whose AI came before its parts were counted, walks up to the player and attacks.
+		foreach (RobotMember m in RobotList.Instance.redTeam) m.GetComponent<RobotAI>().enabled = m == random;
+		Assert.True(Until(() => random.animSet.playingAnim != null && random.animSet.playingAnim.boolAttack, 200));
+		Enemy();
 		Assert.StartsWith(GameSave.robotsDir, random.GetComponent<BodyState>().filename);
 		Assert.Single(random.GetComponents<RobotAI>());
 		random.OnDie(true);
@@ -479,18 +496,21 @@ public class ArenaTests
 	}
 
 	// Job 8: the player's death (walked out of the arena) shows the retry dialog; double coins come back unpaid, retry reloads
-	// the level, and after a second loss the lab button goes to the lab.
+	// the level, and after a second loss the lab button goes to the lab. Lost at level 2 inside 10 s, the
+	// hammer tutorial due then stays away.
 	[Fact]
 	public void LosingShowsRetryDialog()
 	{
-		RobotMember player = Fight();
+		RobotMember player = Fight(waveLevel: 1);
 		Enemy();
 		for (int round = 0; round < 2; round++)
 		{
 			Host.Exec("keydown S");
 			Assert.True(Until(() => ScoreDlg.Instance.enabled, 400));
 			Host.Exec("keyup S");
-			Assert.Equal("Retry Level 1", ScoreDlg.Instance.title.text);
+			Host.Frames(60);
+			Assert.False(HelpManager.Instance.enabled);
+			Assert.Equal("Retry Level 2", ScoreDlg.Instance.title.text);
 			Assert.True(Host.Find("/UICamera/ScoreDlg/Retry").activeInHierarchy);
 			if (round == 1) break;
 			Host.Exec("tap /UICamera/ScoreDlg/Double");
@@ -502,6 +522,7 @@ public class ArenaTests
 			Host.Exec("tap /UICamera/MainPanel/backBoard");
 			Host.Frames(5);
 			player = RobotUI.Instance.member;
+			Enemy();
 		}
 		Host.Exec("tap /UICamera/ScoreDlg/Lab");
 		Host.Frames(5);
@@ -510,7 +531,8 @@ public class ArenaTests
 	}
 
 	// Job 9: level 3 points to the lab unless the lab's help is done; level 2 shows the change-hammer
-	// help after 10 s, whose end asks the lab for its change-robot help.
+	// help after 10 s, by its Next button, whose end asks the lab for its change-robot help; once that
+	// sends the hammer robot to play, level 2 plays on.
 	[Fact]
 	public void TutorialsLeadToTheLab()
 	{
@@ -534,12 +556,27 @@ public class ArenaTests
 		Enemy();
 		Assert.False(HelpManager.Instance.enabled);
 		Assert.True(Until(() => HelpManager.Instance.enabled, 400));
+		Host.Frames(1);
+		Assert.True(Vector3.Distance(Host.Find("/UICamera/HelpManager/Infor(Clone)").transform.position, Host.Find("/UICamera/Next").transform.position) < 1);
 		Host.Exec("tap /UICamera/Next");
 		Host.Frames(5);
 		Assert.Equal("ManEditor", Application.loadedLevelName);
 		bool changeRobot = false;
 		GameSave.Instance.ReadFile("/ChangeRobot_needHelp", ref changeRobot);
 		Assert.True(changeRobot);
+
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Frames(5);
+		Host.Exec("tap /UI/RobotSelect/Next");
+		Host.Exec("tap /UICamera/Next");
+		Host.Exec("tap /UI/RobotSelect/Play");
+		Host.Frames(5);
+		Host.Exec("tap /UICamera/MainPanel/backBoard");
+		Host.Frames(5);
+		Assert.Equal(1, WaveManager.Instance.waveLevel);
+		Assert.StartsWith(GameSave.robotsDir + "/hammer2", RobotUI.Instance.member.GetComponent<BodyState>().filename);
+		Enemy();
+		Assert.False(Until(() => HelpManager.Instance.enabled, 400));
 		Assert.Empty(EngineHost.exceptions);
 	}
 }
