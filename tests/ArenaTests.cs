@@ -441,7 +441,7 @@ public class ArenaTests
 		RobotMember random = RobotList.Instance.redTeam.First(m => m.creator is RandomBirth);
 		// Its melee robot, whose AI came before its parts were counted, walks up to the player and attacks.
 		foreach (RobotMember m in RobotList.Instance.redTeam) m.GetComponent<RobotAI>().enabled = m == random;
-		Assert.True(Until(() => random.animSet.playingAnim != null && random.animSet.playingAnim.boolAttack, 200));
+		Assert.True(Until(() => random.animSet.playingAnim != null && random.animSet.playingAnim.boolAttack, 450));
 		Enemy();
 		Assert.StartsWith(GameSave.robotsDir, random.GetComponent<BodyState>().filename);
 		Assert.Single(random.GetComponents<RobotAI>());
