@@ -269,15 +269,17 @@ static partial class Scenes
 	static void ArenaHelp(RobotUI r)
 	{
 		HelpManager.State game = HelpState("Game",
-			Page("Stick", 1, false, "Game.Stick"), Page("Attack", 1, false, "Game.Attack"), Page("Supply", 4, false, "Game.Supply"));
+			Page("Stick", 1, false, "Game.Stick"), Page("Attack", 1, false, "Game.Attack"), Page("Supply", 6, false, "Game.Supply"));
 		TouchObj[] focus = { r.stick.GetComponent<TouchObj>(), r.attackPad, r.statePanel };
 		for (int i = 0; i < focus.Length; i++)
 		{
 			game.pages[i].infors[0].obj = focus[i].transform;
 			game.pages[i].focusTouches[0] = focus[i];
 		}
-		// The supply page's tap opens the buy buttons; they take taps on that page too.
-		Button3D[] buy = { r.supplyPanel.healthBtn, r.supplyPanel.powerBtn, r.supplyPanel.fuelBtn };
+		// The supply page's tap opens the buy buttons; they, and the coin dialog that a purchase short of
+		// coins opens, take taps on that page too.
+		CoinDlg coins = uiCamera.transform.Find("CoinDlg").GetComponent<CoinDlg>();
+		Button3D[] buy = { r.supplyPanel.healthBtn, r.supplyPanel.powerBtn, r.supplyPanel.fuelBtn, coins.doubleCoinBtn, coins.cancelBtn };
 		for (int i = 0; i < buy.Length; i++)
 			game.pages[2].focusTouches[i + 1] = buy[i].GetComponent<TouchObj>();
 		Transform next = help.nextButton.transform;

@@ -107,7 +107,7 @@ public class ArenaTests
 	}
 
 	// Job 7: a tap on the health bar raises the supply panel, on the fight tutorial's supply page too;
-	// buying with no coins is refused and opens the coin dialog.
+	// buying with no coins is refused and opens the coin dialog, which cancel closes.
 	[Fact]
 	public void SupplyRefusesWithoutCoins()
 	{
@@ -121,6 +121,8 @@ public class ArenaTests
 		Host.Exec("tap /UICamera/RobotUI/SupplyPanel/Health");
 		Assert.Equal(player.maxHealth / 2, player.health);
 		Assert.True(Host.Find("/UICamera/CoinDlg").activeInHierarchy);
+		Host.Exec("tap /UICamera/CoinDlg/Cancel");
+		Assert.False(Host.Find("/UICamera/CoinDlg").activeInHierarchy);
 		Assert.Empty(EngineHost.exceptions);
 	}
 
