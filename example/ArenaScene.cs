@@ -279,9 +279,9 @@ static partial class Scenes
 		// The supply page's tap opens the buy buttons; they, and the coin dialog that a purchase short of
 		// coins opens, take taps on that page too.
 		CoinDlg coins = uiCamera.transform.Find("CoinDlg").GetComponent<CoinDlg>();
-		Button3D[] buy = { r.supplyPanel.healthBtn, r.supplyPanel.powerBtn, r.supplyPanel.fuelBtn, coins.doubleCoinBtn, coins.cancelBtn };
-		for (int i = 0; i < buy.Length; i++)
-			game.pages[2].focusTouches[i + 1] = buy[i].GetComponent<TouchObj>();
+		Button3D[] supply = { r.supplyPanel.healthBtn, r.supplyPanel.powerBtn, r.supplyPanel.fuelBtn, coins.doubleCoinBtn, coins.cancelBtn };
+		for (int i = 0; i < supply.Length; i++)
+			game.pages[2].focusTouches[i + 1] = supply[i].GetComponent<TouchObj>();
 		Transform next = help.nextButton.transform;
 		HelpState("ChangHammer", Page("Lab", 0, false, "ChangHammer.Lab")).pages[0].infors[0].obj = next;
 		HelpState("ToEdit", Page("Lab", 0, false, "ToEdit.Lab")).pages[0].infors[0].obj = next;
