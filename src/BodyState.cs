@@ -19,7 +19,7 @@ public class BodyState : MonoBehaviour
 	public Color32 subColor = new Color32(0, 255, 0, 255);
 	public Color32 emmitColor = new Color32(255, 255, 0, 255);
 	public string filename;
-	System.Random rnd = new System.Random();
+	static System.Random rnd = new System.Random();
 
 	void Awake()
 	{

@@ -68,7 +68,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; p
 			if (!bo) continue;
 
 			// Only robots not run by AI can collect.
-			if (bo.member && !bo.member.boolAI) { OnCollect(bo.member);
+			if (bo.member && !bo.member.boolAI) { OnCollect(bo.member); return;
 
 			} }
 

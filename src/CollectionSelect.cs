@@ -45,8 +45,8 @@ using UnityEngine; using System.Collections; public class CollectionSelect : Mon
 
 				obj.SetEnemy(member);
 
-				// Destroys only the Collection component after 30 s; the GameObject stays.
-				GameObject.Destroy(obj, 30);
+				// An uncollected pickup is removed after 30 s.
+				GameObject.Destroy(obj.gameObject, 30);
 				return obj; }
 
 		}

@@ -117,6 +117,7 @@ public class MeshCutter : ScriptableObject {
 		// The mesh is then left unchanged.
 		if(vertexs1.Count <= 1 || vertexs2.Count <= 1){
 			Debug.Log("cutfail");
+			Object.Destroy(m1); Object.Destroy(m2);
 			part = null;
 			return false;
 		}
@@ -157,8 +158,8 @@ public class MeshCutter : ScriptableObject {
 			}
 		}
 		// Every split triangle adds two crossing points. For example, 4 split triangles give 8
-		// points, which are summed and divided by 8.
-		midVertex /= num*2;
+		// points, which are summed and divided by 8. With none, the center stays at zero.
+		midVertex /= Mathf.Max(num*2, 1);
 		vertexs2[0] = vertexs1[0] = midVertex;
 		m1.vertices = vertexs1.ToArray();
 		m2.vertices = vertexs2.ToArray();
@@ -239,7 +240,7 @@ public class MeshCutter : ScriptableObject {
 		// Attributes take the edge midpoint, not the crossing point. A crossing a quarter of the
 		// way along ab still gets the halfway normal and uv.
 		normal1.Add(Vector3.Lerp(normals[a], normals[b], 0.5f));
-		tangents1.Add(Vector3.Lerp(tangents[a], tangents[b], 0.5f));
+		tangents1.Add(Vector4.Lerp(tangents[a], tangents[b], 0.5f));
 		uv1.Add(Vector3.Lerp(uvs[a], uvs[b], 0.5f));
 		colors1.Add(Color.Lerp(colors[a], colors[b], 0.5f));
 
@@ -247,7 +248,7 @@ public class MeshCutter : ScriptableObject {
 		triangles1.Add(pointNum);
 		vertexs1.Add(intersect1);
 		normal1.Add(Vector3.Lerp(normals[a], normals[c], 0.5f));
-		tangents1.Add(Vector3.Lerp(tangents[a], tangents[c], 0.5f));
+		tangents1.Add(Vector4.Lerp(tangents[a], tangents[c], 0.5f));
 		uv1.Add(Vector3.Lerp(uvs[a], uvs[c], 0.5f));
 		colors1.Add(Color.Lerp(colors[a], colors[c], 0.5f));
 
@@ -263,7 +264,7 @@ public class MeshCutter : ScriptableObject {
 		triangles2.Add(pointNum);
 		vertexs2.Add(intersect1);
 		normal2.Add(Vector3.Lerp(normals[a], normals[c], 0.5f));
-		tangents2.Add(Vector3.Lerp(tangents[a], tangents[c], 0.5f));
+		tangents2.Add(Vector4.Lerp(tangents[a], tangents[c], 0.5f));
 		uv2.Add(Vector3.Lerp(uvs[a], uvs[c], 0.5f));
 		colors2.Add(Color.Lerp(colors[a], colors[c], 0.5f));
 				
@@ -271,7 +272,7 @@ public class MeshCutter : ScriptableObject {
 		triangles2.Add(pointNum);
 		vertexs2.Add(intersect0);
 		normal2.Add(Vector3.Lerp(normals[a], normals[b], 0.5f));
-		tangents2.Add(Vector3.Lerp(tangents[a], tangents[b], 0.5f));
+		tangents2.Add(Vector4.Lerp(tangents[a], tangents[b], 0.5f));
 		uv2.Add(Vector3.Lerp(uvs[a], uvs[b], 0.5f));
 		colors2.Add(Color.Lerp(colors[a], colors[b], 0.5f));
 

@@ -148,7 +148,7 @@ public class RobotAI : MonoBehaviour
                     Gizmos.color = Color.red;
                     break;
                 case State.Shoot:
-                    Gizmos.color = new Color(255, 100, 0);
+                    Gizmos.color = new Color(1f, 100f / 255f, 0);
                     break;
                 default:
                     Gizmos.color = Color.blue;
@@ -267,10 +267,9 @@ public class RobotAI : MonoBehaviour
     {
         isAttacking = true;
         yield return new WaitForSeconds(time);
-        // If disabled during the wait, isAttacking stays true.
+        isAttacking = false;
         if (enabled)
         {
-            isAttacking = false;
             int index = rnd.Next(animSet.timeAnims.Count);
             // A random animation plays only if it is an attack. lastAnimTime is set only on
             // success, but the state becomes Attack either way.

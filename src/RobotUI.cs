@@ -234,6 +234,9 @@ public class RobotUI : MonoBehaviour
 
 	void OnReleaseAttack(int index)
 	{
+		// A swipe that the drag already ended leaves its later drags and its release alone.
+		if(index != attackFingerIndex) return;
+		attackFingerIndex = -1;
 		StartCoroutine(LateDisableTrial());
 
 		if(touchEffect)
@@ -453,7 +456,7 @@ public class RobotUI : MonoBehaviour
 			{
 				var hideObj = hit.collider.renderer;
 				// Colliders without their own renderer use their parent's.
-				if(!hideObj)
+				if(!hideObj && hit.collider.transform.parent)
 				{
 					hideObj = hit.collider.transform.parent.renderer;
 				}	
@@ -465,7 +468,7 @@ public class RobotUI : MonoBehaviour
 					lastHideObj.materials = sharedMaterials.ToArray();
 				}
 				
-				if(hideObj != lastHideObj)
+				if(hideObj != lastHideObj && hideObj)
 				{
 					sharedMaterials.Clear();
 					

@@ -29,6 +29,7 @@ public class TapJoyDlg : MonoBehaviour
 
     public TapJoyDlg Show(string content)
     {      
+        enabled = true;
         SetTapJoyDlg(true);
 		
 		this.content.text = content;

@@ -136,7 +136,7 @@ public class Weapon : BodyObj
 
         BulletObj bullentObj = bullet.GetComponent<BulletObj>();
         bullentObj.teamMember = member;
-        bullentObj.body = member.transform;
+        bullentObj.body = member ? member.transform : null;
         bullentObj.baseDamage = baseDamage;
         bullentObj.Level = Level;
         bullentObj.baseBreakRate = baseBreakRate;

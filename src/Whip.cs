@@ -79,6 +79,9 @@ public class Whip : BodyObj
 
             attachs[i].rigidbody.SetDensity(1f);
             attachs[i].rigidbody.mass = attachs[i].rigidbody.mass;
+            JointDrive drive = attachs[i].GetComponent<ConfigurableJoint>().slerpDrive;
+            drive.positionSpring = attachs[i].rigidbody.mass * springRate;
+            attachs[i].GetComponent<ConfigurableJoint>().slerpDrive = drive;
             ResetMatrix(i);
         }
     }

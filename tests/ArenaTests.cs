@@ -197,6 +197,10 @@ public class ArenaTests
 		RobotMember player = Fight();
 		Enemy();
 		AnimSet anims = player.animSet;
+		// A slow swipe plays its attack once: its later drags and its release play nothing more.
+		Host.Exec("drag /UICamera/RobotUI/AttackPad 0 200 60");
+		Host.Frames(1);
+		Assert.Null(anims.playingAnim);
 		Host.Exec("drag /UICamera/RobotUI/AttackPad 200 0 3");
 		Assert.Same(anims.attackAnims[3], anims.playingAnim);
 		Assert.Equal(RobotMove.State.Attack, player.bodyMove.state);

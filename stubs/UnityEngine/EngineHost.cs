@@ -157,7 +157,10 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float when)
 		{
-			if (!destroyQueue.Any(d => ReferenceEquals(d.Key, obj))) destroyQueue.Add(new KeyValuePair<Object, float>(obj, when));
+			// A second call keeps the earlier time.
+			int i = destroyQueue.FindIndex(d => ReferenceEquals(d.Key, obj));
+			if (i < 0) destroyQueue.Add(new KeyValuePair<Object, float>(obj, when));
+			else if (when < destroyQueue[i].Value) destroyQueue[i] = new KeyValuePair<Object, float>(obj, when);
 		}
 
 		internal static void Added(Component c)
