@@ -14,6 +14,11 @@ public class Anchor : MonoBehaviour
 		InputManager.OnScale += OnScale;
 	}
 
+	void OnDestroy()
+	{
+		InputManager.OnScale -= OnScale;
+	}
+
 	public void Reset()
 	{		
 		trans.localRotation = Quaternion.identity;

@@ -445,11 +445,11 @@ public class AttachObj : MonoBehaviour
 
     /// <summary>
     /// Walks the logical parent chain and does not test this part itself. The chain ends at a
-    /// Transform whose parent is null.
+    /// Transform that is no part, or at a part with no parent.
     /// </summary>
     private bool IsChildOf(Transform pa)
     {
-        for (Transform node = parent; node; node = node.parent)
+        for (Transform node = parent; node; node = node.GetComponent<AttachObj>() ? node.GetComponent<AttachObj>().parent : null)
         {
             if (node == pa)
                 return true;
@@ -655,7 +655,7 @@ public class AttachObj : MonoBehaviour
 			AttachObj attachObj = child.GetComponent<AttachObj>();
 			if(!attachObj)
                 continue;
-			if(IsRoot(attachObj.parent, parent) || (attachObj.GetComponent<ConfigurableJoint>().connectedBody == parent.collider.attachedRigidbody))
+			if(IsRoot(attachObj.parent, parent) || (attachObj.GetComponent<ConfigurableJoint>() && attachObj.GetComponent<ConfigurableJoint>().connectedBody == parent.collider.attachedRigidbody))
             {
 				child.GetComponent<Rotator>().ResetRigidBody(rigid);
 			}
@@ -671,7 +671,7 @@ public class AttachObj : MonoBehaviour
 			return false;
 		if(node == upper)
 			return true;
-		while(!node.GetComponent<Rotator>())
+		while(node && !node.GetComponent<Rotator>())
         {
 			node = node.parent;
 			if(node == upper)

@@ -97,7 +97,7 @@ public class Belt : MonoBehaviour {
         // Guards against an index left over from a larger set after the item count shrinks.
         if (lastIndex >= itemNum)
         {
-            lastIndex = 0;
+            lastIndex = -1;
         }
         if (idx != lastIndex)
         {

@@ -54,9 +54,10 @@ public class RobotAttribute : MonoBehaviour {
     public void Show(RobotMember member)
     {
         this.member = member;
-        // Clearing with null keeps the chart as it is.
+        // Null hides the panel.
         if (!member)
         {
+            gameObject.SetActiveRecursively(false);
             return;
         }
         ChangeMesh(pentagonValue.mesh,

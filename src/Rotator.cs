@@ -165,7 +165,7 @@ public class Rotator : MonoBehaviour
 		}
 		joint.slerpDrive = jd; 
 		joint.xMotion = joint.yMotion = joint.zMotion = ConfigurableJointMotion.Locked;
-		joint.angularYMotion = joint.angularZMotion = ConfigurableJointMotion.Free;
+		joint.angularYMotion = joint.angularZMotion = ConfigurableJointMotion.Limited;
 		// Swing on each angular axis is held under 90°, matching the slerp note.
 		SoftJointLimit highLimit = new SoftJointLimit(); { highLimit.limit = 89f; highLimit.spring = spring; }//分量最多90
 		joint.angularYLimit =joint.angularZLimit = highLimit;

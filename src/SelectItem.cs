@@ -307,7 +307,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		AttachObj pickObj;
 
-		if (InputManager.raycastHits[index].collider) { AttachPoint ap = InputManager.raycastHits[index].collider.transform.parent.GetComponent<AttachPoint>();
+		if (InputManager.raycastHits[index].collider && InputManager.raycastHits[index].collider.transform.parent) { AttachPoint ap = InputManager.raycastHits[index].collider.transform.parent.GetComponent<AttachPoint>();
 
 			if (ap) { trans.position = ap.transform.position;
 
@@ -338,9 +338,9 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 	static void ResetRotation(Transform trans, Vector3 axis) {
 
-		// Right is used as the up hint unless the normal is along right, where LookRotation would
-		// have no defined roll.
-		if (Vector3.Angle(axis, Vector3.right) > 0.0001f)
+		// Right is used as the up hint unless the normal is along right or left, where LookRotation
+		// would have no defined roll.
+		if (Vector3.Angle(axis, Vector3.right) > 0.0001f && Vector3.Angle(axis, Vector3.left) > 0.0001f)
 
 		{ trans.rotation = Quaternion.LookRotation(axis, Vector3.right);
 		}

@@ -111,10 +111,11 @@ public class LabTests
 		Assert.Equal(second, Path.GetFileName(Body.GetComponent<BodyState>().filename));
 		Assert.Equal(second, Saved("/robot select"));
 
-		Tap("/UI/RobotSelect/Next");
+		Tap("/UI/RobotSelect/Next", 20);
 		Assert.Null(Body);
 		Assert.True(Host.Find("/UI/RobotSelect/New").activeInHierarchy);
 		Assert.False(Host.Find("/UI/RobotSelect/Edit").activeInHierarchy);
+		Assert.False(RobotAttribute.Instance.gameObject.activeInHierarchy);
 
 		Tap("/UI/RobotSelect/Previous");
 		Tap("/UI/RobotSelect/Delete");

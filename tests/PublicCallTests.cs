@@ -31,6 +31,8 @@ public class PublicCallTests
 	{
 		string dir = Directory.CreateTempSubdirectory().FullName;
 		BECode be = Tree();
+		string longName = new string('n', 200);
+		be.WritePath<decimal>("/stats/" + longName, 2.5m);
 		be.Save(Path.Combine(dir, "plain.bytes"));
 		be.Save(Path.Combine(dir, "text.bytes"), true);
 		foreach (bool base64 in new[] { false, true })
@@ -45,6 +47,13 @@ public class PublicCallTests
 			loaded.FindNode("/stats/pos");
 			loaded.Read(out Vector3 pos);
 			Assert.Equal(new Vector3(1, 2, 3), pos);
+			// A later path through /stats leaves its value alone; a long name and a decimal load back.
+			loaded.FindNode("/stats");
+			loaded.Read(out byte stats);
+			Assert.Equal(0, stats);
+			loaded.FindNode("/stats/" + longName);
+			loaded.Read(out decimal coins);
+			Assert.Equal(2.5m, coins);
 		}
 		var fromBytes = new BECode();
 		fromBytes.Load(File.ReadAllBytes(Path.Combine(dir, "plain.bytes")));

@@ -192,7 +192,7 @@ namespace BECodeLib
                             focusNode = AddNode<byte>(pathparts[i], 0);
                         }
                     }
-                    else
+                    else if (i == pathparts.Length - 1)
                     {
                         focusNode.SetObj<T>(t);
                     }
@@ -220,7 +220,7 @@ namespace BECodeLib
         /// </summary>
         public void Save(string filename, bool tobase64 = false)
         {
-            FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
+            using FileStream fs = new FileStream(filename, FileMode.Create, FileAccess.Write);
 
             if (!tobase64)
             {
@@ -249,7 +249,7 @@ namespace BECodeLib
             // Any previous tree is dropped before reading, and the cursor is left at root
             // afterwards.
             rootNode = focusNode = new Node();
-            FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
+            using FileStream fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
             Assert(fs.CanRead, () => { return "cant read file" + filename; });
             if (!frombase64)
             {
@@ -354,7 +354,7 @@ namespace BECodeLib
                     string temp = (string)obj;
                     tempbyte = encoding.GetBytes(temp);
                 }
-                else if (type == (TypeCode)typeHash[typeof(byte[])])
+                else if (obj is byte[])
                 {
                     tempbyte = (byte[])obj;
                 }
@@ -378,7 +378,7 @@ namespace BECodeLib
             {
                 // Stored length counts chars; UTF-16 uses two bytes each, e.g. "hp" is stored as 2
                 // followed by 4 name bytes.
-                byte namelen = (byte)(stream.ReadByte() * 2);
+                int namelen = stream.ReadByte() * 2;
                 byte[] bname = new byte[namelen];
                 stream.Read(bname, 0, namelen);
                 name = encoding.GetString(bname);
@@ -452,6 +452,8 @@ namespace BECodeLib
                     case TypeCode.Object:
                         Assert(false, () => { return "cant be here focusnode=" + name; });
                         return new object();
+                    case TypeCode.Decimal:
+                        return RawDeserialize(bytes, typeof(decimal));
                     case TypeCode.SByte:
                         return RawDeserialize(bytes, typeof(System.SByte));
                     case TypeCode.Single:
@@ -465,7 +467,7 @@ namespace BECodeLib
                     case TypeCode.UInt64:
                         return BitConverter.ToUInt64(bytes, 0);
                     default:
-                        if (code == (TypeCode)typeHash[typeof(byte[])])
+                        if (types != null && Equals(typeHash[typeof(byte[])], (int)code))
                         {
                             return bytes;
                         }
