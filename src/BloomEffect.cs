@@ -108,8 +108,15 @@ public class BloomEffect : MonoBehaviour {
 		}
 	}
 
+	void OnDestroy()
+	{
+		if (_rgbChannelTex) DestroyImmediate(_rgbChannelTex);
+	}
+
 	void OnRenderImage(RenderTexture source, RenderTexture destination)
 	{
+		// OnDisable destroyed the material; Start does not run again when the effect is enabled anew.
+		if (!apply) CreateMaterials();
 		RenderTexture a = RenderTexture.GetTemporary(source.width / 4, source.height / 4, 0, rtFormat);
 		RenderTexture b = RenderTexture.GetTemporary(source.width / 4, source.height / 4, 0, rtFormat);
 		// Only the first frame is checked; if it is not ARGB32 the effect turns itself off.
@@ -120,6 +127,8 @@ public class BloomEffect : MonoBehaviour {
 			{
 				Debug.Log("format=" + source.format);
 				enabled = false;
+				RenderTexture.ReleaseTemporary(a);
+				RenderTexture.ReleaseTemporary(b);
 				return;
 			}
 		}

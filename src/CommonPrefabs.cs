@@ -41,9 +41,8 @@ public class CommonPrefabs : MonoBehaviour {
 	}
 	// Update is called once per frame
 	void Update () {
-        // Space is checked with GetKey, so the TestCase object is toggled on every frame the key
-        // is held.
-        if (Input.GetKey(KeyCode.Space))
+        // Each press of Space toggles the TestCase object once.
+        if (Input.GetKeyDown(KeyCode.Space))
         {
             if (TestCase.Instance.gameObject.active)
                 TestCase.Instance.gameObject.SetActiveRecursively(false);

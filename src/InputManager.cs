@@ -167,7 +167,7 @@ public class InputManager : MonoBehaviour {
             if (destTouch && press)
             {
                 pressObjs[i] = destTouch;
-                pressPositions[i] = InputManager.absPosition;
+                pressPositions[i] = touch.position;
                 if (destTouch.OnPress != null)
                 {
                     destTouch.OnPress(i);
@@ -189,9 +189,9 @@ public class InputManager : MonoBehaviour {
                     {
                         // Click needs under 30 px of movement on each axis: press at (100,100) and
                         // release at (120,125) clicks, release at (131,100) does not.
-                        if (Mathf.Abs(pressPositions[i].x - InputManager.absPosition.x) < clickDeltaTolence)
+                        if (Mathf.Abs(pressPositions[i].x - touch.position.x) < clickDeltaTolence)
                         {
-                            if (Mathf.Abs(pressPositions[i].y - InputManager.absPosition.y) < clickDeltaTolence)
+                            if (Mathf.Abs(pressPositions[i].y - touch.position.y) < clickDeltaTolence)
                             {
                                 pressObjs[i].OnClick(i);
                             }
@@ -199,14 +199,6 @@ public class InputManager : MonoBehaviour {
                     }
                     pressObjs[i] = null;
                 }
-                // Entries after the ended slot move down one and the last slot is cleared, so slot
-                // i+1's pressed object moves to slot i.
-                for (int j = i; j < Input.touchCount - 1; j++)
-                {
-                    pressObjs[j] = pressObjs[j + 1];
-                    pressPositions[j] = pressPositions[j + 1];
-                }
-                pressObjs[Input.touchCount - 1] = null;
             }
             // A GUITexture hit counts for one update only and must be registered again before the
             // next.
@@ -235,6 +227,19 @@ public class InputManager : MonoBehaviour {
                     OnScale(deltaScale,pressObjs[0],pressObjs[1]);
                 }
             }
+        }
+        // Once every touch of the frame is handled, entries after an ended slot move down one and
+        // the last slot is cleared, so slot i+1's pressed object moves to slot i. The last ended
+        // slot goes first.
+        for (int i = Input.touchCount - 1; i >= 0; i--)
+        {
+            if (Input.touches[i].phase != TouchPhase.Ended) continue;
+            for (int j = i; j < Input.touchCount - 1; j++)
+            {
+                pressObjs[j] = pressObjs[j + 1];
+                pressPositions[j] = pressPositions[j + 1];
+            }
+            pressObjs[Input.touchCount - 1] = null;
         }
     }
 

@@ -17,6 +17,10 @@ public class EffectTests
 		Assert.Equal((960, 640, RenderTextureFormat.ARGB32), (back.width, back.height, back.format));
 		Assert.True(bloom.enabled);
 		Assert.Equal(3 * rot.speed * Mathf.Rad2Deg, rot.transform.eulerAngles.y, 3);
+		// Turned off and on again, it renders on.
+		bloom.enabled = false;
+		bloom.enabled = true;
+		Host.Frames(1);
 		Assert.Empty(EngineHost.exceptions);
 	}
 

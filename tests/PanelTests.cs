@@ -140,7 +140,7 @@ public class PanelTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Space shows the test panel, 1 flips god mode there, Space hides it; held, Space toggles every frame.
+	// Space shows the test panel, 1 flips god mode there, Space hides it; held, Space toggles it once.
 	[Fact]
 	public void SpaceTogglesTheTestPanel()
 	{
@@ -157,7 +157,7 @@ public class PanelTests
 		Host.Exec("keydown Space");
 		Assert.True(Shown("/UICamera/TestCase"));
 		Host.Frames(1);
-		Assert.False(Shown("/UICamera/TestCase"));
+		Assert.True(Shown("/UICamera/TestCase"));
 		Assert.Empty(EngineHost.exceptions);
 	}
 
