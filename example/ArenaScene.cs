@@ -39,14 +39,14 @@ static partial class Scenes
 	{
 		GameObject panel = Build.Obj("MainPanel", uiCamera.transform, UIPos(480, 320, 3), "Popup");
 		Transform t = panel.transform;
-		Vector3 btn = new Vector3(0.8f, 0.5f, 0.1f);
+		Vector3 buttonSize = new Vector3(0.8f, 0.5f, 0.1f);
 		Build.Add<MainPanel>(panel, p =>
 		{
 			p.backBoard = TouchBox("backBoard", t, new Vector3(0, 0, 0.5f), new Vector3(9.6f, 6.4f, 0.1f));
-			p.rateButton = TouchBox("rateButton", t, UIPos(580, 60, 0), btn);
-			p.facebookBtn = TouchBox("facebookBtn", t, UIPos(700, 60, 0), btn);
-			p.twitterBtn = TouchBox("twitterBtn", t, UIPos(820, 60, 0), btn);
-			p.creditBtn = TouchBox("creditBtn", t, UIPos(120, 60, 0), btn);
+			p.rateButton = TouchBox("rateButton", t, UIPos(580, 60, 0), buttonSize);
+			p.facebookBtn = TouchBox("facebookBtn", t, UIPos(700, 60, 0), buttonSize);
+			p.twitterBtn = TouchBox("twitterBtn", t, UIPos(820, 60, 0), buttonSize);
+			p.creditBtn = TouchBox("creditBtn", t, UIPos(120, 60, 0), buttonSize);
 			p.upperBoard = TouchBox("upperBoard", t, UIPos(480, 610, 0), new Vector3(4, 0.4f, 0.1f));
 			Build.Anim(p.upperBoard.gameObject, Build.Clip("StartUpperBarDown", 0.5f));
 			p.creditBoard = Shape("creditBoard", t, new Vector3(0, 0, 0.2f), new Vector3(6, 4, 0.1f));
@@ -77,30 +77,30 @@ static partial class Scenes
 		GameObject go = Build.Obj("RobotUI", uiCamera.transform, UIPos(480, 320, 5), "3DUI");
 		Transform t = go.transform;
 		Build.Add<SmoothCamera>(go, c => c.enabled = false);
-		Vector3 pad = new Vector3(0.9f, 0.9f, 0.1f), icon = new Vector3(0.5f, 0.5f, 0.1f), bar = new Vector3(2.6f, 0.15f, 0.1f);
+		Vector3 padSize = new Vector3(0.9f, 0.9f, 0.1f), iconSize = new Vector3(0.5f, 0.5f, 0.1f), barSize = new Vector3(2.6f, 0.15f, 0.1f);
 		return Build.Add<RobotUI>(go, r =>
 		{
 			TouchObj stick = TouchBox("Stick", t, UIPos(130, 130, 0), new Vector3(2, 2, 0.1f));
 			r.stick = Build.Add<Joystick>(stick.gameObject);
 			r.stick3D = Shape("Stick3D", t, UIPos(130, 130, -0.2f), new Vector3(0.6f, 0.6f, 0.6f)).transform;
 			r.attackPad = TouchBox("AttackPad", t, UIPos(620, 200, 0), new Vector3(4, 3.2f, 0.1f));
-			r.superPad = TouchBox("SuperPad", t, UIPos(900, 380, 0), pad);
-			r.weaponPad = TouchBox("WeaponPad", t, UIPos(900, 270, 0), pad);
-			r.shieldPad = TouchBox("ShieldPad", t, UIPos(900, 160, 0), pad);
-			r.superIcon = Build.Add<ToggleIcon>(Shape("SuperIcon", t, UIPos(900, 380, -0.2f), icon));
-			r.weaponIcon = Build.Add<ToggleIcon>(Shape("WeaponIcon", t, UIPos(900, 270, -0.2f), icon));
-			r.shieldIcon = Build.Add<ToggleIcon>(Shape("ShieldIcon", t, UIPos(900, 160, -0.2f), icon));
+			r.superPad = TouchBox("SuperPad", t, UIPos(900, 380, 0), padSize);
+			r.weaponPad = TouchBox("WeaponPad", t, UIPos(900, 270, 0), padSize);
+			r.shieldPad = TouchBox("ShieldPad", t, UIPos(900, 160, 0), padSize);
+			r.superIcon = Build.Add<ToggleIcon>(Shape("SuperIcon", t, UIPos(900, 380, -0.2f), iconSize));
+			r.weaponIcon = Build.Add<ToggleIcon>(Shape("WeaponIcon", t, UIPos(900, 270, -0.2f), iconSize));
+			r.shieldIcon = Build.Add<ToggleIcon>(Shape("ShieldIcon", t, UIPos(900, 160, -0.2f), iconSize));
 
 			r.statePanel = TouchBox("StatePanel", t, UIPos(320, 570, 0), new Vector3(3, 1, 0.1f));
 			r.hpUI = TouchBox("HP", t, UIPos(130, 570, 0), new Vector3(0.6f, 0.6f, 0.1f));
-			r.healthBar = Shape("HealthBar", t, UIPos(320, 600, -0.2f), bar).renderer;
+			r.healthBar = Shape("HealthBar", t, UIPos(320, 600, -0.2f), barSize).renderer;
 			r.healthText = Label("HealthText", t, UIPos(130, 570, -0.3f));
 			GameObject bars = Build.Obj("Bars", t, UIPos(320, 550, -0.2f));
-			r.powerBar3D = Build.Add<ProgressBar3D>(Shape("PowerBar", bars.transform, new Vector3(0, 0.1f, 0), bar));
-			r.fuelBar3D = Build.Add<ProgressBar3D>(Shape("FuelBar", bars.transform, new Vector3(0, -0.1f, 0), bar));
+			r.powerBar3D = Build.Add<ProgressBar3D>(Shape("PowerBar", bars.transform, new Vector3(0, 0.1f, 0), barSize));
+			r.fuelBar3D = Build.Add<ProgressBar3D>(Shape("FuelBar", bars.transform, new Vector3(0, -0.1f, 0), barSize));
 			GameObject enemyBar = Build.Obj("EnemyBar", t, UIPos(720, 600, 0));
 			Build.Anim(enemyBar, Build.Clip("UP", 0.3f), Build.Clip("Down", 0.3f));
-			r.enemyBar3D = Build.Add<ProgressBar3D>(Shape("Bar", enemyBar.transform, Vector3.zero, bar));
+			r.enemyBar3D = Build.Add<ProgressBar3D>(Shape("Bar", enemyBar.transform, Vector3.zero, barSize));
 
 			GameObject esc = TouchBox("ESC", t, UIPos(50, 600, 0), new Vector3(0.6f, 0.6f, 0.1f)).gameObject;
 			r.escButton = Build.Anim(Build.Obj("Icon", esc.transform), Build.Clip("ButtonDown3D", 0.1f), Build.Clip("ButtonUp3D", 0.1f));

@@ -57,7 +57,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 1: the last death of the wave shows the score dialog, pays the win bonus it shows and saves the next
+	// The last death of the wave shows the score dialog, pays the win bonus it shows and saves the next
 	// level; its next button starts level 2.
 	[Fact]
 	public void ClearingTheWaveWinsTheLevel()
@@ -84,7 +84,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 2: W walks the whole robot along its heading; the mouse turns it and its wheel zooms the camera.
+	// W walks the whole robot along its heading; the mouse turns it and its wheel zooms the camera.
 	[Fact]
 	public void KeysWalkAndMouseTurns()
 	{
@@ -106,7 +106,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 7: a tap on the health bar raises the supply panel, on the fight tutorial's supply page too;
+	// A tap on the health bar raises the supply panel, on the fight tutorial's supply page too;
 	// buying with no coins is refused and opens the coin dialog, which cancel closes.
 	[Fact]
 	public void SupplyRefusesWithoutCoins()
@@ -189,7 +189,7 @@ public class ArenaTests
 		}
 	}
 
-	// Job 3: a swipe plays the attack of its direction and none while one plays; a short one a random
+	// A swipe plays the attack of its direction and none while one plays; a short one a random
 	// attack; the super pad the super attack for fuel, refused when short; E a random attack.
 	[Fact]
 	public void SwipesPlayTheAttackOfTheirDirection()
@@ -231,7 +231,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 4: the blade walked into an enemy does nothing outside an attack; a swipe at an enemy in reach
+	// The blade walked into an enemy does nothing outside an attack; a swipe at an enemy in reach
 	// damages it by impact x difficulty x anim rate, stuns it, pushes it along the blow and shows the hit text.
 	[Fact]
 	public void SwipeAtAnEnemyInReachDamagesStunsAndPushesIt()
@@ -258,7 +258,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 4: Q fires the cannon for fuel (its ball flies) and runs the thrust; C held opens the shield
+	// Q fires the cannon for fuel (its ball flies) and runs the thrust; C held opens the shield
 	// solid, drains power and closes it when power runs out; a shot without fuel is refused.
 	[Fact]
 	public void WeaponsFireAndShieldDrainsPower()
@@ -297,7 +297,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 4: Q fires, once loaded (3 s), three rockets that turn to the nearest enemy and hurt it, and a
+	// Q fires, once loaded (3 s), three rockets that turn to the nearest enemy and hurt it, and a
 	// machine gun that keeps firing while held, whose bullets hurt the enemy they meet.
 	[Fact]
 	public void RocketsAndMachineGunHitTheEnemy()
@@ -326,7 +326,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Issue 9: a cannon ball that bursts on an enemy hurts it by at most baseDamage*Difficult/(0.1+distance)
+	// A cannon ball that bursts on an enemy hurts it by at most baseDamage*Difficult/(0.1+distance)
 	// for each of its parts within range of the burst, and the blast (ForceWave) pushes the enemy away.
 	[Fact]
 	public void CannonBlastFallsOffWithDistance()
@@ -376,7 +376,7 @@ public class ArenaTests
 		}
 	}
 
-	// Job 5: a melee enemy picks the player, the nearest robot of the other team, walks up to it,
+	// A melee enemy picks the player, the nearest robot of the other team, walks up to it,
 	// attacks in melee range and shoves itself off when too close.
 	[Fact]
 	public void MeleeEnemyApproachesAttacksAndBacksOff()
@@ -398,7 +398,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 5: at level 2 a gun enemy's volley (a 4% chance a second for each weapon) sends its bullets
+	// At level 2 a gun enemy's volley (a 4% chance a second for each weapon) sends its bullets
 	// from its weapons.
 	[Fact]
 	public void GunEnemyFiresVolleys()
@@ -413,7 +413,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 6: an enemy carried out of the arena dies in the dead zone; the kill counts, Combo
+	// An enemy carried out of the arena dies in the dead zone; the kill counts, Combo
 	// shows it, and its drop flies to the player and heals or refuels it on contact.
 	[Fact]
 	public void KillCountsAndItsDropFliesToThePlayer()
@@ -437,7 +437,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 6: RandomBirth brings in a robot of the robots folder, driven by one RobotAI that takes it to
+	// RandomBirth brings in a robot of the robots folder, driven by one RobotAI that takes it to
 	// the player to attack, and, with a life left, another one 2 s after it dies, which the player's
 	// controls leave alone; a robot that walks onto a pickup is refilled.
 	[Fact]
@@ -470,7 +470,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 8 and the help of job 9: the pause dialog's cancel resumes, retry reloads the level, and
+	// The pause dialog's cancel resumes, retry reloads the level, and
 	// help reloads it with the fight tutorial again.
 	[Fact]
 	public void PauseDialogCancelRetryAndHelp()
@@ -501,7 +501,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 8: the player's death (walked out of the arena) shows the retry dialog; double coins come back unpaid, retry reloads
+	// The player's death (walked out of the arena) shows the retry dialog; double coins come back unpaid, retry reloads
 	// the level, and after a second loss the lab button goes to the lab. Lost at level 2 inside 10 s, the
 	// hammer tutorial due then stays away.
 	[Fact]
@@ -536,7 +536,7 @@ public class ArenaTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 9: level 3 points to the lab unless the lab's help is done; level 2 shows the change-hammer
+	// Level 3 points to the lab unless the lab's help is done; level 2 shows the change-hammer
 	// help after 10 s, by its Next button, whose end asks the lab for its change-robot help; once that
 	// sends the hammer robot to play, level 2 plays on.
 	[Fact]

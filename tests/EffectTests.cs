@@ -51,7 +51,7 @@ public class EffectTests
 		Game.Start("Game 1");
 		Host.Frames(1);
 		Assert.Null(PoolManager<HitParticle>.Instance.Pull());
-		var hit = (HitParticle)Object.Instantiate(CommonPrefabs.Instance.hitEffect);
+		var hit = Object.Instantiate(CommonPrefabs.Instance.hitEffect);
 		CommonPrefabs.Instance.StartCoroutine(hit.CoroutineDisable(1));
 		Assert.True(hit.gameObject.activeSelf && hit.particleSystem.isPlaying);
 		Host.Frames(35);

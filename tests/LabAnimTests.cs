@@ -60,7 +60,7 @@ public class LabAnimTests
 		Host.Exec("release");
 	}
 
-	// Job 1: dragging a ball axis of an unjointed part makes it a joint of every anim and records the
+	// Dragging a ball axis of an unjointed part makes it a joint of every anim and records the
 	// turn into the focused frame; remove and joint buttons undo and redo it. The shoulder keeps its joint.
 	[Fact]
 	public void BallAxisMakesAJointThatTheButtonsRemoveAndAdd()
@@ -97,7 +97,7 @@ public class LabAnimTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 2: a click on the bar adds a frame (not one too close to another), a drag keeps it after its
+	// A click on the bar adds a frame (not one too close to another), a drag keeps it after its
 	// neighbour, the first frame stays at 0, a drag off the bar deletes, a click on a frame poses the robot.
 	[Fact]
 	public void TimeBarAddsMovesDeletesAndShowsFrames()
@@ -134,7 +134,7 @@ public class LabAnimTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 3: the slot buttons pick the anim, the play button plays it over its frames (not with fewer
+	// The slot buttons pick the anim, the play button plays it over its frames (not with fewer
 	// than two), and the anims go with the saved robot and come back through AnimSet.Load.
 	[Fact]
 	public void SlotsPlayAndSaveWithTheRobot()
@@ -194,7 +194,7 @@ public class LabAnimTests
 	static void Next() { Host.Exec("tap /UICamera/Next"); }
 	static bool NeedHelp() { bool b = true; GameSave.Instance.ReadFile("/needEditorHelp", ref b); return b; }
 
-	// Job 4: OK on the first visit's question walks the Test, Structure, Anim and Paint pages, each
+	// OK on the first visit's question walks the Test, Structure, Anim and Paint pages, each
 	// waiting for what it asks (a tap on Edit too early is filtered out, a hammer dropped off the robot
 	// keeps the page), then clears the flag and reloads the lab; the help button asks again.
 	[Fact]

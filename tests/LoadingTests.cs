@@ -15,7 +15,7 @@ public class LoadingTests
 		return name;
 	}
 
-	// Job 3: a first start goes through preScene to the saved default, the arena; the pause dialog's Lab
+	// A first start goes through preScene to the saved default, the arena; the pause dialog's Lab
 	// button saves the lab as the next level, and preScene blinks its text, shows tips (Space for
 	// another) and loads it.
 	[Fact]

@@ -18,7 +18,7 @@ public class PanelTests
 
 	static bool Shown(string path) { return Host.Find(path).activeInHierarchy; }
 
-	// Job 1: the title panel's buttons, then a tap on the board starts the arena, and the lab likewise.
+	// The title panel's buttons, then a tap on the board starts the arena, and the lab likewise.
 	[Fact]
 	public void TitlePanelOpensLinksAndCreditsAndStartsTheScene()
 	{
@@ -62,7 +62,7 @@ public class PanelTests
 		Assert.Empty(EngineHost.exceptions);
 	}
 
-	// Job 2: TapJoy's points are saved at once, added to the coins once and shown; OK brings the panel back.
+	// TapJoy's points are saved at once, added to the coins once and shown; OK brings the panel back.
 	[Fact]
 	public void TapJoyPointsAreSavedAddedOnceAndShown()
 	{

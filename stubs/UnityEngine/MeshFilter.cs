@@ -15,7 +15,7 @@ namespace UnityEngine
 			{
 				if (!owned)
 				{
-					Mesh m = shared ? (Mesh)Instantiate(shared) : new Mesh();
+					Mesh m = shared ? Instantiate(shared) : new Mesh();
 					if (shared) m.name = shared.name + " Instance";
 					shared = m;
 					owned = true;
