@@ -161,8 +161,8 @@ public class AnimSet : MonoBehaviour
 		be.AddNode ("animset", (byte)timeAnims.Count );
 		
 		be.GetLastSon ();
-		foreach (TimeAnim m in timeAnims) {
-			m.Save (be);
+		foreach (TimeAnim anim in timeAnims) {
+			anim.Save (be);
 		}
 		be.ToParent ("root");
 	}

@@ -39,10 +39,10 @@ public class AnimSetUI : MonoBehaviour
         rectTexOff = transform.localPosition - animButtons[0].transform.localPosition;
 		Show (false);
 	}
-	void OnClickButton (Button3D f)
+	void OnClickButton (Button3D button)
 	{
-		TimeAnimUI.Instance.ShowAnim ((TimeAnim)f.obj);
-        SetRectPos(f);
+		TimeAnimUI.Instance.ShowAnim ((TimeAnim)button.obj);
+        SetRectPos(button);
 	}
     void SetRectPos(Button3D b)
     {

@@ -36,7 +36,7 @@ public class AttachObj : MonoBehaviour
     public AttachObj bindtoObj;
     protected MainUI mainUI;
     private static Transform fingerPoint;
-    private GameObject mesh;
+    private GameObject meshColliderObj;
 	private float pressTime;
 	private bool boolDispatch;
 	private bool boolDrag;
@@ -99,7 +99,7 @@ public class AttachObj : MonoBehaviour
             }
             if (MainUI.Instance.state == MainUI.State.Structure)
             {
-                mesh = AddMeshCollider();
+                meshColliderObj = AddMeshCollider();
             }
         }
     }
@@ -109,11 +109,11 @@ public class AttachObj : MonoBehaviour
     /// </summary>
     void OnEditStruct()
     {
-        if (mesh)
+        if (meshColliderObj)
         {
             return;
         }
-        mesh = AddMeshCollider();
+        meshColliderObj = AddMeshCollider();
         if (!fingerPoint)
         {
             fingerPoint = CommonPrefabs.Instance.FingerPoint.transform;
@@ -533,7 +533,6 @@ public class AttachObj : MonoBehaviour
     {
         if (b)
         {
-            // The numbers 120 and 10 are passed to InforUI as given.
             InforUI.Instance.SetText(GetComponent<GameObj>().PrintAttribute(), 120,10);
             bool boolShoulder = GetComponent<ShoulderObj>();
 
@@ -622,7 +621,7 @@ public class AttachObj : MonoBehaviour
 
 	void OnClickRemoveJointBtn(Button3D b)
     {
-		AttachObj par = GetComponent<AttachObj>();
+		AttachObj self = GetComponent<AttachObj>();
 		// DestroyImmediate removes the Rotator at once, so later lookups see the part as
 		// unjointed. The joint and the rigidbody are removed with the usual end-of-frame Destroy.
 		DestroyImmediate(GetComponent<Rotator>());
@@ -630,12 +629,12 @@ public class AttachObj : MonoBehaviour
 		Destroy(GetComponent<ConfigurableJoint>());
 		Destroy(GetComponent<Rigidbody>());
 
-		transform.parent = par.parent;
-		transform.localPosition = par.bindPosInParent;
-		transform.localRotation = par.bindRotInParent;
+		transform.parent = self.parent;
+		transform.localPosition = self.bindPosInParent;
+		transform.localRotation = self.bindRotInParent;
 		// GetComponent returns null here because the Rotator was already destroyed.
 		body.GetComponent<AnimSet>().NotifyDelJoint(GetComponent<Rotator>());
-		ResetSonConnectRigidbody(body.transform, transform, par.parent.collider.attachedRigidbody);
+		ResetSonConnectRigidbody(body.transform, transform, self.parent.collider.attachedRigidbody);
         RotateBall.Instance.Show(null, false, false);
 		GameObject.Find("/Body").GetComponent<RobotMember>().CalculateAll();
         RotateBall.Instance.jointBtn.Show(true);
@@ -700,7 +699,7 @@ public class AttachObj : MonoBehaviour
 	private GameObject AddMeshCollider()
     {
         // An existing collider means the method already ran. It returns null, so a later call
-        // would store null in mesh.
+        // would store null in meshColliderObj.
         Transform trans = transform.Find("meshcollider");
         if (trans)
         {
@@ -775,15 +774,13 @@ public class AttachObj : MonoBehaviour
         //editing with position changing
         if (!obj.GetComponent<ShoulderObj>())
         {
-            Vector3 pos = obj.parent.localToWorldMatrix.MultiplyPoint(obj.bindPosInParent);
-            obj.transform.position = pos;
+            obj.transform.position = obj.parent.localToWorldMatrix.MultiplyPoint(obj.bindPosInParent);
         }
         foreach (var son in obj.sons)
         {
-            AttachObj att = son as AttachObj;
-            if (att)
+            if (son)
             {
-                ResetPosition(att);
+                ResetPosition(son);
             }
         }
     }
@@ -826,8 +823,7 @@ public class AttachObj : MonoBehaviour
         }
         for (int i = 0; i < ts.sons.Count; i++)
         {
-            AttachObj att = ts.sons[i] as AttachObj;
-            ChangeLayerState(att, ignore);
+            ChangeLayerState(ts.sons[i], ignore);
         }
     }
 	
@@ -914,7 +910,7 @@ public class AttachObj : MonoBehaviour
     /// </summary>
     private void ResetScale()
     {
-        Transform para = transform.parent;
+        Transform oldParent = transform.parent;
         transform.parent = null;
         foreach (AttachObj son in sons)
         {
@@ -926,7 +922,7 @@ public class AttachObj : MonoBehaviour
 
         transform.localScale = baseScale * m_scale;
 
-        transform.parent = para;
+        transform.parent = oldParent;
         foreach (AttachObj son in sons)
         {
             if (son.transform.parent == null)
@@ -973,8 +969,7 @@ public class AttachObj : MonoBehaviour
         be.GetLastSon();
         foreach (var son in sons)
         {
-            AttachObj obj = son as AttachObj;
-            obj.Save(be);
+            son.Save(be);
         }
         be.ToParent("obj");
         be.ToParent();
@@ -988,11 +983,11 @@ public class AttachObj : MonoBehaviour
     {
         enabled = true;
         be.ReadSon<Vector3>("pos", ref bindPosInParent);
-        Vector3 vTmp=Vector3.zero;
-        be.ReadSon<Vector3>("rot", ref vTmp);
-        bindRotInParent = Quaternion.Euler(vTmp);
-        be.ReadSon<Vector3>("attachRot", ref vTmp);
-        attachRotInParent = Quaternion.Euler(vTmp);
+        Vector3 euler=Vector3.zero;
+        be.ReadSon<Vector3>("rot", ref euler);
+        bindRotInParent = Quaternion.Euler(euler);
+        be.ReadSon<Vector3>("attachRot", ref euler);
+        attachRotInParent = Quaternion.Euler(euler);
         be.ReadSon<float>("scale", ref m_scale);
         bool boolJoint=false;
         be.ReadSon<bool>("joint", ref boolJoint);
@@ -1009,10 +1004,8 @@ public class AttachObj : MonoBehaviour
                 transform.parent = uplevel;
             }
             gameObject.active = true;
-            Vector3 pos = uplevel.localToWorldMatrix.MultiplyPoint(bindPosInParent);
-            transform.position = pos;
-            Quaternion rot = uplevel.rotation * bindRotInParent;
-            transform.rotation = rot;
+            transform.position = uplevel.localToWorldMatrix.MultiplyPoint(bindPosInParent);
+            transform.rotation = uplevel.rotation * bindRotInParent;
             uplevel.GetComponent<AttachObj>().AddSon(this);
         }
         // Any Rotator or joint from the prefab is removed first, so exactly one joint is built
@@ -1037,17 +1030,17 @@ public class AttachObj : MonoBehaviour
         Start();
 
         be.GetSon("sons");
-        byte c;
-        be.Read<byte>(out c);
-        for (byte i = 0; i < c; i++)
+        byte sonCount;
+        be.Read<byte>(out sonCount);
+        for (byte i = 0; i < sonCount; i++)
         {
-            be.GetSon((int)i);
-            string obj;
-            be.Read<string>(out obj);
-            GameObject obje =RobotObjSelectUI.Instance.CreatePrefab(obj);
-            obje.name = obj;
+            be.GetSon(i);
+            string partName;
+            be.Read<string>(out partName);
+            GameObject sonObj =RobotObjSelectUI.Instance.CreatePrefab(partName);
+            sonObj.name = partName;
 
-            AttachObj att = obje.GetComponent<AttachObj>();
+            AttachObj att = sonObj.GetComponent<AttachObj>();
             att.Load(be, transform);
             be.ToParent("sons");
         }

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AttachPoint : MonoBehaviour {
 
-    private GameObject p;
+    private GameObject marker;
 
 	private void Awake () {
         if (CrossScene.Instance.state != CrossScene.State.ManEditor)
@@ -15,9 +15,9 @@ public class AttachPoint : MonoBehaviour {
             DestroyImmediate(gameObject);
             return;
         }
-        p = (GameObject)Instantiate(CommonPrefabs.Instance.attachPoint,
+        marker = (GameObject)Instantiate(CommonPrefabs.Instance.attachPoint,
             transform.position, transform.rotation);
-        p.transform.parent = transform;
+        marker.transform.parent = transform;
         Show(false);
 	}
 	
@@ -26,16 +26,16 @@ public class AttachPoint : MonoBehaviour {
 	
     public void Show(bool b)
     {
-        p.renderer.enabled = b;
+        marker.renderer.enabled = b;
         if (b)
         {
             // Shown markers go on TransparentFX, hidden ones on Ignore Raycast, so hidden markers
             // never block clicks.
-            p.layer = LayerMask.NameToLayer("TransparentFX");
+            marker.layer = LayerMask.NameToLayer("TransparentFX");
         }
         else
         {
-            p.layer = LayerMask.NameToLayer("Ignore Raycast");
+            marker.layer = LayerMask.NameToLayer("Ignore Raycast");
         }
     }
 	

@@ -9,7 +9,7 @@ public class AttributeUI : MonoBehaviour {
     public float itemHeight;
     public Vector2 offset;
     public GameObject itemPrefab;
-    protected float yPos;
+    protected float zPos;
     protected List<GameObject> items = new List<GameObject>();
 
     /// <summary>
@@ -32,8 +32,8 @@ public class AttributeUI : MonoBehaviour {
     protected Transform ShowValue(Texture2D icon, float value)
     {
         // Each call stacks the next row one itemHeight further along local Z.
-        Transform t = ShowValue(icon, value, yPos);
-        yPos += itemHeight;
+        Transform t = ShowValue(icon, value, zPos);
+        zPos += itemHeight;
         return t;
     }
 
@@ -44,7 +44,7 @@ public class AttributeUI : MonoBehaviour {
     {
         // Rows are children of this object, so Clear must destroy them explicitly.
         Transform t = ((GameObject)Instantiate(itemPrefab)).transform;
-        t.transform.parent = transform;
+        t.parent = transform;
         t.localPosition = Vector3.forward * off;
         t.localRotation = Quaternion.identity;
         t.localScale = Vector3.one;
@@ -57,8 +57,8 @@ public class AttributeUI : MonoBehaviour {
 
     protected virtual void Clear()
     {
-        // Resetting yPos makes the next row start again at offset 0.
-        yPos = 0;
+        // Resetting zPos makes the next row start again at offset 0.
+        zPos = 0;
         foreach (GameObject g in items)
         {
             Destroy(g);

@@ -11,7 +11,7 @@ public class BackMask : MonoBehaviour {
     renderer.enabled = b;
     InputManager.SetFilterLevel(b ? InputManager.FilterLevel.Popup : InputManager.FilterLevel.None, false);
     // Read back after setting, so the focus camera follows the resulting filter level.
-    bool focus = !(InputManager.filterLevel == InputManager.FilterLevel.None);
+    bool focus = InputManager.filterLevel != InputManager.FilterLevel.None;
     if (CommonPrefabs.Instance.cameraMain) {
       // Mask hides main and UI cameras.
       CommonPrefabs.Instance.cameraMain.enabled = !b;

@@ -129,8 +129,8 @@ public class Belt : MonoBehaviour {
     }
 
     /// <summary>
-    /// OnShow and OnHide are called by name, presumably as animation events, to toggle belt
-    /// visibility and input.
+    /// OnShow and OnHide are called by name as animation events of the belt's up and down clips,
+    /// to toggle belt visibility and input.
     /// </summary>
     private void OnShow()
     {

@@ -135,7 +135,7 @@ public class BloomEffect : MonoBehaviour {
 
 		if (boolColorCorrection)
 		{
-			if ((bool)_rgbChannelTex)
+			if (_rgbChannelTex)
 			{
 				_rgbChannelTex.anisoLevel = 0;
 			}
@@ -198,9 +198,8 @@ public class BloomEffect : MonoBehaviour {
 	{
 		if (updateTextures && redChannel != null && greenChannel != null && blueChannel != null)
 		{
-			Vector3 v3 = Vector3.zero;
-			float res = (float)curveResolution;
-			float delta = 1.0f / res;
+			Vector3 sum = Vector3.zero;
+			float delta = 1.0f / curveResolution;
 			float inc = 1.0f / 256.0f;
 			float acc = 0;
 			int idx = 0;
@@ -209,18 +208,18 @@ public class BloomEffect : MonoBehaviour {
 			// curveResolution buckets; at 256 each bucket is one sample.
 			for (float index = 0.0f; index <= 1.0f; index += inc)
 			{
-				v3.x += Mathf.Clamp01(redChannel.Evaluate(index));
-				v3.y += Mathf.Clamp01(greenChannel.Evaluate(index));
-				v3.z += Mathf.Clamp01(blueChannel.Evaluate(index));
+				sum.x += Mathf.Clamp01(redChannel.Evaluate(index));
+				sum.y += Mathf.Clamp01(greenChannel.Evaluate(index));
+				sum.z += Mathf.Clamp01(blueChannel.Evaluate(index));
 
 				acc += inc;
 				if (acc >= delta)
 				{
-					v3 *= (inc / delta);
-					_rgbChannelTex.SetPixel(idx, 0, new Color(v3.x, v3.x, v3.x));
-					_rgbChannelTex.SetPixel(idx, 1, new Color(v3.y, v3.y, v3.y));
-					_rgbChannelTex.SetPixel(idx, 2, new Color(v3.z, v3.z, v3.z));
-					v3 = Vector3.zero;
+					sum *= (inc / delta);
+					_rgbChannelTex.SetPixel(idx, 0, new Color(sum.x, sum.x, sum.x));
+					_rgbChannelTex.SetPixel(idx, 1, new Color(sum.y, sum.y, sum.y));
+					_rgbChannelTex.SetPixel(idx, 2, new Color(sum.z, sum.z, sum.z));
+					sum = Vector3.zero;
 					idx++;
 					acc = 0;
 				}

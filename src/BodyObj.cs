@@ -28,15 +28,15 @@ using UnityEngine; using System.Collections; public class BodyObj : GameObj {
 
 	{
 
-		AttachObj ao = GetComponent<AttachObj>();
+		AttachObj attach = GetComponent<AttachObj>();
 
 		// Walks up the chain of parent bodies, giving each a quarter of this part's full
 		// durability, and stops at the first parent that is not a BodyObj.
-		for (Transform t = ao.parent; t; t = t.GetComponent<AttachObj>().parent)
+		for (Transform t = attach.parent; t; t = t.GetComponent<AttachObj>().parent)
 
-		{ BodyObj bo = t.GetComponent<BodyObj>();
+		{ BodyObj parentBody = t.GetComponent<BodyObj>();
 
-			if (bo) { bo.AddDurable(fullDurable / 4f);
+			if (parentBody) { parentBody.AddDurable(fullDurable / 4f);
 			}
 
 			else break;

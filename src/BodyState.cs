@@ -84,7 +84,7 @@ public class BodyState : MonoBehaviour
 		// that Leg's Load creates. If none is created, shoulder is null and is skipped.
 		oldShoulder.GetComponent<AttachObj>().Delete();
 		oldShoulder.name = "todel";
-		oldShoulder.transform.parent = null;
+		oldShoulder.parent = null;
 		leg.GetComponent<AttachObj>().Load(be);
 		Transform shoulder = transform.Find("Shoulder");
 		if (shoulder)

@@ -40,14 +40,14 @@ public class BulletObj : MeleeObj
 	{
 		if(!enabled)
 			return true;
-		bool flag= base.OnCollisionEnter(collisionInfo);
-		if(!flag)
+		bool handled= base.OnCollisionEnter(collisionInfo);
+		if(!handled)
 		{
 			// Base returns false when the hit was not handled as a body strike, so the bullet
 			// explodes on that contact.
 			Explode(collisionInfo.contacts[0].otherCollider);
 		}
-		return flag;
+		return handled;
 	}
 	public override bool OnCollide(Collision collisionInfo, GameObj other)
 	{

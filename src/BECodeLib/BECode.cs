@@ -325,7 +325,7 @@ namespace BECodeLib
             //得到枚举类型与用户类型对应的值
             public static TypeCode GetCustomTypeCode(Type type)
             {
-                Assert(typeHash.ContainsKey(type as object), () => { return "cant find custom type " + type.FullName; });
+                Assert(typeHash.ContainsKey(type), () => { return "cant find custom type " + type.FullName; });
                 return (TypeCode)(int)typeHash[type];
             }
             //任何类型obj都可以存进去使编程有最大的自由
@@ -385,21 +385,21 @@ namespace BECodeLib
 
                 type = (TypeCode)(stream.ReadByte());
 
-                byte[] btype = new byte[4];
-                stream.Read(btype, 0, 4);
-                UInt32 len = BitConverter.ToUInt32(btype, 0);
+                byte[] lenBytes = new byte[4];
+                stream.Read(lenBytes, 0, 4);
+                UInt32 len = BitConverter.ToUInt32(lenBytes, 0);
                 // On seekable streams, a declared length larger than what remains stops the read
                 // before the buffer is allocated.
                 if (stream.CanSeek && len > stream.Length - stream.Position)
                     throw new EndOfStreamException("node data length exceeds stream length name=" + name);
-                Byte[] bv = new byte[len];
-                stream.Read(bv, 0, (int)len);
-                obj = GetObjectFromBytes(type, bv);
+                Byte[] payload = new byte[len];
+                stream.Read(payload, 0, (int)len);
+                obj = GetObjectFromBytes(type, payload);
 
                 UInt16 sonnum = 0;
-                btype = new byte[2];
-                stream.Read(btype, 0, btype.Length);
-                sonnum = BitConverter.ToUInt16(btype, 0);
+                lenBytes = new byte[2];
+                stream.Read(lenBytes, 0, lenBytes.Length);
+                sonnum = BitConverter.ToUInt16(lenBytes, 0);
                 for (UInt16 i = 0; i < sonnum; i++)
                 {
                     Node son = new Node();
@@ -459,7 +459,7 @@ namespace BECodeLib
                     case TypeCode.Single:
                         return BitConverter.ToSingle(bytes, 0);
                     case TypeCode.String:
-                        return (encoding.GetString(bytes) as object);
+                        return encoding.GetString(bytes);
                     case TypeCode.UInt16:
                         return BitConverter.ToUInt16(bytes, 0);
                     case TypeCode.UInt32:
