@@ -63,9 +63,9 @@ public class GameObj : MonoBehaviour {
 		}
 		// A negative level means it was never set. AI robots never read the saved level.
 		if(!member.boolAI&&m_Level<0){
-			int ii=0;
-			GameSave.Instance.ReadFile("/parts/"+name+"/level",ref ii);
-			Level=ii;
+			int savedLevel=0;
+			GameSave.Instance.ReadFile("/parts/"+name+"/level",ref savedLevel);
+			Level=savedLevel;
 		}
 		boolStart = true;
 	}
@@ -118,7 +118,7 @@ public class GameObj : MonoBehaviour {
 				// same-type parts handle it.
 				if(selfObj.GetInstanceID()>otherObj.GetInstanceID())
 					selfObj.OnSameKindCollide(collisionInfo, otherObj);
-			}else if((int)selfObj.objtype>(int)otherObj.objtype){//bigger id code cut the oter
+			}else if(selfObj.objtype>otherObj.objtype){//bigger id code cut the oter
 				selfObj.OnCollide(collisionInfo,otherObj);
 			}
 		}
@@ -231,7 +231,7 @@ public class GameObj : MonoBehaviour {
 		} else {
 			boolCut = true;
 			Bounds bounds = GetComponent<MeshFilter>().mesh.bounds;
-			Vector3 wp = bounds.center;
+			Vector3 localCenter = bounds.center;
 
 			// The box collider is fitted to the mesh bounds before cutting. Other collider kinds
 			// are replaced.
@@ -244,7 +244,7 @@ public class GameObj : MonoBehaviour {
 				gameObject.AddComponent<BoxCollider>();
 			}
 
-			GameObject piece=Cut(n, wp);
+			GameObject piece=Cut(n, localCenter);
 			AttachObj self=GetComponent<AttachObj>();
 			ResetConnectRigidbody(self,piece);
 			Disable();
@@ -277,17 +277,17 @@ public class GameObj : MonoBehaviour {
 		if (MeshCutter.Cut(this, n, localpos, out part, out boolMis)) {
 			BodyPieceManager.Instance.AddPiece(part);
 
-			BodyObj mp=part.AddComponent<BodyObj>();
-			mp.objtype=GameObjType.Body;
+			BodyObj pieceObj=part.AddComponent<BodyObj>();
+			pieceObj.objtype=GameObjType.Body;
 			// This always points at the first uncut part, even after repeated cuts.
 			if(preCutObj)
-				mp.preCutObj=preCutObj;
+				pieceObj.preCutObj=preCutObj;
 			else
-				mp.preCutObj=this;
-			member.AddGameObj(mp);
-			mp.Disable();
-			mp.boolApart=true;
-			mp.boolCut=true;
+				pieceObj.preCutObj=this;
+			member.AddGameObj(pieceObj);
+			pieceObj.Disable();
+			pieceObj.boolApart=true;
+			pieceObj.boolCut=true;
 			part.renderer.useLightProbes=true;
 
 			part.transform.parent = FindBody();

@@ -70,12 +70,9 @@ public class InforUI : MonoBehaviour {
         }
 
 
-        float r = (Time.realtimeSinceStartup - startTime) / duration;
-        if (text.Length <= text.Length)
-        {
-            // Using Length+1 lets the final character appear before r reaches 1.
-            gui.text = text.Substring(0, Mathf.FloorToInt((text.Length + 1) * r));
-        }
+        float progress = (Time.realtimeSinceStartup - startTime) / duration;
+        // Using Length+1 lets the final character appear before progress reaches 1.
+        gui.text = text.Substring(0, Mathf.FloorToInt((text.Length + 1) * progress));
         if (boolEchoCursor)
         {
             gui.text += "|";

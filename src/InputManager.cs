@@ -22,12 +22,12 @@ public class InputManager : MonoBehaviour {
     public static FilterLevel filterLevel { get; private set; }//__determine which layer use raycast test.last level touch priority.
     private static int mainCamLayerMask;
     private static int uiCamLayerMask;
-    public static void SetFilterLevel(FilterLevel l,bool force = false)
+    public static void SetFilterLevel(FilterLevel level,bool force = false)
     {
         // From None or Popup any level can be set; once at Focus, only force changes it.
-        if (l > filterLevel || filterLevel < FilterLevel.Focus || force)
+        if (level > filterLevel || filterLevel < FilterLevel.Focus || force)
         {
-            filterLevel = l;
+            filterLevel = level;
             switch (filterLevel)
             {
                 case FilterLevel.None:
@@ -71,7 +71,7 @@ public class InputManager : MonoBehaviour {
             // On mobile this reads the first touch, so it needs at least one finger down.
             if (Application.platform != RuntimePlatform.IPhonePlayer && Application.platform != RuntimePlatform.Android)
                 return new Vector2(Input.mousePosition.x, Input.mousePosition.y) + offset;
-            return (Vector2)Input.touches[0].position + offset;
+            return Input.touches[0].position + offset;
         }
     }
     public static Vector2 absPosition
@@ -116,7 +116,7 @@ public class InputManager : MonoBehaviour {
             boolHits[i] = false;
             Touch touch = Input.touches[i];
             
-            Vector2 pos = (Vector2)touch.position + offset;
+            Vector2 pos = touch.position + offset;
 
             //触摸事件的滑动手势
             Vector2 delta = touch.phase == TouchPhase.Moved?touch.deltaPosition:Vector2.zero;

@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public class JointBall : MonoBehaviour {
 
-    private ParticleSystem p;
+    private ParticleSystem particles;
 
     private void Awake()
     {
-        p = particleSystem;
+        particles = particleSystem;
         // Called directly to start stopped and hidden, because OnDisable is not called when the
         // object starts enabled.
         OnDisable();
@@ -17,13 +17,13 @@ public class JointBall : MonoBehaviour {
 
     private void OnEnable()
     {
-        p.Play();
-        p.renderer.enabled = true;
+        particles.Play();
+        particles.renderer.enabled = true;
     }
 
     private void OnDisable()
     {
-        p.Stop();
-        p.renderer.enabled = false;
+        particles.Stop();
+        particles.renderer.enabled = false;
     }
 }

@@ -58,23 +58,23 @@ public class Lang
         MemoryStream ms = new MemoryStream(ta.bytes);
         StreamReader sr = new StreamReader(ms);
         Hashtable hash = stringHash[(int)type]= new Hashtable();
-        string s;
+        string line;
         while (true)
         {
-            s = sr.ReadLine();
-            if (s == null)
+            line = sr.ReadLine();
+            if (line == null)
             {
                 break;
             }
             // Split at the first '=': "a=b=c" gives key "a", value "b=c". Lines without '=' are
             // skipped.
-            int index = s.IndexOf('=');
+            int index = line.IndexOf('=');
             if (index < 0)
             {
                 continue;
             }
-            string key = s.Substring(0, index);
-            string value = s.Substring(index + 1);
+            string key = line.Substring(0, index);
+            string value = line.Substring(index + 1);
 
             // Duplicates are logged; the later line wins.
             if (hash[key] != null)

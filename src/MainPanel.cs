@@ -139,7 +139,6 @@ public class MainPanel : MonoBehaviour {
 		backBoard.gameObject.active = flag;
 		title.active = flag;
 		tapText.active = flag;
-		title.active = flag;
 		copyRight.active = flag;
 	}
 
