@@ -13,6 +13,6 @@ public class CannonBall : BulletObj
 			// Damage falls off with distance; the 0.1 keeps it finite at zero distance, e.g. base
 			// 10, Difficult 1, distance 0.9 gives 10.
 			float damage=baseDamage*Difficult/(0.1f+distance);			
-			hitBodyObj.member.OnDamage(hitBodyObj,member,damage,damageTimeRate1,Vector3.zero);				
+			hitBodyObj.member.OnDamage(hitBodyObj,member,damage,damageTimeRate,Vector3.zero);				
 	}
 }

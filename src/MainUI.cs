@@ -48,7 +48,7 @@ public class MainUI : MonoBehaviour {
 		_Num,
 	};
 	public State state = State.Structure;
-	State toolbarInt;
+	State nextState;
 	
 	public Button3D stateBtn;
 	public Button3D buyBtn;
@@ -68,7 +68,7 @@ public class MainUI : MonoBehaviour {
 	void  Start ()
 	{
 		// Starting in Test means the first press of the state button wraps to Structure.
-		toolbarInt = state = State.Test;
+		nextState = state = State.Test;
 		
 		InputManager.SetFilterLevel(InputManager.FilterLevel.None);
 		
@@ -151,11 +151,11 @@ public class MainUI : MonoBehaviour {
 			return;
 		
 		// Advances one state, wrapping Test back to Structure: Structure, Anim, Paint, Test.
-		toolbarInt = (State)(((int)toolbarInt+1)%((int)State._Num));
+		nextState = (State)(((int)nextState+1)%((int)State._Num));
 		
 		// Entering Test asks to save; declining reloads the robot from its file, discarding edits,
 		// before switching state.
-		if(toolbarInt == State.Test)
+		if(nextState == State.Test)
 		{
 			QuestionDlg.Instance.Show(string.Empty, "Save Changes?").cbOnOK = ()=>{
 				RobotSelectUI.Instance.Save();
@@ -174,19 +174,19 @@ public class MainUI : MonoBehaviour {
 	}	
 	
 	/// <summary>
-	/// Applies toolbarInt to the scene: camera limits, panels, wall animation and robot physics for
+	/// Applies nextState to the scene: camera limits, panels, wall animation and robot physics for
 	/// that state. Each branch sets boolAnimating so the button stays locked until the transition
 	/// ends.
 	/// </summary>
 	public void  SetState (  )
 	{
-		state = toolbarInt;
+		state = nextState;
 		
 		RobotMove m = null;
 		if(GameObject.Find("/Body"))
 			m = GameObject.Find("/Body").GetComponent<RobotMove>();
 		
-		if((int)toolbarInt == 0)
+		if(nextState == State.Structure)
 		{
 			stateBtn.gameObject.SetActiveRecursively(true);
 			stateBtn.animation.Play("StateToAnim");
@@ -221,7 +221,7 @@ public class MainUI : MonoBehaviour {
 		}
 		else
 		{
-			if(toolbarInt == State.Anim)
+			if(nextState == State.Anim)
 			{
 				stateBtn.animation.Play("StateToPaint");
 				
@@ -267,7 +267,7 @@ public class MainUI : MonoBehaviour {
 				
 				GameObject.Find("/Anchor/Arrow").renderer.enabled = true;
 			}
-			else if (toolbarInt == State.Paint)
+			else if (nextState == State.Paint)
 			{
 				stateBtn.animation.Play("StateToTest");
 				
@@ -298,7 +298,7 @@ public class MainUI : MonoBehaviour {
 				
 				GameObject.Find("/Anchor/Arrow").renderer.enabled = false;
 			}
-			else if (toolbarInt == State.Test)
+			else if (nextState == State.Test)
 			{
 				stateBtn.gameObject.SetActiveRecursively(false);
 				stateBtn.animation.Play("StateToEdit");
@@ -397,17 +397,17 @@ public class MainUI : MonoBehaviour {
 		
 		go.name = go.tag = "Body";
 		
-		BodyState state =  go.GetComponent<BodyState>();
+		BodyState bodyState =  go.GetComponent<BodyState>();
 		if(boolRandomColor)
-			state.RandomizeColors();
+			bodyState.RandomizeColors();
 		
 		
 		AttachObj legObj = leg.GetComponent<AttachObj>();
 		
 		if(filename.Length > 0)
 		{
-			state.Initial(filename, Team.Blue);
-			state.GetComponent<BodyMove>().boolControl = true;
+			bodyState.Initial(filename, Team.Blue);
+			bodyState.GetComponent<BodyMove>().boolControl = true;
 		}
 		else
 		{
@@ -433,11 +433,11 @@ public class MainUI : MonoBehaviour {
 			
 			keyAnimSet.ResetKeyAnims();
 			
-			state.GetComponent<RobotMember>().CalculateAll();
+			bodyState.GetComponent<RobotMember>().CalculateAll();
 		}
 		
 		
-		state.GetComponent<RobotMember>().boolInfinit = true;
+		bodyState.GetComponent<RobotMember>().boolInfinit = true;
 		
 		EditorCamera.Instance.focus = leg;
 		

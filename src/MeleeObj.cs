@@ -7,15 +7,15 @@ public class MeleeObj : GameObj
 	public float baseBreakRate;
 	public float shieldBreakRate;
 	float needCoolDownTime=0.5f;
-	float pushRate1=0.05f;
-    public float damageTimeRate1=50;
+	float pushRate=0.05f;
+    public float damageTimeRate=50;
 	public GameObject trial2;
 	public GameObject bodySound;
 	public GameObject metalSound;
 	public GameObject shieldSound;
 	public GameObject breakSound;
 	protected Transform cam;	
-	protected float cooldownTimer;
+	protected float lastHitTime;
 	GameObject trail;	
 	TimeAnim focusAnim;
 
@@ -93,7 +93,7 @@ public class MeleeObj : GameObj
 		if(!enabled)
 			return false;
 		// A hit starts a half-second cooldown during which further collisions are ignored.
-		if(Time.time-cooldownTimer<needCoolDownTime)
+		if(Time.time-lastHitTime<needCoolDownTime)
 			return false;
 		//damage
 		if(GetExternalDamage()<=0)
@@ -114,7 +114,7 @@ public class MeleeObj : GameObj
 
 			// The cooldown is set now, before the delayed damage coroutine runs, so repeat
 			// contacts in the same frame are dropped.
-			cooldownTimer=Time.time;
+			lastHitTime=Time.time;
 			StartCoroutine(HitBody(collisionInfo,hitPoint,bodyObj,otherMember));
 			return true;
 		}
@@ -123,7 +123,7 @@ public class MeleeObj : GameObj
 		if(breakItem)
 		{
 			breakItem.Hit();
-			cooldownTimer=Time.time;
+			lastHitTime=Time.time;
 		}			
 		return false;	
 	}
@@ -136,7 +136,7 @@ public class MeleeObj : GameObj
 		float rate=0.04f*collisionInfo.impactForceSum.magnitude*Difficult*GetExternalDamage();
 		float damage=rate*baseDamage*3f;
 		MeleeDamageEffect(hitPoint,hitBodyObj.objtype);
-		Vector3 push=-collisionInfo.impactForceSum*pushRate1;		
+		Vector3 push=-collisionInfo.impactForceSum*pushRate;		
 		if(RobotUI.Instance && RobotUI.Instance.member==member)
 			SmoothCamera.Instance.Shake(push);						
 		if(!otherMember.boolDie)
@@ -146,7 +146,7 @@ public class MeleeObj : GameObj
 		{	
 			if(!otherMember.boolDie)
 			{
-				hitBodyObj.member.OnDamage(hitBodyObj,member,damage,rate*damageTimeRate1,push);								
+				hitBodyObj.member.OnDamage(hitBodyObj,member,damage,rate*damageTimeRate,push);								
 				// Combo is counted only for the player's own non-bullet hits.
 				if(RobotUI.Instance && RobotUI.Instance.member==member&& objtype!=GameObjType.Bullet)
 					Combo.Instance.Add();	

@@ -19,7 +19,7 @@ public class MeshCutter : ScriptableObject {
 		//index at two list
 		public int index;
 	}
-	//vertex and triscale lists
+	//vertex and triangle lists
 	static List<Vector3> vertexs1;
 	static List<Vector3> vertexs2;
 	static List<Color> colors1;
@@ -43,10 +43,9 @@ public class MeshCutter : ScriptableObject {
 		upend = false;
 		//get position and rotation of cut obj
 		Transform trans = obj.transform;
-		Matrix4x4 worldToLocalMatrix = trans.worldToLocalMatrix;
 		// Only the normal is converted to local space, ignoring translation. localpos must already
 		// be local.
-		normal = worldToLocalMatrix.MultiplyVector(normal);
+		normal = trans.worldToLocalMatrix.MultiplyVector(normal);
 		plane = new Plane(normal.normalized, localpos);
 
 		Mesh mesh = obj.GetComponent<MeshFilter>().mesh;
@@ -122,22 +121,22 @@ public class MeshCutter : ScriptableObject {
 			return false;
 		}
 		//cut triangles
-		int[] triscales = mesh.triangles;
+		int[] triangles = mesh.triangles;
 		triangles1 = new List<int>();
 		triangles2 = new List<int>();
-		int num = 0;
+		int splitCount = 0;
 		//cross vertexs
-		for(int j = 0; j < triscales.Length / 3; j++){
-			VertexInfor infor0 = infors[triscales[j*3]];
-			VertexInfor infor1 = infors[triscales[j*3+1]];
-			VertexInfor infor2 = infors[triscales[j*3+2]];
+		for(int j = 0; j < triangles.Length / 3; j++){
+			VertexInfor infor0 = infors[triangles[j*3]];
+			VertexInfor infor1 = infors[triangles[j*3+1]];
+			VertexInfor infor2 = infors[triangles[j*3+2]];
 			//triangle all in somesize
-			if((infor0.firstSide == true && infor1.firstSide == true && infor2.firstSide == true)){
+			if(infor0.firstSide && infor1.firstSide && infor2.firstSide){
 					triangles1.Add(infor0.index);
 					triangles1.Add(infor1.index);
 					triangles1.Add(infor2.index);
 			}
-			else if((infor0.firstSide == false && infor1.firstSide == false && infor2.firstSide == false)){
+			else if(!infor0.firstSide && !infor1.firstSide && !infor2.firstSide){
 					triangles2.Add(infor0.index);
 					triangles2.Add(infor1.index);
 					triangles2.Add(infor2.index);
@@ -146,20 +145,20 @@ public class MeshCutter : ScriptableObject {
 				// Rotates the triangle so the vertex alone on its side becomes a. The cyclic
 				// order, and so the winding, is kept.
 				if(infor0.firstSide == infor1.firstSide){
-					DividTriangle(triscales[j*3+2], triscales[j*3], triscales[j*3+1]);
+					DividTriangle(triangles[j*3+2], triangles[j*3], triangles[j*3+1]);
 				}
 				else if(infor0.firstSide == infor2.firstSide){
-					DividTriangle(triscales[j*3+1], triscales[j*3+2], triscales[j*3]);
+					DividTriangle(triangles[j*3+1], triangles[j*3+2], triangles[j*3]);
 				}
 				else{	
-					DividTriangle(triscales[j*3], triscales[j*3+1], triscales[j*3+2]);
+					DividTriangle(triangles[j*3], triangles[j*3+1], triangles[j*3+2]);
 				}
-				num ++;
+				splitCount ++;
 			}
 		}
 		// Every split triangle adds two crossing points. For example, 4 split triangles give 8
 		// points, which are summed and divided by 8. With none, the center stays at zero.
-		midVertex /= Mathf.Max(num*2, 1);
+		midVertex /= Mathf.Max(splitCount*2, 1);
 		vertexs2[0] = vertexs1[0] = midVertex;
 		m1.vertices = vertexs1.ToArray();
 		m2.vertices = vertexs2.ToArray();
@@ -182,11 +181,11 @@ public class MeshCutter : ScriptableObject {
 			part = new GameObject(obj.name );
 		}
 		part.AddComponent<MeshRenderer>().material = obj.renderer.material;
-		Transform partobj = part.transform;
-		partobj.position = trans.position;
-		partobj.rotation = trans.rotation;
+		Transform partTrans = part.transform;
+		partTrans.position = trans.position;
+		partTrans.rotation = trans.rotation;
 		// The new object has no parent, so the world scale is copied as its local scale.
-		partobj.localScale = trans.lossyScale;
+		partTrans.localScale = trans.lossyScale;
 		// The piece holding the local origin stays on obj, and upend reports that this piece is
 		// the second side.
 		if(plane.GetSide(Vector3.zero)){
@@ -201,17 +200,17 @@ public class MeshCutter : ScriptableObject {
 		return true;
 	}
 	static void DividTriangle(int a, int b, int c){
-		float tmpWith0 = 0, tmpWith1 = 0;
+		float dist0 = 0, dist1 = 0;
 		// a is alone on its side, so rays from a towards b and towards c both cross the plane.
 		// cross0 lies on edge ab and cross1 on edge ac.
 		Vector3 dir0 = (vertexs[b] - vertexs[a]).normalized;
 		Ray ray = new Ray(vertexs[a], dir0);
-		plane.Raycast(ray, out tmpWith0);
-		Vector3 cross0 = vertexs[a] + dir0 * tmpWith0;
+		plane.Raycast(ray, out dist0);
+		Vector3 cross0 = vertexs[a] + dir0 * dist0;
 		Vector3 dir1 = (vertexs[c] - vertexs[a]).normalized;
 		ray = new Ray(vertexs[a], dir1);
-		plane.Raycast(ray, out tmpWith1);
-		Vector3 cross1 = vertexs[a] + dir1 * tmpWith1;
+		plane.Raycast(ray, out dist1);
+		Vector3 cross1 = vertexs[a] + dir1 * dist1;
 		if(infors[a].firstSide){
 			Fill(a, b, c, cross0, cross1, triangles1, vertexs1, normal1, tangents1, uv1, colors1, triangles2, vertexs2, normal2, tangents2, uv2, colors2);
 		}

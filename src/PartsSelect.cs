@@ -105,9 +105,9 @@ public class PartsSelect : MonoBehaviour {
 	 /// times the index and tinted with the robot's current colors. A null list leaves nothing
 	 /// shown.
 	 /// </summary>
-	 void SetFocusPrefabs(List<GameObject> ps)
+	 void SetFocusPrefabs(List<GameObject> prefabs)
 	{
-		focusPrefabs = ps;
+		focusPrefabs = prefabs;
 		
 		if(buttonCaps != null)
 		{
@@ -119,7 +119,7 @@ public class PartsSelect : MonoBehaviour {
 		buttonCaps = null;
 		
 		
-		if(ps == null)
+		if(prefabs == null)
 			return;
 		
 		
@@ -136,9 +136,9 @@ public class PartsSelect : MonoBehaviour {
 		{			
 			GameObject go = (GameObject)Instantiate(selectItem, pivot.localToWorldMatrix.MultiplyPoint3x4(distance*i), Quaternion.identity);
 			
-			SelectItem b = go.GetComponent<SelectItem>();
-			b.scale = focusPrefabs[i].transform.lossyScale.x;
-			b.Assaign(focusPrefabs[i]);
+			SelectItem item = go.GetComponent<SelectItem>();
+			item.scale = focusPrefabs[i].transform.lossyScale.x;
+			item.Assaign(focusPrefabs[i]);
 			
 			go.transform.parent = pivot;
 			go.transform.localScale *= 0.2f;

@@ -5,8 +5,8 @@ public class PiecePool {
 	class PrefabInfor {
 		public List<GameObject> list = new List<GameObject>();
 		public int index = 0;
-		public List<Vector3> poss = new List<Vector3>();
-		public List<Quaternion> quats = new List<Quaternion>();
+		public List<Vector3> positions = new List<Vector3>();
+		public List<Quaternion> rotations = new List<Quaternion>();
 	}
 	
 	static PiecePool instance;
@@ -37,8 +37,8 @@ public class PiecePool {
 			Transform piece = piecePrefab.transform;
 			for (int j = 0; j < piece.childCount; j++) {
 				// Stored per child index; copies are reset by matching child order.
-				prefabPool[piecePrefab.name].poss.Add(piece.GetChild(j).localPosition);
-				prefabPool[piecePrefab.name].quats.Add(piece.GetChild(j).localRotation);
+				prefabPool[piecePrefab.name].positions.Add(piece.GetChild(j).localPosition);
+				prefabPool[piecePrefab.name].rotations.Add(piece.GetChild(j).localRotation);
 			}
 		}
 		
@@ -63,22 +63,22 @@ public class PiecePool {
 		
 		go.active = true;
 		
-		Transform folder = go.transform;
+		Transform root = go.transform;
 		
-		for (int i = 0; i < folder.childCount; i++) {
-			Transform child = folder.GetChild(i);
+		for (int i = 0; i < root.childCount; i++) {
+			Transform child = root.GetChild(i);
 			child.gameObject.active = true;
 			
-			child.localPosition = prefabPool[piecePrefab.name].poss[i];
-			child.localRotation = prefabPool[piecePrefab.name].quats[i];
+			child.localPosition = prefabPool[piecePrefab.name].positions[i];
+			child.localRotation = prefabPool[piecePrefab.name].rotations[i];
 
 			// Every child needs a rigidbody.
 			if (child.rigidbody.isKinematic == false)
 				child.rigidbody.velocity = Vector3.zero;
 		}
 
-		folder.position = pos;
-		folder.rotation = q;
+		root.position = pos;
+		root.rotation = q;
 		
 		return go;
 	}

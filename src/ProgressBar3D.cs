@@ -25,23 +25,23 @@ public class ProgressBar3D : MonoBehaviour {
 			// NaN is ignored.
 			if(value == m_percent || float.IsNaN (value)) return;
 			
-			Vector3 tmp = oriScale;
+			Vector3 scale = oriScale;
 			if(boolXAxis) {
-				tmp.x *= value;
-				transform.localScale = tmp;
+				scale.x *= value;
+				transform.localScale = scale;
 			}
 			else {
-				tmp.y *= value;
-				transform.localScale = tmp;
+				scale.y *= value;
+				transform.localScale = scale;
 			}
 			
 			if(boolMove) {
 				// Reset before measuring so the corner is taken at the new scale from the original
 				// position, not the last shifted one.
 				transform.localPosition = oriPos;
-				Vector3 cor = transform.parent.InverseTransformPoint(transform.TransformPoint(GetComponent<MeshFilter>().mesh.bounds.max));
-				if(boolXAxis) transform.localPosition = oriPos + oriCorner - cor;
-				else transform.localPosition = oriPos - oriCorner + cor;
+				Vector3 corner = transform.parent.InverseTransformPoint(transform.TransformPoint(GetComponent<MeshFilter>().mesh.bounds.max));
+				if(boolXAxis) transform.localPosition = oriPos + oriCorner - corner;
+				else transform.localPosition = oriPos - oriCorner + corner;
 			}
 			// Texture scale follows the mesh scale, so at 0.5 only half the texture shows, not a
 			// squeezed whole.

@@ -17,8 +17,8 @@ public class RandomBirth : NetBirthPoint
         // otherwise only the given file is used. Random.Range with ints excludes the maximum.
         if (robotFile.Length == 0)
         {
-            DirectoryInfo file = new DirectoryInfo(GameSave.robotsDir);
-            FileInfo[] fileInfos = file.GetFiles();
+            DirectoryInfo dir = new DirectoryInfo(GameSave.robotsDir);
+            FileInfo[] fileInfos = dir.GetFiles();
             foreach (FileInfo f in fileInfos)
             {
                 if (f.Name.IndexOf(".bytes") >= 0)
@@ -40,13 +40,13 @@ public class RandomBirth : NetBirthPoint
         if (lifeNum > 0) Load();
     }
 
-    public void SetDefaultRobot(string f)
+    public void SetDefaultRobot(string fileName)
     {
-        if (f.Length <= 0) return;
+        if (fileName.Length <= 0) return;
 
         robotFiles = new List<FileInfo>();
         robotFiles.Add(
-            new FileInfo(GameSave.robotsDir + "/" + f)
+            new FileInfo(GameSave.robotsDir + "/" + fileName)
         );
     }
 

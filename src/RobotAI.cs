@@ -8,7 +8,7 @@ public class RobotAI : MonoBehaviour
     RobotMember member;
     public Transform focusEnemy;
     AnimSet animSet;
-    Transform shoulder;
+    Transform leg;
     BECodeLib.BECode be;
     bool boolHasMelee { get { return member.melees.Count > 0; } }
 
@@ -49,7 +49,7 @@ public class RobotAI : MonoBehaviour
     void Awake()
     {
         bodyMove = GetComponent<RobotMove>();
-        shoulder = bodyMove.leg;
+        leg = bodyMove.leg;
         member = GetComponent<RobotMember>();
         animSet = GetComponent<AnimSet>();
         bodyMove.boolEnableMoveForce = CrossScene.Instance.boolAIEnableMoveForce;
@@ -76,19 +76,19 @@ public class RobotAI : MonoBehaviour
     void ChangeMind()
     {
         if (!enabled) return;
-        var teamEnemy = member.team == Team.Red ? RobotList.Instance.GetMembers(Team.Blue)
+        var enemies = member.team == Team.Red ? RobotList.Instance.GetMembers(Team.Blue)
             : RobotList.Instance.GetMembers(Team.Red);
         float minDistance = float.MaxValue;
 
-        foreach (var member in teamEnemy)
+        foreach (var enemy in enemies)
         {
-            if (!member.bodyMove.leg) continue;
-            Vector3 distance = shoulder.position - member.bodyMove.leg.position;
+            if (!enemy.bodyMove.leg) continue;
+            Vector3 distance = leg.position - enemy.bodyMove.leg.position;
             // Squared distances compare correctly without a square root.
             float sqrDistance = distance.sqrMagnitude;
             if (sqrDistance < minDistance)
             {
-                focusEnemy = member.bodyMove.leg;
+                focusEnemy = enemy.bodyMove.leg;
                 minDistance = sqrDistance;
             }
         }
@@ -104,10 +104,10 @@ public class RobotAI : MonoBehaviour
 
         if(!boolShoot)
         {
-            int rStrengh = rnd.Next(100);
+            int roll = rnd.Next(100);
             // Each second there is a 4% chance per weapon to start a volley, so 3 weapons give
             // 12%. With 25 or more weapons a volley always starts.
-            boolShoot = rStrengh < member.weapons.Count*4;
+            boolShoot = roll < member.weapons.Count*4;
             if (boolShoot)
             {
                 // A volley is 5 shots at least 0.5 s apart, each from a random weapon.
@@ -122,16 +122,16 @@ public class RobotAI : MonoBehaviour
         if (boolHasMelee)
         {
             Gizmos.color = Color.green;
-            Gizmos.DrawWireSphere(shoulder.position, meleeMaxDistance);
+            Gizmos.DrawWireSphere(leg.position, meleeMaxDistance);
             Gizmos.color = Color.red;
-            Gizmos.DrawWireSphere(shoulder.position, meleeMinDistance);
+            Gizmos.DrawWireSphere(leg.position, meleeMinDistance);
         }
         else
         {
             Gizmos.color = Color.green;
-            Gizmos.DrawWireSphere(shoulder.position, shootMaxDistance);
+            Gizmos.DrawWireSphere(leg.position, shootMaxDistance);
             Gizmos.color = Color.red;
-            Gizmos.DrawWireSphere(shoulder.position, shootMinDistance);
+            Gizmos.DrawWireSphere(leg.position, shootMinDistance);
         }
 
         if (focusEnemy)
@@ -154,7 +154,7 @@ public class RobotAI : MonoBehaviour
                     Gizmos.color = Color.blue;
                     break;
             }
-            Gizmos.DrawLine(shoulder.position, focusEnemy.position);
+            Gizmos.DrawLine(leg.position, focusEnemy.position);
         }
     }
 
@@ -165,13 +165,13 @@ public class RobotAI : MonoBehaviour
 
         if (focusEnemy)
         {
-            Vector3 xz = focusEnemy.position - shoulder.position;
-            Vector3 x = new Vector3(xz.x, 0, xz.z);
-            float distance = xz.magnitude;
+            Vector3 toEnemy = focusEnemy.position - leg.position;
+            Vector3 flatToEnemy = new Vector3(toEnemy.x, 0, toEnemy.z);
+            float distance = toEnemy.magnitude;
             // Yaw is measured from +x. Vector3.Angle is unsigned (0 to 180), so the sign comes
             // from which side of z the enemy is on.
-            float angle = -Vector3.Angle(x, Vector3.right);
-            if (xz.z <= 0)
+            float angle = -Vector3.Angle(flatToEnemy, Vector3.right);
+            if (toEnemy.z <= 0)
                 angle = -angle;
 
             bool reverse = false;
@@ -196,8 +196,8 @@ public class RobotAI : MonoBehaviour
 
                 // Pitch is the enemy's elevation angle, negative when the enemy is below, plus 5
                 // degrees.
-                bodyMove.pitch = Vector3.Angle(x, xz);
-                if (xz.y < 0)
+                bodyMove.pitch = Vector3.Angle(flatToEnemy, toEnemy);
+                if (toEnemy.y < 0)
                     bodyMove.pitch = -bodyMove.pitch;
                 bodyMove.pitch += 5;
 
@@ -210,10 +210,10 @@ public class RobotAI : MonoBehaviour
                     }
                     else if (distance < meleeMinDistance)
                     {
-                        xz.y = 0;
+                        toEnemy.y = 0;
                         // When a melee robot is too close it shoves away instead of walking.
                         // Setting reverse keeps its facing unchanged.
-                        bodyMove.Push(-xz.normalized * 1000f);
+                        bodyMove.Push(-toEnemy.normalized * 1000f);
                         reverse = true;
                         state = State.Retreat;
                     }

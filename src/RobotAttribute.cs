@@ -76,16 +76,16 @@ public class RobotAttribute : MonoBehaviour {
             addPowerText.text = member.maxPower.ToString("F0");
             addFuelText.text = member.maxFuel.ToString("F0");
             weightText.text = member.weight.ToString("F0") + "/" + MainUI.Instance.MaxPoints;
-            float m = 0;
+            float attack = 0;
             foreach (var p in member.weapons)
             {
-                m += p.Difficult;
+                attack += p.Difficult;
             }
             foreach (var p in member.melees)
             {
-                m += p.Difficult;
+                attack += p.Difficult;
             }
-            attackText.text = m.ToString("F0");
+            attackText.text = attack.ToString("F0");
         }
     }
 
@@ -94,19 +94,19 @@ public class RobotAttribute : MonoBehaviour {
     /// </summary>
     private void ChangeMesh(Mesh mesh, float hp, float power, float fuel, float weight)
     {
-        float m = 0;
+        float attack = 0;
         foreach (var p in member.weapons)
         {
-            m += p.Difficult;
+            attack += p.Difficult;
         }
         foreach (var p in member.melees)
         {
-            m += p.Difficult;
+            attack += p.Difficult;
         }
         // Each axis is normalised to its own reference value; the fifth axis is the summed
         // Difficult of weapons and melees.
         float[] values = new float[5] { hp / 120f, power / 50f, fuel / 40f, weight / MainUI.Instance.MaxPoints,
-            m / 2f
+            attack / 2f
         };
         float max = float.MinValue;
         foreach (float f in values)
@@ -116,27 +116,25 @@ public class RobotAttribute : MonoBehaviour {
         // The largest value is drawn at half the outline's radius, e.g. max 1.2 puts that axis at
         // 0.5 of the outline.
         max /= 0.5f;
-        Vector3[] vs = mesh.vertices;
-        Vector3[] vs2 = oriPentagon.sharedMesh.vertices;
+        Vector3[] verts = mesh.vertices;
+        Vector3[] outlineVerts = oriPentagon.sharedMesh.vertices;
         for (int i = 0; i < values.Length; i++)
         {
-            vs[i] = vs2[i] * values[i] / max;
+            verts[i] = outlineVerts[i] * values[i] / max;
         }
-        mesh.vertices = vs;
+        mesh.vertices = verts;
     }
 
     public void SetAddition(float hp, float power, float fuel, float weight)
     {
         Vector3[] vs = pentagonValue.mesh.vertices;
-        // vs2 refers to the same array as vs, so each vertex is scaled from its own current value.
-        Vector3[] vs2 = vs;
         // Each growth ratio is capped at 2, so a vertex grows to at most 3 times its size. A zero
         // base total gives infinity or NaN before the cap applies.
-        vs[0] = vs2[0] * (1 + Mathf.Min(2, hp / member.maxHealth));
-        vs[1] = vs2[1] * (1 + Mathf.Min(2, power / member.maxPower));
-        vs[2] = vs2[2] * (1 + Mathf.Min(2, fuel / member.maxFuel));
+        vs[0] = vs[0] * (1 + Mathf.Min(2, hp / member.maxHealth));
+        vs[1] = vs[1] * (1 + Mathf.Min(2, power / member.maxPower));
+        vs[2] = vs[2] * (1 + Mathf.Min(2, fuel / member.maxFuel));
         // Vertex 4, attack, is left as it is.
-        vs[3] = vs2[3] * (1 + Mathf.Min(2, weight / member.weight));
+        vs[3] = vs[3] * (1 + Mathf.Min(2, weight / member.weight));
         pentagonAdd.renderer.enabled = true;
         pentagonAdd.mesh.vertices = vs;
     }

@@ -48,14 +48,14 @@ public class RobotList : MonoBehaviour{
 	/// Counts only members with boolAI false; dead members are already removed by Kill.
 	/// </summary>
 	public uint GetRealPlayeNum(){
-		uint num = 0;
+		uint count = 0;
 		foreach(RobotMember member in teams[(int)Team.Blue]){
-			if(!member.boolAI){ num++; }
+			if(!member.boolAI){ count++; }
 		}
 		foreach(RobotMember member in teams[(int)Team.Red]){
-			if(!member.boolAI){ num++; }
+			if(!member.boolAI){ count++; }
 		}
-		return num;
+		return count;
 	}
 	
 	/// <summary>
