@@ -33,7 +33,7 @@ public class RobotUI : MonoBehaviour
 	public float camSpeed = 0.1f;
 	public float cameraPitch = 20f;
 	
-	private List<Material> sharedMaterials = new List<Material>();
+	private List<Material> savedMaterials = new List<Material>();
 	
 	public Joystick stick;
 
@@ -179,12 +179,10 @@ public class RobotUI : MonoBehaviour
 
 		touchEffect.position = CommonPrefabs.Instance.cameraUI.ScreenToWorldPoint(new Vector3(pressPos.x, pressPos.y, 2f));
 
-		float drag, toss;
-		
 		// Squared distances are compared against squared thresholds, so no square root is taken.
-		drag = (InputManager.GetPos(index) - lastFingerPos).sqrMagnitude;
+		float stepSqr = (InputManager.GetPos(index) - lastFingerPos).sqrMagnitude;
 		
-		toss = (InputManager.GetPos(index) - pressPos).sqrMagnitude;
+		float swipeSqr = (InputManager.GetPos(index) - pressPos).sqrMagnitude;
 		
 		// A swipe ends after fingerTrailPoints points; with the default of 2 the second drag step
 		// releases the attack.
@@ -196,7 +194,7 @@ public class RobotUI : MonoBehaviour
 		
 		// A new trail point is added only after the finger moves more than a thirtieth of the
 		// screen height; on a 960 pixel screen that is 32 pixels.
-		if(drag > Mathf.Pow(Screen.height/30, 2))
+		if(stepSqr > Mathf.Pow(Screen.height/30, 2))
 		{
 			lastFingerPos = InputManager.GetPos(index);
 			
@@ -210,7 +208,7 @@ public class RobotUI : MonoBehaviour
 			
 			// A drag longer than a third of the screen height (320 pixels at 960) ends the swipe
 			// at once.
-			if(toss > Mathf.Pow(Screen.height/3,2))
+			if(swipeSqr > Mathf.Pow(Screen.height/3,2))
 			{
 				OnReleaseAttack(index);
 				return;
@@ -246,15 +244,15 @@ public class RobotUI : MonoBehaviour
 		
 		// The longer axis of the swipe picks the attack; a swipe within minDragDis on that axis
 		// plays a random attack.
-		Vector2 toss = InputManager.GetPos(index) - pressPos;
+		Vector2 swipe = InputManager.GetPos(index) - pressPos;
 
-		if(Mathf.Abs(toss.x) > Mathf.Abs(toss.y))
+		if(Mathf.Abs(swipe.x) > Mathf.Abs(swipe.y))
 		{
-			if(toss.x > minDragDis)
+			if(swipe.x > minDragDis)
 			{
 				member.animSet.Play(member.animSet.attackAnims[3]);
 			}
-			else if(toss.x < -minDragDis)
+			else if(swipe.x < -minDragDis)
 			{
 				member.animSet.Play(member.animSet.attackAnims[2]);
 			}
@@ -265,11 +263,11 @@ public class RobotUI : MonoBehaviour
 		}
 		else
 		{
-			if(toss.y < -minDragDis)
+			if(swipe.y < -minDragDis)
 			{
 				member.animSet.Play(member.animSet.attackAnims[1]);
 			}
-			else if(toss.y > minDragDis)
+			else if(swipe.y > minDragDis)
 			{
 				member.animSet.Play(member.animSet.attackAnims[0]);
 			}
@@ -439,11 +437,11 @@ public class RobotUI : MonoBehaviour
 				bodyMove.pitch = Mathf.Lerp(bodyMove.pitch, accX*20-5f, 0.3f);
 			}
 			
-			Quaternion quatY = Quaternion.AngleAxis(bodyMove.pitch - cameraPitch, Vector3.forward);
-			Quaternion quatX = Quaternion.AngleAxis(bodyMove.rotY, Vector3.up);
+			Quaternion pitchRot = Quaternion.AngleAxis(bodyMove.pitch - cameraPitch, Vector3.forward);
+			Quaternion yawRot = Quaternion.AngleAxis(bodyMove.rotY, Vector3.up);
 			
-			Vector3 camDir = quatY * Vector3.left;
-			camDir = quatX * camDir;
+			Vector3 camDir = pitchRot * Vector3.left;
+			camDir = yawRot * camDir;
 
 			Vector3 lookPos = bodyMove.leg.transform.localToWorldMatrix.MultiplyPoint3x4(lookOffset);
 			
@@ -461,20 +459,20 @@ public class RobotUI : MonoBehaviour
 					hideObj = hit.collider.transform.parent.renderer;
 				}	
 				
-				// The previous object's materials must be restored before sharedMaterials is
+				// The previous object's materials must be restored before savedMaterials is
 				// overwritten with the new object's.
 				if(hideObj != lastHideObj && lastHideObj)
 				{
-					lastHideObj.materials = sharedMaterials.ToArray();
+					lastHideObj.materials = savedMaterials.ToArray();
 				}
 				
 				if(hideObj != lastHideObj && hideObj)
 				{
-					sharedMaterials.Clear();
+					savedMaterials.Clear();
 					
 					foreach(var mat in hideObj.materials)
 					{
-						sharedMaterials.Add(mat);
+						savedMaterials.Add(mat);
 					}
 					
 					var tmpMats = new Material[hideObj.materials.Length];
@@ -492,7 +490,7 @@ public class RobotUI : MonoBehaviour
 			{
 				if(lastHideObj)
 				{
-					lastHideObj.materials = sharedMaterials.ToArray();
+					lastHideObj.materials = savedMaterials.ToArray();
 				}
 				
 				lastHideObj = null;
@@ -568,7 +566,7 @@ public class RobotUI : MonoBehaviour
 			member.focusEnemy = null;
 		}
 		
-		if(!boolLockEnemy && (bool)member.focusEnemy)
+		if(!boolLockEnemy && member.focusEnemy)
 		{
 			boolLockEnemy = true;
 
@@ -586,18 +584,18 @@ public class RobotUI : MonoBehaviour
 			}
 			else if(member.focusEnemy)
 			{
-				var enemyDist = member.focusEnemy.bodyMove.legRigid.position - member.bodyMove.legRigid.position;
-				var vec2 = new Vector3(enemyDist.x, 0, enemyDist.z);
+				var toEnemy = member.focusEnemy.bodyMove.legRigid.position - member.bodyMove.legRigid.position;
+				var flatToEnemy = new Vector3(toEnemy.x, 0, toEnemy.z);
 
 				// Heading is not steered when the enemy is within the square root of 2 units on
 				// the ground plane, where the angle becomes unstable.
-				if(vec2.sqrMagnitude > 2)
+				if(flatToEnemy.sqrMagnitude > 2)
 				{
-					float ang = -Vector3.Angle(vec2, Vector3.right);
+					float ang = -Vector3.Angle(flatToEnemy, Vector3.right);
 					
 					// Vector3.Angle is unsigned, so the sign is taken from the z side of the
 					// enemy.
-					if(enemyDist.z <= 0)
+					if(toEnemy.z <= 0)
 					{
 						ang = -ang;
 					}

@@ -67,9 +67,9 @@ public class RotateBall : MonoBehaviour
 				new Vector3(deltaPosition.x,deltaPosition.y, 0)));//转为世界坐标
 				
 		//用三角形叉乘求面积,得到旋转方向
-		Vector3 hitp = transform.worldToLocalMatrix.MultiplyPoint3x4(wpos); //交点
-		var cross = Vector3.Cross(delta,hitp);
-		float sv = Vector3.Dot(cross, axis);   
+		Vector3 localHit = transform.worldToLocalMatrix.MultiplyPoint3x4(wpos); //交点
+		var cross = Vector3.Cross(delta,localHit);
+		float signedDrag = Vector3.Dot(cross, axis);   
 		
 		if(MainUI.Instance.state == MainUI.State.Anim)
 		{
@@ -81,9 +81,9 @@ public class RotateBall : MonoBehaviour
 			// The joint frame's forward axis is turned 90° about up from the gizmo's axes, so the
 			// handle axis is remapped before it drives the joint.
 			axis = Quaternion.AngleAxis(90, Vector3.up) * axis;
-			// The rate is screen-width relative: on a 1000 px wide screen, sv of 10 gives
+			// The rate is screen-width relative: on a 1000 px wide screen, signedDrag of 10 gives
 			// 10*300/1000 = 3 degrees.
-			joint.rotation = Quaternion.AngleAxis(sv * speed/Screen.width,axis)*joint.rotation;        			
+			joint.rotation = Quaternion.AngleAxis(signedDrag * speed/Screen.width,axis)*joint.rotation;        			
 			
 			// Saves each drag step into the focused key frame, so the frame follows the handle
 			// live.
@@ -96,23 +96,23 @@ public class RotateBall : MonoBehaviour
 		}
 		else if(MainUI.Instance.state == MainUI.State.Structure)
 		{
-			Transform trans = obj.transform;
-			Quaternion oriLocalRot = trans.localRotation;
-			trans.localRotation = trans.localRotation * Quaternion.AngleAxis(-sv * speed/Screen.width, axis);  
+			Transform partTrans = obj.transform;
+			Quaternion oriLocalRot = partTrans.localRotation;
+			partTrans.localRotation = partTrans.localRotation * Quaternion.AngleAxis(-signedDrag * speed/Screen.width, axis);  
 			if(obj.parent)
 			{ 
-				Vector3 fxreal = obj.attachRotInParent*Vector3.forward;
-				Vector3 fxnow = trans.localRotation * Vector3.forward;
+				Vector3 attachForward = obj.attachRotInParent*Vector3.forward;
+				Vector3 newForward = partTrans.localRotation * Vector3.forward;
 				
 				// If the part's forward would point more than 90° from its attach direction, and
 				// it was within 90° before this step, the step is undone. A part that was already
 				// past 90° may still move.
-				if(Vector3.Angle(fxreal,fxnow)>90)
+				if(Vector3.Angle(attachForward,newForward)>90)
 				{
-					fxnow = oriLocalRot * Vector3.forward;
-					if(Vector3.Angle(fxreal,fxnow)<=90)
+					newForward = oriLocalRot * Vector3.forward;
+					if(Vector3.Angle(attachForward,newForward)<=90)
 					{
-						trans.localRotation = oriLocalRot;
+						partTrans.localRotation = oriLocalRot;
 						return;
 					} 
 				}
@@ -124,9 +124,9 @@ public class RotateBall : MonoBehaviour
 			if(obj.parent)
 				obj.bindRotInParent = Quaternion.Inverse(obj.parent.rotation) * obj.transform.rotation;	
 			obj.SendMessage("OnDragPosition", SendMessageOptions.DontRequireReceiver);
-			Rotator rot = obj.GetComponent<Rotator>();
-			if(rot!=null)
-				rot.Reset();
+			Rotator rotator = obj.GetComponent<Rotator>();
+			if(rotator!=null)
+				rotator.Reset();
 		}
 	} 
 	  
@@ -135,9 +135,9 @@ public class RotateBall : MonoBehaviour
 		if(boolDrag) return;//是旋转
 		
 		
-		AttachObj tparent = AttachObj.focusObj;
+		AttachObj lastFocus = AttachObj.focusObj;
 		AttachObj.focusObj= null;
-		EditorCamera.Instance.focus = tparent.transform;
+		EditorCamera.Instance.focus = lastFocus.transform;
 	}
 	
 	void OnScale(int index, float rate, TouchObj other)
@@ -150,21 +150,21 @@ public class RotateBall : MonoBehaviour
 		// The gizmo's size is the mesh's longest axis times the world scale on that axis, plus
 		// 20%.
 		Vector3 sz = obj.GetComponent<MeshFilter>().mesh.bounds.size; 
-		float b = 1;
+		float gizmoSize = 1;
 		if(sz.x>=sz.y && sz.x>=sz.z)
-			b = sz.x * focusObj.lossyScale.x;
+			gizmoSize = sz.x * focusObj.lossyScale.x;
 		else if(sz.y>=sz.x && sz.y>=sz.z)
-			b = sz.y * focusObj.lossyScale.y;
+			gizmoSize = sz.y * focusObj.lossyScale.y;
 		else
-			b = sz.z * focusObj.lossyScale.z; 
+			gizmoSize = sz.z * focusObj.lossyScale.z; 
 		
 		float bw = xAxis.GetComponent<MeshFilter>().mesh.bounds.size.x;
 		sz = sz / bw;
-		trans.localScale = Vector3.one * b * 1.2f;
+		trans.localScale = Vector3.one * gizmoSize * 1.2f;
 	}
 	
 	Transform focusObj; 
-	Vector3 off; 
+	Vector3 centerOffset; 
 	public void Show(GameObject obj, bool canrot, bool canscale)
 	{  
 		GameObject go = xAxis.gameObject; 
@@ -198,8 +198,8 @@ public class RotateBall : MonoBehaviour
 			focusObj = obj.transform;    
 			ResetScale(obj); 
 			 
-			off = obj.GetComponent<MeshFilter>().mesh.bounds.center; 
-			trans.position = focusObj.position + focusObj.localToWorldMatrix.MultiplyVector(off);
+			centerOffset = obj.GetComponent<MeshFilter>().mesh.bounds.center; 
+			trans.position = focusObj.position + focusObj.localToWorldMatrix.MultiplyVector(centerOffset);
 
 			base.gameObject.active = true;  
 			if(focusObj.Find("Joint Ball"))
@@ -212,7 +212,7 @@ public class RotateBall : MonoBehaviour
 	{ 
 		if(focusObj)
 		{ 
-			trans.position = focusObj.position + focusObj.localToWorldMatrix.MultiplyVector(off);
+			trans.position = focusObj.position + focusObj.localToWorldMatrix.MultiplyVector(centerOffset);
 			trans.rotation = focusObj.rotation;
 		}	 
 	}

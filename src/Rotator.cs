@@ -61,10 +61,10 @@ public class Rotator : MonoBehaviour
 		// keep that sons list matching.
 		if(joint.connectedBody)
 		{ 
-			Rotator son = joint.connectedBody.GetComponent<Rotator>();
-			if(son)
+			Rotator parentRotator = joint.connectedBody.GetComponent<Rotator>();
+			if(parentRotator)
 			{ 
-				son.sons.Add(this);
+				parentRotator.sons.Add(this);
 			}
 		}
 		
@@ -87,10 +87,10 @@ public class Rotator : MonoBehaviour
 			
 		if(joint && joint.connectedBody)
 		{  
-			Rotator son = joint.connectedBody.GetComponent<Rotator>(); 
-			if(son)
+			Rotator parentRotator = joint.connectedBody.GetComponent<Rotator>(); 
+			if(parentRotator)
 			{  
-				son.sons.Remove(this); 
+				parentRotator.sons.Remove(this); 
 			}
 		}
 		
@@ -104,7 +104,7 @@ public class Rotator : MonoBehaviour
 	
 	/// <summary>
 	/// Walks down the tree. Each son is reset to the given density, then scaled down so its mass is
-	/// at most this mass / 1.5. Example: parent 3, son 4 at density 1 gives top 2 and new density
+	/// at most this mass / 1.5. Example: parent 3, son 4 at density 1 gives maxSonMass 2 and new density
 	/// 0.5. The reduced density is passed on to its own sons.
 	/// </summary>
 	public void CheckMassBalance(float density)
@@ -113,16 +113,16 @@ public class Rotator : MonoBehaviour
 		SetSpring(rigidbody.mass * springRate); //跟着变化
 		foreach(var son in sons)
 		{
-			float sdensity = density; 
-			son.ResetMass(sdensity); 
-			float top = mass / 1.5f; //保证优势质量
-			if(son.rigidbody.mass>top)
+			float sonDensity = density; 
+			son.ResetMass(sonDensity); 
+			float maxSonMass = mass / 1.5f; //保证优势质量
+			if(son.rigidbody.mass>maxSonMass)
 			{ 
-				sdensity = top / son.rigidbody.mass * son.density;
-				son.ResetMass(sdensity);
+				sonDensity = maxSonMass / son.rigidbody.mass * son.density;
+				son.ResetMass(sonDensity);
 			}
 			
-			son.CheckMassBalance(sdensity);
+			son.CheckMassBalance(sonDensity);
 		}
 	}
 	 
@@ -174,13 +174,13 @@ public class Rotator : MonoBehaviour
 	//应用动力
 	public void EnableMotion( Rigidbody rigid)
 	{
-		JointDrive jdx = new JointDrive(); {jdx.mode =JointDriveMode.Position; 
-		jdx.positionSpring =2000f; 
-		jdx.positionDamper = jdx.positionSpring * 0.01f;  
-		jdx.maximumForce = float.PositiveInfinity;
+		JointDrive drive = new JointDrive(); {drive.mode =JointDriveMode.Position; 
+		drive.positionSpring =2000f; 
+		drive.positionDamper = drive.positionSpring * 0.01f;  
+		drive.maximumForce = float.PositiveInfinity;
 		}		
 	
-		joint.xDrive = joint.yDrive = joint.zDrive = jdx;
+		joint.xDrive = joint.yDrive = joint.zDrive = drive;
 		if(rigid && rigid!=joint.connectedBody)
 			joint.connectedBody = rigid;
 	} 
@@ -188,12 +188,12 @@ public class Rotator : MonoBehaviour
 	//撤销动力
 	public void DisableMotion()
 	{
-		JointDrive jdx = new JointDrive(); {jdx.mode =JointDriveMode.Position; 
-		jdx.positionSpring =0; 
-		jdx.maximumForce = float.PositiveInfinity;
+		JointDrive drive = new JointDrive(); {drive.mode =JointDriveMode.Position; 
+		drive.positionSpring =0; 
+		drive.maximumForce = float.PositiveInfinity;
 		}		
 	
-		joint.xDrive = joint.yDrive = joint.zDrive = jdx;
+		joint.xDrive = joint.yDrive = joint.zDrive = drive;
 	}
 	
 	
@@ -307,11 +307,11 @@ public class Rotator : MonoBehaviour
 		{
 			// Moves this joint from the old connected body's sons list to the new one's, then puts
 			// the part back at its bind pose.
-			Rotator son = joint.connectedBody.GetComponent<Rotator>();
-			if(son) son.sons.Remove(this); //退出旧的son
+			Rotator parentRotator = joint.connectedBody.GetComponent<Rotator>();
+			if(parentRotator) parentRotator.sons.Remove(this); //退出旧的parentRotator
 			joint.connectedBody = body;  
-			son = joint.connectedBody.GetComponent<Rotator>();
-			if(son) son.sons.Add(this); //加入新的son
+			parentRotator = joint.connectedBody.GetComponent<Rotator>();
+			if(parentRotator) parentRotator.sons.Add(this); //加入新的parentRotator
 			
 			trans.rotation = attachObj.parent.rotation * attachObj.bindRotInParent;
 			trans.position = attachObj.parent.localToWorldMatrix.MultiplyPoint3x4(attachObj.bindPosInParent);

@@ -43,15 +43,15 @@ public class ScaleBox : MonoBehaviour {
 			CommonPrefabs.Instance.cameraMain.cameraToWorldMatrix.MultiplyVector(
 				new Vector3(deltaPosition.x,deltaPosition.y, 0)));//转为世界坐标
 		
-		Vector3 hitp = transform.worldToLocalMatrix.MultiplyPoint(wpos); //交点
+		Vector3 localHit = transform.worldToLocalMatrix.MultiplyPoint(wpos); //交点
 		// Dragging away from the box centre along the hit point grows the part, and dragging
 		// toward it shrinks it; 0.01 scales the drag amount.
-		float sv = Vector3.Dot(delta,hitp) * 0.01f;
-		if(sv == 0) return;
+		float growth = Vector3.Dot(delta,localHit) * 0.01f;
+		if(growth == 0) return;
 		
 		// Scale is clamped to the range 1 to 2, and each step multiplies it. For example, 1.5 with
-		// sv 0.1 gives 1.65.
-		obj.scale = Mathf.Min(2, Mathf.Max(1, obj.scale * (1 + sv))); //2扩大两倍
+		// growth 0.1 gives 1.65.
+		obj.scale = Mathf.Min(2, Mathf.Max(1, obj.scale * (1 + growth))); //2扩大两倍
 	}
 	void OnRelease(int index)
 	{

@@ -55,21 +55,21 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		defaultPos = trans.localPosition;
 
-		TouchObj to = GetComponent<TouchObj>();
+		TouchObj touch = GetComponent<TouchObj>();
 
-		to.OnPress += OnPress;
+		touch.OnPress += OnPress;
 
-		to.OnDrag += OnDrag;
+		touch.OnDrag += OnDrag;
 
-		to.OnRelease += OnRelease;
+		touch.OnRelease += OnRelease;
 
 		// The count label is placed beside the item but parented to the shelf, so it does not spin
 		// with the item; OnDestroy removes it.
-		GameObject go = (GameObject)Instantiate(textPrefab, trans.localToWorldMatrix.MultiplyPoint3x4(textOff), trans.rotation * textPrefab.transform.rotation);
+		GameObject label = (GameObject)Instantiate(textPrefab, trans.localToWorldMatrix.MultiplyPoint3x4(textOff), trans.rotation * textPrefab.transform.rotation);
 
-		go.transform.parent = trans.parent;
+		label.transform.parent = trans.parent;
 
-		textMesh = go.GetComponent<TextMesh>();
+		textMesh = label.GetComponent<TextMesh>();
 
 		ChangeNum();
 
@@ -95,31 +95,31 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		name = obj.name;
 
-		Collider c = obj.collider;
+		Collider sourceCollider = obj.collider;
 
-		if (c is BoxCollider) { gameObject.AddComponent<BoxCollider>();
-
-		}
-		else if (c is SphereCollider) { gameObject.AddComponent<SphereCollider>();
+		if (sourceCollider is BoxCollider) { gameObject.AddComponent<BoxCollider>();
 
 		}
-		else { CapsuleCollider cc = c as CapsuleCollider;
+		else if (sourceCollider is SphereCollider) { gameObject.AddComponent<SphereCollider>();
 
-			CapsuleCollider cco = gameObject.AddComponent<CapsuleCollider>();
+		}
+		else { CapsuleCollider sourceCapsule = sourceCollider as CapsuleCollider;
 
-			cco.direction = cc.direction;
+			CapsuleCollider capsule = gameObject.AddComponent<CapsuleCollider>();
 
-			cco.radius = cc.radius;
+			capsule.direction = sourceCapsule.direction;
 
-			cco.height = cc.height;
+			capsule.radius = sourceCapsule.radius;
+
+			capsule.height = sourceCapsule.height;
 
 		}
 
 		gameObject.collider.isTrigger = true;
 
-		GameObj go = obj.GetComponent<GameObj>();
+		GameObj gameObj = obj.GetComponent<GameObj>();
 
-		int lev = 0;
+		int level = 0;
 		// 获取部件的数量
 
 		BECodeLib.BECode be = GameSave.Instance.be;
@@ -130,7 +130,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		if (node != null) { be.ReadSon<int>("totalnum", ref totalNum);
 
-			be.ReadSon<int>("level", ref lev);
+			be.ReadSon<int>("level", ref level);
 
 		}
 		else {
@@ -143,7 +143,7 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		}
 
-		go.Level = lev;
+		gameObj.Level = level;
 		// 获取数量
 
 		if (PartsSelect.Instance.partsNumDict.ContainsKey(name)) { leftNum = totalNum - PartsSelect.Instance.partsNumDict[name];
@@ -446,13 +446,13 @@ using UnityEngine; using System.Collections; using System.Collections.Generic; u
 
 		ao.attachRotInParent = ao.bindRotInParent;
 
-		go.gameObject.active = false;
+		go.active = false;
 
 		ao.parent = pickObj.transform;
 
 		ao.transform.parent = pickObj.transform;
 
-		go.gameObject.active = true;
+		go.active = true;
 
 		ao.boolNewCreate = true;
 

@@ -16,10 +16,10 @@ public class ShieldLauncher : BodyObj
 		{		
 			// The shield gets its own light rigidbody joined to the launcher so it can take
 			// collisions.
-			Rigidbody r=energy.gameObject.AddComponent<Rigidbody>();			
-			r.mass=0.1f;
-			FixedJoint f=energy.gameObject.AddComponent<FixedJoint>();
-			f.connectedBody=collider.attachedRigidbody;
+			Rigidbody shieldBody=energy.gameObject.AddComponent<Rigidbody>();			
+			shieldBody.mass=0.1f;
+			FixedJoint joint=energy.gameObject.AddComponent<FixedJoint>();
+			joint.connectedBody=collider.attachedRigidbody;
 		}
 		// The shield is given the launcher's level.
 		energy.Level=Level;

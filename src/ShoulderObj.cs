@@ -24,28 +24,27 @@ public class ShoulderObj : ConnectParts
 			return;
 		}
 		
-		AttachObj p=GetComponent<AttachObj>();
+		AttachObj attachObj=GetComponent<AttachObj>();
 		// Attached child parts are detached first so they fall off on their own.
-		foreach(AttachObj k in p.sons)
+		foreach(AttachObj son in attachObj.sons)
 		{			
-			k.GetComponent<GameObj>().BreakFromParent();
+			son.GetComponent<GameObj>().BreakFromParent();
 		}
-		Bounds b=GetComponent<MeshFilter>().mesh.bounds;
-		BoxCollider c=GetComponent<BoxCollider>();
-		if(c)
+		Bounds bounds=GetComponent<MeshFilter>().mesh.bounds;
+		BoxCollider box=GetComponent<BoxCollider>();
+		if(box)
 		{
 			// The collider is fitted to the mesh bounds before cutting, and the cut goes through
 			// the bounds centre.
-			c.center=b.center;
-			c.size=b.size;
+			box.center=bounds.center;
+			box.size=bounds.size;
 		}
 		else
 		{
 			Destroy(GetComponent<Collider>());
 			gameObject.AddComponent<BoxCollider>();
 		}
-		Vector3 cutPos=b.center;
-		Cut(n,cutPos);
+		Cut(n,bounds.center);
 		Disable();
 		
 	}

@@ -36,15 +36,15 @@ public class TapJoyDlg : MonoBehaviour
 		return this;
 	}
 
-    public void SetTapJoyDlg(bool flag)
+    public void SetTapJoyDlg(bool show)
     {
-        okBtn.gameObject.SetActiveRecursively(flag);
-        content.gameObject.active = flag;
+        okBtn.gameObject.SetActiveRecursively(show);
+        content.gameObject.active = show;
 
-        blackBack.active = flag;
-        back.active = flag;
+        blackBack.active = show;
+        back.active = show;
 
-        showOrHide = flag;
+        showOrHide = show;
     }
 
     void OnDisable()

@@ -68,11 +68,11 @@ public class TimeAnim
 	{
 		// Fuel cost scales with the time of the last frame; a 1.5 s move with a cost of 10 costs
 		// 15.
-		float costFuel = frames[frames.Count-1].time;
+		float animLength = frames[frames.Count-1].time;
 		// A full tank always allows the move, whatever it costs.
 		if (animSet.member.fuel >= animSet.member.maxFuel)
 			return true;
-		return animSet.member.IsEnoughFuel (costFuel * animSet.member.AnimFuelCost);
+		return animSet.member.IsEnoughFuel (animLength * animSet.member.AnimFuelCost);
 	}
 	
 	public bool Play ()
@@ -94,14 +94,14 @@ public class TimeAnim
 		
 		if (boolSuper) {
 			
-			float costFuel = frames[frames.Count-1].time;
+			float animLength = frames[frames.Count-1].time;
 			if (!IsEnoughFuel ())
             {
                 WarrningUI.Instance.SetText("Not Enough Fuel", true);
 				return false;
             }
 			
-			animSet.member.CostFuel (costFuel * animSet.member.AnimFuelCost);
+			animSet.member.CostFuel (animLength * animSet.member.AnimFuelCost);
 			GameObject.Find ("/Camera Container").audio.PlayOneShot (CommonPrefabs.Instance.superAttackSound);
 		} else if (boolAttack ) {
 			
@@ -283,13 +283,11 @@ public class TimeAnim
 
     private void AddJoints(AttachObj obj)
     {
-        Rotator r;
+        Rotator rotator = obj.GetComponent<Rotator>();
 
-        r = obj.GetComponent<Rotator>();
-
-        if (r != null && r.boolRecord)
+        if (rotator != null && rotator.boolRecord)
         {
-            allJoints.Add(r);
+            allJoints.Add(rotator);
         }
         foreach (AttachObj o in obj.sons)
         {
@@ -334,10 +332,7 @@ public class TimeAnim
 	}
 	public void Load (BECode be)
 	{
-		string name;
-		be.Read (out name);
-
-        this.name = name;
+		be.Read (out this.name);
 
 		ushort key = 0;
 		be.ReadSon ("key", ref key);
@@ -345,8 +340,8 @@ public class TimeAnim
 		be.ReadSon ("boolAttack", ref boolAttack);
 		be.ReadSon ("boolSuper", ref boolSuper);
 		be.GetSon ("frames");
-		int num = be.GetSonNum ();
-		for (int i = 0; i < num; ++i) {
+		int frameCount = be.GetSonNum ();
+		for (int i = 0; i < frameCount; ++i) {
 			be.GetSon (i);
 			float time;
 			be.Read (out time);

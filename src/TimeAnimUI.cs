@@ -40,12 +40,10 @@ public class TimeAnimUI : MonoBehaviour
 
         // Scales the panel by the screen aspect relative to 1000:600; a 16:9 screen gives about
         // 1.07.
-        float realA = (float)Screen.width / Screen.height;
-        float standardA = 1000 / 600f;
-        float rate = 1 * (realA / standardA); //特一下比例调整更友好
-        Vector3 scale = transform.localScale;
-        scale *= rate;
-        transform.localScale = scale;
+        float screenAspect = (float)Screen.width / Screen.height;
+        float standardAspect = 1000 / 600f;
+        float rate = screenAspect / standardAspect; //特一下比例调整更友好
+        transform.localScale *= rate;
         
          
 	}
@@ -96,9 +94,9 @@ public class TimeAnimUI : MonoBehaviour
 	{
 		focusAnim = anim;
 		
-		foreach (DragButton but in frameUIs) {
+		foreach (DragButton button in frameUIs) {
 			
-			Destroy (but.gameObject);
+			Destroy (button.gameObject);
 		}
 		
 		frameUIs.Clear ();
@@ -123,15 +121,15 @@ public class TimeAnimUI : MonoBehaviour
 		float time = x / barWidth * TimeAnim.maxTimeLen;
 		time = Mathf.Min (TimeAnim.maxTimeLen, time);
 		
-		bool b = false;
+		bool tooClose = false;
 		for (int i = 0; i<focusAnim.frames.Count; i++) {
             // No new frame is added within minDeltaTime of an existing one, so frames never
             // overlap.
             if (Mathf.Abs(focusAnim.frames[i].time - time) < minDeltaTime)
-				b = true;
+				tooClose = true;
 		}
 		
-		if (!b) {
+		if (!tooClose) {
 			AddFrame (time);
 		}
 	}
@@ -143,32 +141,32 @@ public class TimeAnimUI : MonoBehaviour
 	
 	DragButton AddFrame (AnimFrame frame)
 	{
-        DragButton b = ((GameObject)Instantiate(framePrefab)).GetComponent<DragButton>();
+        DragButton button = ((GameObject)Instantiate(framePrefab)).GetComponent<DragButton>();
 		
-		b.obj = frame;
-		b.transform.parent = this.transform;
-        b.transform.localRotation = Quaternion.Euler(-90, 0, 0);
-        b.transform.localPosition = Vector3.Lerp(leftAnchor.localPosition, rightAnchor.localPosition, frame.time / TimeAnim.maxTimeLen);
-		b.transform.localScale = Vector3.one;
-		frameUIs.Insert (focusAnim.frames.IndexOf (frame), b);
+		button.obj = frame;
+		button.transform.parent = this.transform;
+        button.transform.localRotation = Quaternion.Euler(-90, 0, 0);
+        button.transform.localPosition = Vector3.Lerp(leftAnchor.localPosition, rightAnchor.localPosition, frame.time / TimeAnim.maxTimeLen);
+		button.transform.localScale = Vector3.one;
+		frameUIs.Insert (focusAnim.frames.IndexOf (frame), button);
 		
-		b.onReleaseButton = OnReleaseFrame;
-        b.onClickButton += OnClickFrame;
-		b.onDragButton = OnDragFrame;
-		return b;
+		button.onReleaseButton = OnReleaseFrame;
+        button.onClickButton += OnClickFrame;
+		button.onDragButton = OnDragFrame;
+		return button;
 	}
-	void OnClickFrame (DragButton f)
+	void OnClickFrame (DragButton button)
 	{
-        AnimFrame af = (AnimFrame)f.obj;
-        af.ResetAllJointToRecord();
-		if (focusFrame != f)
-			SetFocusFrame (f);
+        AnimFrame frame = (AnimFrame)button.obj;
+        frame.ResetAllJointToRecord();
+		if (focusFrame != button)
+			SetFocusFrame (button);
 	}
-	void OnDragFrame (DragButton f, Vector2 deltaPosition)
+	void OnDragFrame (DragButton button, Vector2 deltaPosition)
 	{
 		// The first frame stays fixed at time 0 and cannot be dragged or deleted.
-		if (( AnimFrame)f.obj == focusAnim.frames[0]) return;
-		AnimFrame frame = (AnimFrame)f.obj;
+		if (( AnimFrame)button.obj == focusAnim.frames[0]) return;
+		AnimFrame frame = (AnimFrame)button.obj;
 		
 		if (InsideBar ()) {
 			
@@ -178,7 +176,7 @@ public class TimeAnimUI : MonoBehaviour
 			frame.time = Mathf.Min (TimeAnim.maxTimeLen, frame.time);
 			 
 			
-			AnimFrame lastFrame = null;
+			AnimFrame prevFrame = null;
 			AnimFrame nextFrame = null;
 			
 			for (int i = 0; i < focusAnim.frames.Count; i++) {
@@ -186,21 +184,21 @@ public class TimeAnimUI : MonoBehaviour
 				if (focusAnim.frames [i] == frame) {
 					
 					// Starts at i-1 safely, since frame 0 was excluded above.
-					lastFrame = focusAnim.frames [i - 1];
+					prevFrame = focusAnim.frames [i - 1];
 					nextFrame = focusAnim.frames [Mathf.Min(focusAnim.frames.Count - 1,i + 1)];
 					break;
 				}
 			}
             // Stays at least minDeltaTime after the previous frame and, unless it is the last,
             // before the next, so the sorted order holds while dragging.
-            frame.time = Mathf.Max(lastFrame.time + minDeltaTime, frame.time);
+            frame.time = Mathf.Max(prevFrame.time + minDeltaTime, frame.time);
             if (frame != focusAnim.frames[focusAnim.frames.Count - 1])
                 frame.time = Mathf.Min(nextFrame.time - minDeltaTime, frame.time);
 			
-			f.transform.localPosition = Vector3.Lerp (leftAnchor.localPosition, rightAnchor.localPosition, frame.time / TimeAnim.maxTimeLen);
+			button.transform.localPosition = Vector3.Lerp (leftAnchor.localPosition, rightAnchor.localPosition, frame.time / TimeAnim.maxTimeLen);
 		}else {
             // Off the bar the button is moved away; releasing it there deletes the frame.
-            f.transform.position = Vector3.zero;
+            button.transform.position = Vector3.zero;
         }
 	}
 
@@ -219,25 +217,25 @@ public class TimeAnimUI : MonoBehaviour
 		return boolBar;
 
 	}
-	void OnReleaseFrame (DragButton f)
+	void OnReleaseFrame (DragButton button)
 	{
-		if ((AnimFrame)f.obj == focusAnim.frames[0]) return;
+		if ((AnimFrame)button.obj == focusAnim.frames[0]) return;
 			 
 		if (!InsideBar ()) {
-			focusAnim.Delframe ((AnimFrame)f.obj);
-			Destroy (f.gameObject);
-			frameUIs.Remove (f);
+			focusAnim.Delframe ((AnimFrame)button.obj);
+			Destroy (button.gameObject);
+			frameUIs.Remove (button);
 		}
 	}
 
-    void SetFocusFrame(DragButton f)
+    void SetFocusFrame(DragButton button)
     {
         if(focusFrame)
             focusFrame.renderer.material = normalFrameMat;
 
-        focusFrame = f;
+        focusFrame = button;
 
-        if(f)
+        if(button)
         focusFrame.renderer.material = highLightFrameMat;
     }
 

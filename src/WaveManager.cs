@@ -71,8 +71,8 @@ public class WaveManager : MonoBehaviour {
 		CrossScene.Instance.coins += Account.Instance.TotalWinBonus;
 		waveLevel ++;
 		GameSave.Instance.WriteFile ("/waveLevel", waveLevel);
-		foreach (var dynamic in GameObject.Find ("/Dynamic").GetComponentsInChildren<DynamicGenerator>()) {
-			dynamic.Generate ();
+		foreach (var generator in GameObject.Find ("/Dynamic").GetComponentsInChildren<DynamicGenerator>()) {
+			generator.Generate ();
 		}
 	}
 	public void Loose()
@@ -143,12 +143,12 @@ public class WaveManager : MonoBehaviour {
 	{
 		List<string> enemys = new List<string> ();
 		string path = "enemy/" + enemyType;
-		Object[] ts = Resources.LoadAll (path);
-		foreach (Object t in ts) {
-			TextAsset a = t as TextAsset;
+		Object[] assets = Resources.LoadAll (path);
+		foreach (Object asset in assets) {
+			TextAsset textAsset = asset as TextAsset;
 			// Every asset in the folder must be a TextAsset, and the folder must hold at least
 			// one.
-			enemys.Add (path + "/" + a.name);
+			enemys.Add (path + "/" + textAsset.name);
 		}
 		for (int i = 0; i < coNum; i++) {
 			// coNum must not exceed birthPoints.Count.

@@ -69,14 +69,13 @@ public class Weapon : BodyObj
         }
 
         // The muzzle is at the far end of the mesh along local z.
-        Vector3 firePoint = trans.TransformPoint(1f * new Vector3(0, 0, GetComponent<MeshFilter>().mesh.bounds.size.z));
+        Vector3 firePoint = trans.TransformPoint(new Vector3(0, 0, GetComponent<MeshFilter>().mesh.bounds.size.z));
 
-        Ray ray;
-        Vector3 rot = bodyMove.aimRaySet.rotation * Vector3.up;
+        Vector3 aimDir = bodyMove.aimRaySet.rotation * Vector3.up;
         // Spread adds a random unit vector scaled by randomRate to the unit aim direction. At 0.1
         // this tilts the shot by up to about 5.7 degrees.
-        rot += Random.onUnitSphere * randomRate;
-        ray = new Ray(bodyMove.aimRaySet.position,rot);
+        aimDir += Random.onUnitSphere * randomRate;
+        Ray ray = new Ray(bodyMove.aimRaySet.position,aimDir);
         RaycastHit[] hits = Physics.RaycastAll(ray, Mathf.Infinity, layers);
 
         // RaycastAll returns hits unsorted, so this finds the nearest hit that does not belong to
@@ -94,18 +93,18 @@ public class Weapon : BodyObj
             }
         }
 
-        Quaternion rot2 = Quaternion.LookRotation(rot);
+        Quaternion fireRot = Quaternion.LookRotation(aimDir);
         if (minIndex >= 0)
         {
             // Aiming from the muzzle to the hit point makes the bullet land where the sight ray
             // struck, even though the muzzle is offset from the ray.
-            rot2 = Quaternion.LookRotation(hits[minIndex].point - firePoint);
+            fireRot = Quaternion.LookRotation(hits[minIndex].point - firePoint);
         }
-        Fire(firePoint, rot2);
+        Fire(firePoint, fireRot);
         // The camera shakes only when the UI is following this robot.
         if (RobotUI.Instance && RobotUI.Instance.member == member)
         {
-            SmoothCamera.Instance.Shake(shockRate * rot);
+            SmoothCamera.Instance.Shake(shockRate * aimDir);
         }
     }
 
@@ -125,13 +124,13 @@ public class Weapon : BodyObj
 
         bullet.rigidbody.AddForce(rot * Vector3.forward * bulletSpeed, ForceMode.VelocityChange);
 
-        var rigidbody = collider.attachedRigidbody;
-        if(rigidbody)
+        var attachedBody = collider.attachedRigidbody;
+        if(attachedBody)
         {
             // Recoil pushes opposite to the firing direction as an acceleration, so it does not
             // depend on mass.
             Vector3 force = -strength * (rot * Vector3.forward);
-            rigidbody.AddForce(force, ForceMode.Acceleration);
+            attachedBody.AddForce(force, ForceMode.Acceleration);
         }
 
         BulletObj bullentObj = bullet.GetComponent<BulletObj>();
@@ -171,8 +170,8 @@ public class Weapon : BodyObj
     public override void Load(BECodeLib.BECode be)
     {
         base.Load(be);
-        ushort buf = 0;
-        if (be.ReadSon("keyCode", ref buf)) keyCode = (KeyCode)buf;
+        ushort key = 0;
+        if (be.ReadSon("keyCode", ref key)) keyCode = (KeyCode)key;
     }
 
     public override void Disable()

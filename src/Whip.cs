@@ -8,7 +8,7 @@ public class Whip : BodyObj
     Vector3 prefabScale;
 
     public float springRate = 50f;
-    private List<GameObj> attachs = new List<GameObj>();
+    private List<GameObj> segments = new List<GameObj>();
 
     protected override void Awake()
     {
@@ -21,16 +21,16 @@ public class Whip : BodyObj
         // The offset equals the whip's own mesh length times lossyScale.x, plus index segment
         // lengths. For example, with body length 1, segment length 0.5, prefabScale.x 1 and scale
         // 2, index 2 sits 1 + 2*0.5*1*2 = 3 units forward.
-        float x = ((trans.GetComponent<MeshFilter>().mesh.bounds.size.z) * trans.lossyScale.x +
+        float distance = ((trans.GetComponent<MeshFilter>().mesh.bounds.size.z) * trans.lossyScale.x +
             index * (whipPrefab.GetComponent<MeshFilter>().sharedMesh.bounds.size.z) * prefabScale.x * GetComponent<AttachObj>().scale);
-        return trans.position + x * trans.localToWorldMatrix.MultiplyVector(Vector3.forward).normalized;
+        return trans.position + distance * trans.localToWorldMatrix.MultiplyVector(Vector3.forward).normalized;
     }
 
     void Attach(int index, GameObj oldObj, out GameObj newObj)
     {
         Vector3 pos = GetAttachPosition(index);
         newObj = (Instantiate(whipPrefab, pos, trans.rotation) as GameObject).GetComponent<GameObj>();
-        attachs.Add(newObj);
+        segments.Add(newObj);
         member.AddGameObj(newObj);
 
         // Segments hang from the body transform, not from this part.
@@ -59,8 +59,7 @@ public class Whip : BodyObj
         drive.mode = JointDriveMode.Position;
         // The spring scales with segment mass, so stiffness relative to mass stays the same at any
         // scale.
-        float springValue = newObj.rigidbody.mass * springRate;
-        drive.positionSpring = springValue;
+        drive.positionSpring = newObj.rigidbody.mass * springRate;
         drive.maximumForce = Mathf.Infinity;
         newJoint.slerpDrive = drive;
 
@@ -71,17 +70,17 @@ public class Whip : BodyObj
     public override void ResetScale(float scale)
     {
         base.ResetScale(scale);
-        for(int i = 0; i < attachs.Count; i++)
+        for(int i = 0; i < segments.Count; i++)
         {
-            attachs[i].ResetScale(scale);
+            segments[i].ResetScale(scale);
             // Scale is set from the prefab scale each time, so repeated calls do not compound.
-            attachs[i].trans.localScale = prefabScale * scale;
+            segments[i].trans.localScale = prefabScale * scale;
 
-            attachs[i].rigidbody.SetDensity(1f);
-            attachs[i].rigidbody.mass = attachs[i].rigidbody.mass;
-            JointDrive drive = attachs[i].GetComponent<ConfigurableJoint>().slerpDrive;
-            drive.positionSpring = attachs[i].rigidbody.mass * springRate;
-            attachs[i].GetComponent<ConfigurableJoint>().slerpDrive = drive;
+            segments[i].rigidbody.SetDensity(1f);
+            segments[i].rigidbody.mass = segments[i].rigidbody.mass;
+            JointDrive drive = segments[i].GetComponent<ConfigurableJoint>().slerpDrive;
+            drive.positionSpring = segments[i].rigidbody.mass * springRate;
+            segments[i].GetComponent<ConfigurableJoint>().slerpDrive = drive;
             ResetMatrix(i);
         }
     }
@@ -90,11 +89,11 @@ public class Whip : BodyObj
     {
         // After a rescale or a drag, the segment snaps back into line with the whip and its joint
         // anchor is reset.
-        attachs[i].trans.position = GetAttachPosition(i);
-        attachs[i].trans.rotation = trans.rotation;
-        ConfigurableJoint newJoint = attachs[i].GetComponent<ConfigurableJoint>();
-        newJoint.anchor = Vector3.zero;
-        newJoint.axis = Vector3.forward;
+        segments[i].trans.position = GetAttachPosition(i);
+        segments[i].trans.rotation = trans.rotation;
+        ConfigurableJoint joint = segments[i].GetComponent<ConfigurableJoint>();
+        joint.anchor = Vector3.zero;
+        joint.axis = Vector3.forward;
     }
 
     public override void OnPlant()
@@ -111,18 +110,18 @@ public class Whip : BodyObj
 
     void OnGameObjectDelete()
     {
-        for (int i = 0; i < attachs.Count; i++)
+        for (int i = 0; i < segments.Count; i++)
         {
-            Destroy(attachs[i].gameObject);
+            Destroy(segments[i].gameObject);
         }
     }
 
     public override void Disable()
     {
         base.Disable();
-        for (int i = 0; i < attachs.Count; i++)
+        for (int i = 0; i < segments.Count; i++)
         {
-            attachs[i].Disable();
+            segments[i].Disable();
         }
     }
 
@@ -130,12 +129,12 @@ public class Whip : BodyObj
     {
         base.BreakFromParent(n);
         // Removing the first segment's joint frees the whole chain from the whip.
-        if (attachs[0].GetComponent<ConfigurableJoint>()) Destroy(attachs[0].GetComponent<ConfigurableJoint>());
+        if (segments[0].GetComponent<ConfigurableJoint>()) Destroy(segments[0].GetComponent<ConfigurableJoint>());
     }
 
     void OnDragPosition()
     {
-        for (int i = 0; i < attachs.Count; i++)
+        for (int i = 0; i < segments.Count; i++)
         {
             ResetMatrix(i);
         }
