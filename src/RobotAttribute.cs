@@ -130,11 +130,11 @@ public class RobotAttribute : MonoBehaviour {
         Vector3[] vs = pentagonValue.mesh.vertices;
         // Each growth ratio is capped at 2, so a vertex grows to at most 3 times its size. A zero
         // base total gives infinity or NaN before the cap applies.
-        vs[0] = vs[0] * (1 + Mathf.Min(2, hp / member.maxHealth));
-        vs[1] = vs[1] * (1 + Mathf.Min(2, power / member.maxPower));
-        vs[2] = vs[2] * (1 + Mathf.Min(2, fuel / member.maxFuel));
+        vs[0] *= (1 + Mathf.Min(2, hp / member.maxHealth));
+        vs[1] *= (1 + Mathf.Min(2, power / member.maxPower));
+        vs[2] *= (1 + Mathf.Min(2, fuel / member.maxFuel));
         // Vertex 4, attack, is left as it is.
-        vs[3] = vs[3] * (1 + Mathf.Min(2, weight / member.weight));
+        vs[3] *= (1 + Mathf.Min(2, weight / member.weight));
         pentagonAdd.renderer.enabled = true;
         pentagonAdd.mesh.vertices = vs;
     }
